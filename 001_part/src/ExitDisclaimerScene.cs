@@ -1,0 +1,39 @@
+using System;
+using UnityEngine;
+
+[System.Serializable]
+public class ExitDisclaimerScene : MonoBehaviour
+{
+    public Renderer rnd;
+    public int playerNum = 1;
+    protected GUIText guiDebug;
+    public string startScene="swindonIsland";
+
+
+
+    public virtual void Start()
+    {
+        // Only player one looks up the shared "OutPutText" display; it stays null if that object
+        // is absent.
+        if (playerNum == 1)
+        {
+            GameObject debugOut = GameObject.Find("OutPutText");
+            if (debugOut != null)
+                guiDebug = (GUIText)debugOut.GetComponent(typeof(GUIText));
+        }
+
+    }
+
+
+
+
+    public virtual void Update()
+    {
+        // Action 4 is polled every frame but triggers nothing.
+        if (fjButtonControls.GetInstance().GetAction4()) { }
+
+    }
+    public virtual void Main()
+    {
+    }
+}

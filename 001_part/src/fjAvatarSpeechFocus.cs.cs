@@ -1,0 +1,29 @@
+using UnityEngine;
+       
+[System.Serializable]
+	public class fjAvatarSpeechFocus : MonoBehaviour {
+	
+	
+	public fjSpeechBubble[] speechBubbles;
+	public int maxSpeechBubbles = 3;
+	protected int nextBubble=0;
+	public Camera targetCamera;
+	
+	/// <summary>
+	/// Fills the array with maxSpeechBubbles null slots, so the bubbles must be assigned before
+	/// dropSpeech is called.
+	/// </summary>
+	public void Start(){
+		speechBubbles = new fjSpeechBubble[maxSpeechBubbles];
+	}
+	
+	/// <summary>
+	/// Bubbles are used round-robin, so the oldest slot is overwritten after maxSpeechBubbles
+	/// messages.
+	/// </summary>
+	public virtual void dropSpeech(string message){
+		StartCoroutine( speechBubbles[nextBubble].UpdateMessage(message,string.Empty,string.Empty,5.0f));
+		nextBubble++;
+		if(nextBubble >= maxSpeechBubbles) nextBubble = 0;
+	}
+}

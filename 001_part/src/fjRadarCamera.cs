@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class fjRadarCamera : MonoBehaviour
+{
+	public Transform trackTransform;
+
+	public virtual void Start()
+	{
+	}
+
+	public virtual void LateUpdate()
+	{
+	}
+}

@@ -1,0 +1,192 @@
+using System;
+using System.Collections;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+/// <summary>
+/// Seat that aims a telescope: the turret pans, the elevation part tilts and the camera zooms, each
+/// kept inside set limits.
+/// </summary>
+[Serializable]
+public class fjTelescopeController : MonoBehaviour
+{
+	public bool isControlled;
+
+	protected fjFrogPlacement hostPlacement;
+
+	public int playerNum = 1;
+
+	protected bool checkPassengers;
+
+	public bool flipSteering;
+
+	public Transform turret;
+
+	public Transform elevation;
+
+	public Camera teleScope;
+
+	public float rotationRange = 30f;
+
+	public float minElevation = -30f;
+
+	public float maxElevation = 30f;
+
+	public float minFov = 10f;
+
+	public float maxFov = 30f;
+
+	/// <summary>
+	/// Starting pose captured once in SetUpTelescope; all later aiming is added as offsets to these
+	/// values.
+	/// </summary>
+	protected float startTurretRotation;
+
+	protected float displaceRotation;
+
+	protected float displaceElevation;
+
+	protected float startElevation;
+
+	protected float startZoom = 20f;
+
+	protected bool isExploded;
+
+	public virtual void Start()
+	{
+		fjFrogPlacement[] componentsInChildren = gameObject.GetComponentsInChildren<fjFrogPlacement>();
+		if (componentsInChildren.Length > 1)
+		{
+			checkPassengers = true;
+		}
+		// Must run before any input is read, because SendInput offsets from the captured start
+		// angles.
+		SetUpTelescope();
+	}
+
+	public virtual void SetUpTelescope()
+	{
+		startZoom = teleScope.fieldOfView;
+		startTurretRotation = turret.localEulerAngles.y;
+		startElevation = elevation.localEulerAngles.x;
+	}
+
+	public virtual void Update()
+	{
+		if (checkPassengers)
+		{
+			bool flag = false;
+			fjFrogPlacement[] componentsInChildren = gameObject.GetComponentsInChildren<fjFrogPlacement>();
+			for (int i = 0; i < componentsInChildren.Length; i++)
+			{
+				fjFrogPlacement fjFrogPlacement = componentsInChildren[i];
+				if (fjFrogPlacement.occupied)
+				{
+					flag = true;
+				}
+			}
+		}
+		if (isControlled)
+		{
+			SendInput();
+		}
+	}
+
+	public virtual void ActivatePlayerControl(Hashtable _data)
+	{
+		fjFrogData fjFrogData = (fjFrogData)RuntimeServices.Coerce(_data["frog"], typeof(fjFrogData));
+		hostPlacement = (fjFrogPlacement)RuntimeServices.Coerce(_data["placement"], typeof(fjFrogPlacement));
+		isControlled = true;
+		playerNum = fjFrogData.playerNum;
+	}
+
+	public virtual void DeactivatePlayerControl(Hashtable _data)
+	{
+		fjFrogData fjFrogData = (fjFrogData)RuntimeServices.Coerce(_data["frog"], typeof(fjFrogData));
+		hostPlacement = (fjFrogPlacement)RuntimeServices.Coerce(_data["placement"], typeof(fjFrogPlacement));
+		// Controls are switched off before the hold is released, so no further input moves the
+		// telescope.
+		DeactivateControls();
+		StartCoroutine_Auto(hostPlacement.ReleaseHold());
+	}
+
+	public virtual void DeactivateControls()
+	{
+		isControlled = false;
+	}
+
+	public virtual bool ReleasePeople()
+	{
+		// Returns true if any placement was occupied; every placement is released regardless.
+		bool result = false;
+		fjFrogPlacement[] componentsInChildren = gameObject.GetComponentsInChildren<fjFrogPlacement>();
+		for (int i = 0; i < componentsInChildren.Length; i++)
+		{
+			fjFrogPlacement fjFrogPlacement = componentsInChildren[i];
+			if (fjFrogPlacement.occupied)
+			{
+				result = true;
+			}
+			StartCoroutine_Auto(fjFrogPlacement.ReleaseHold());
+		}
+		DeactivateControls();
+		return result;
+	}
+
+	public virtual void SendInput()
+	{
+		float num = 0f;
+		float axis = 0f;
+		float num2 = 0f;
+		float num3 = 0f;
+		float axis2 = 0f;
+		float num4 = 0f;
+		num = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Horizontal);
+		axis = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Vertical);
+		num2 = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.LStickHorizontal);
+		num3 = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.LStickVertical);
+		num4 = (0f - fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.RStickVertical));
+		axis2 = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Triggers);
+		num = (flipSteering ? (0f - num) : num);
+		bool button = fjButtonControls.GetInstance().GetAction1(playerNum);
+		float num5 = Mathf.Clamp(num, -1f, 1f);
+		float num6 = Mathf.Clamp(axis2, 0f, 1f);
+		float num7 = -1f * Mathf.Clamp(num4, -1f, 0f);
+		if (fjButtonControls.GetInstance().IsMainKeyboard(playerNum))
+		{
+			num6 = Mathf.Clamp(axis, 0f, 1f);
+			num7 = -1f * Mathf.Clamp(axis, -1f, 0f);
+		}
+		// Zoom speed is 10 degrees of field of view per second at full stick; pushing left stick
+		// up narrows the view.
+		float num8 = teleScope.fieldOfView - num3 * Time.deltaTime * 10f;
+		// Keeps the field of view within minFov and maxFov, 10 to 30 by default.
+		teleScope.fieldOfView = ((num8 < minFov) ? minFov : ((!(num8 > maxFov)) ? num8 : maxFov));
+		// Panning builds up as an offset so the limits stay centred on the starting heading, not
+		// on 0 degrees.
+		displaceRotation += num * Time.deltaTime * 10f;
+		// With rotationRange 30 the turret can turn at most 30 degrees either side of its start,
+		// for example start 90 gives 60 to 120.
+		displaceRotation = ((displaceRotation < 0f - rotationRange) ? (0f - rotationRange) : ((!(displaceRotation > rotationRange)) ? displaceRotation : rotationRange));
+		float y = startTurretRotation + displaceRotation;
+		Vector3 vector = turret.localEulerAngles;
+		float num9;
+		Vector3 vector2;
+		float num10;
+		vector.y = (num10 = y);
+		Vector3 vector4;
+		// The angles are copied out, changed and assigned back, since changing a component of the
+		// returned Vector3 would not affect the transform.
+		Vector3 vector3 = (turret.localEulerAngles = (vector4 = vector));
+		displaceElevation += axis * Time.deltaTime * 10f;
+		// Tilt is limited by minElevation and maxElevation as offsets from the start angle, not as
+		// absolute angles.
+		displaceElevation = ((displaceElevation < minElevation) ? minElevation : ((!(displaceElevation > maxElevation)) ? displaceElevation : maxElevation));
+		num9 = startElevation + displaceElevation;
+		vector2 = elevation.localEulerAngles;
+		float num11;
+		vector2.x = (num11 = num9);
+		Vector3 localEulerAngles;
+		Vector3 vector5 = (elevation.localEulerAngles = (localEulerAngles = vector2));
+	}
+}

@@ -1,0 +1,24 @@
+using System.Collections;
+using System.Collections.Generic;
+
+public static class MiniJsonExtensions {
+  public static string toJson(this Hashtable obj) {
+    return MiniJSON.jsonEncode(obj);
+  }
+  public static string toJson(this Dictionary<string, string> obj) {
+    return MiniJSON.jsonEncode(obj);
+  }
+
+  /// <summary>
+  /// Returns null when the JSON does not decode to an array, for example an object or invalid text.
+  /// </summary>
+  public static ArrayList arrayListFromJson(this string json) {
+    return MiniJSON.jsonDecode(json) as ArrayList;
+  }
+  /// <summary>
+  /// Returns null when the JSON does not decode to an object.
+  /// </summary>
+  public static Hashtable hashtableFromJson(this string json) {
+    return MiniJSON.jsonDecode(json) as Hashtable;
+  }
+}
