@@ -29,8 +29,8 @@ public class ExitDisclaimerScene : MonoBehaviour
 
     public virtual void Update()
     {
-        // Action 4 is polled every frame but triggers nothing.
-        if (fjButtonControls.GetInstance().GetAction4()) { }
+        // Action 4 leaves for the start scene through the loading screen.
+        if (fjButtonControls.GetInstance().GetAction4()) { fjSceneJumper.GetInstance().GoToScene(startScene); }
 
     }
     public virtual void Main()

@@ -77,14 +77,14 @@ public class fjButtonControls : MonoBehaviour {
 	/// <summary>
 	/// Returns the value of the highest-numbered player whose stick is past the dead zone, not the
 	/// largest magnitude; later players overwrite earlier ones. The result is already dead-zone
-	/// adjusted, so this second check against the raw threshold drops adjusted values below 0.13.
+	/// adjusted, so any non-zero value counts.
 	/// The loop is bounded by a literal 4 rather than maxPlayers.
 	/// </summary>
 	public float GetAxis( fjPlayAxis axis ) {
 		float highestAxis = 0f;
 		for ( int i = 1; i <= 4; i++) {
 			float playerAxis = GetAxis( i, axis );
-			if ( Mathf.Abs( playerAxis ) > deadZone ) {
+			if ( playerAxis != 0f ) {
 				highestAxis = playerAxis;
 			}
 		}
@@ -135,6 +135,21 @@ public class fjButtonControls : MonoBehaviour {
 				break;
 			case fjPlayAxis.R2:
 				axisValue = inputDevice.RightTrigger;
+				break;
+			case fjPlayAxis.TRIGGERS:
+				axisValue = inputDevice.RightTrigger - inputDevice.LeftTrigger;
+				break;
+			case fjPlayAxis.TRIGGERS2:
+				axisValue = inputDevice.LeftTrigger - inputDevice.RightTrigger;
+				break;
+			case fjPlayAxis.DPADUPDOWN:
+				axisValue = inputDevice.DPadUp - inputDevice.DPadDown;
+				break;
+			case fjPlayAxis.FWD_BUTTON:
+				axisValue = inputDevice.DPadUp;
+				break;
+			case fjPlayAxis.REV_BUTTON:
+				axisValue = inputDevice.DPadDown;
 				break;
 		}
 		// Values inside the dead zone become 0; the rest are rescaled so output starts at 0 just

@@ -1,0 +1,26 @@
+// Stand-in for the legacy component shortcuts of UnityEngine.Component and GameObject (renderer,
+// camera, audio, light, animation, particleSystem, guiText, networkView): each is GetComponent of its type.
+namespace UnityEngine
+{
+	public partial class Component
+	{
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public Light light { get { return GetComponent<Light>(); } }
+		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+		public GUIText guiText { get { return GetComponent<GUIText>(); } }
+		public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
+	}
+
+	public sealed partial class GameObject
+	{
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public Light light { get { return GetComponent<Light>(); } }
+		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+		public GUIText guiText { get { return GetComponent<GUIText>(); } }
+		public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
+	}
+}
