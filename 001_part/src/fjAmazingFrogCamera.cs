@@ -51,6 +51,7 @@ public class fjAmazingFrogCamera : MonoBehaviour
 			SetEnabled(false);
 		}
 		myCamera = gameObject.GetComponent<Camera>();
+		SetCameraEnabled(startActived);
 		instance = gameObject.GetComponent<fjAmazingFrogCamera>();
 		splitScreen = gameObject.GetComponent<fjSplitScreenCamera>();
 		fjCameraManager.GetInstance().AddAmazingFrogCamera(instance);
@@ -97,6 +98,14 @@ public class fjAmazingFrogCamera : MonoBehaviour
 	public virtual IEnumerator Start()
 	{
 		yield return new WaitForEndOfFrame();
+	}
+
+	public virtual void OnDestroy()
+	{
+		if ((bool)fjCameraManager.instance)
+		{
+			fjCameraManager.instance.RemoveAmazingFrogCamera(this);
+		}
 	}
 
 	public virtual void SetCameraRect(int @ref, int camCount)

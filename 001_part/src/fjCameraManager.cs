@@ -157,23 +157,18 @@ public class fjCameraManager : MonoBehaviour {
 			{
 			case AmazingFrogCameraType.GAMEPLAY_CAMERA:
 				{
-					// Removal is by stored id, and the ids are not renumbered afterwards, so later
-					// ids can point past or to the wrong entry. The list must already exist, or
-					// this throws.
-					if(gameplayCameras.Count > afCam.id)
-						gameplayCameras.RemoveAt(afCam.id);
+					// The list must already exist, or this throws.
+					gameplayCameras.Remove(afCam);
 				}break;
 			case AmazingFrogCameraType.SHARED_CAMERA:
 				{
-					if(sharedCameras.Count > afCam.id)
-						sharedCameras.RemoveAt(afCam.id);
+					sharedCameras.Remove(afCam);
 				}break;
 			case AmazingFrogCameraType.MOVIE_CAMERA:
 			case AmazingFrogCameraType.OVERRIDE_CAM:
 
 				{
-					if(movieCameras.Count > afCam.id)
-						movieCameras.RemoveAt(afCam.id);				
+					movieCameras.Remove(afCam);
 				}break;
 			}
 		}
@@ -421,6 +416,7 @@ public class fjCameraManager : MonoBehaviour {
 						}
 					}
 				}
+				num = displayList.Count;
 			}
 			
 			if(num > 4) Debug.Log("WARNING TOO MANY CAMERAS IN Display List "+num);

@@ -326,6 +326,7 @@ public class fjCharacterAnimationFrog : fjCharacterAnimationBase {
 	
 	public override void SetJumpStyle(int js)
 	{
+		animator.SetInteger("JumpStyle",js);
 	}
 	
 	

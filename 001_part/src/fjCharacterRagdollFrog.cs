@@ -149,8 +149,7 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase
             return;
         }
 
-        // More than 1.5 s falling over 3 units of ground turns the frog to ragdoll; the NPC never
-        // resets fallTime here.
+        // More than 1.5 s falling over 3 units of ground turns the frog to ragdoll.
         if (groundDistance > 3)
         {
             fallTime += Time.deltaTime;
@@ -160,6 +159,8 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase
                 return;
             }
         }
+        else
+            fallTime = 0;
 
         animState.onGround = onGround;
         animState.strafe = onGround ? inputState.strafe : false;

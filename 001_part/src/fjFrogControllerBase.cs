@@ -256,6 +256,11 @@ public class fjFrogControllerBase : MonoBehaviour
 	{
 		return frogData.GetFollowCamera().transform.forward;
 	}
+
+	public virtual Vector3 GetThrowVector(bool forceLook)
+	{
+		return GetThrowVector();
+	}
 	
 	public virtual float GetBottomY()
 	{
@@ -282,6 +287,19 @@ public class fjFrogControllerBase : MonoBehaviour
 	{
 		bool called = false;
 	}
+	#endregion
+
+	#region Input and Control Hooks
+	//each frame the frog system hands the player's input to UpdateState, or runs UpdateNPC; the character types fill these in
+	public virtual fjRagdollFrogInput GetInputState() { return null; }
+	public virtual void UpdateState(fjRagdollFrogInput _inputState) { }
+	public virtual void UpdateNPC() { }
+	public virtual void FaceForward() { }
+	public virtual bool Jump() { return false; }
+	public virtual bool AirJump() { return false; }
+	public virtual void Look() { }
+	public virtual void LookNPC() { }
+	public virtual void EmptyHands() { }
 	#endregion
 
 	#region Fixed Update

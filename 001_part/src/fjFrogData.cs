@@ -153,7 +153,7 @@ public class fjFrogData : MonoBehaviour {
 		
 		
 		// Registered with the manager even when activation is deferred, so waiting characters are
-		// still known to it.
+		// still known to it. A respawn registers the character again.
 		fjFrogManager.GetInstance().AddFrog(gameObject.GetComponent<fjFrogData>());
 		// When waiting, FixedUpdate activates the character on the first jump press from
 		// playerNum.
@@ -396,6 +396,7 @@ public class fjFrogData : MonoBehaviour {
 			yield return new WaitForEndOfFrame();
 			Debug.Log("activate frog by WaitForResetFrog");
 			ActivateFrog();
+			fjFrogManager.GetInstance().AddFrog(this);
 		}
 		
 	}
@@ -405,6 +406,7 @@ public class fjFrogData : MonoBehaviour {
 		yield return new WaitForEndOfFrame();
 		Debug.Log("activate frog by Respawn");
 		ActivateFrog();
+		fjFrogManager.GetInstance().AddFrog(this);
 		
 		
 	}

@@ -311,10 +311,10 @@ public class fjFrogManager : MonoBehaviour
 			fjFrogData fData = this.deadPlayers[i];
 			if (fjButtonControls.GetInstance().GetAction1Down(fData.playerNum))
 			{
-				// Presses within 2 seconds of death are ignored and i is not advanced, so the same
-				// entry is read again on the next step.
+				// Presses within 2 seconds of death are ignored and the entry stays.
 				if (Time.time - fData.deathTime <= 2f)
 				{
+					i++;
 					continue;
 				}
 				this.deadPlayers.RemoveAt(i);

@@ -32,6 +32,7 @@ public class fjRagdollController : MonoBehaviour
 	// limbs
 	public fjRagdollLimbUnit rootLimb;
 	public fjRagdollLimbUnit headLimb;
+	public fjRagdollLimbUnit centerBody;
 	public fjRagdollLimbUnit[] legLimbs;
 	public fjRagdollLimbUnit[] leftArmLimbs;
 	public fjRagdollLimbUnit[] rightArmLimbs;

@@ -248,9 +248,7 @@ public class fjScan
 					continue;
 				}
 				nearestPlayer = tl;
-				// This stores the previous best squared distance, not the chosen target's own
-				// distance.
-				tp.distance = nearestDistance;
+				tp.distance = vMag;
 				tp.inRange = true;
 				tp.target = tl.transform;
 				tp.angle = eAng;

@@ -52,6 +52,13 @@ public class fjFrogPlacement : MonoBehaviour
 	protected bool forceLimp=false;
 
 	//=========================================================================================
+	public virtual bool CanForceExit()
+	{
+		// A seat the player leaves with the exit key can also be left by force.
+		return useExitKey;
+	}
+
+	//=========================================================================================
 	public virtual bool HasChanged()
 	{
 		// forceLimbUpdate reports a change every call, so limbs are repositioned every frame.
