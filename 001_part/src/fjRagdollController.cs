@@ -355,12 +355,12 @@ public class fjRagdollController : MonoBehaviour
 
 	public virtual void RequestFart()
 	{
-		// Boosts are refused for the first 0.9 s of a ragdoll. lastFartTime is still updated below
-		// on every later call, so presses closer together than minFartInterval keep pushing the
-		// next allowed boost further out.
+		// Boosts are refused for the first 0.9 s of a ragdoll, and within minFartInterval of the
+		// last boost.
 		if(Time.time-ragdollStartTime<=0.9f) return;
 		if(Time.time-lastFartTime>minFartInterval)
 		{
+			lastFartTime = Time.time;
 			float forceMult = 1.0f;	
 			int scareCheck = 7;
 
@@ -402,7 +402,6 @@ public class fjRagdollController : MonoBehaviour
 			}
 		}
 	
-		lastFartTime = Time.time;
 	}
 
 	public virtual Rigidbody GetParentBody()
@@ -1177,22 +1176,14 @@ public class fjRagdollController : MonoBehaviour
 
 			float maxHeadAngle = 60;
 
-			// Targets 60 degrees or more off the head's forward axis are ignored, and the previous
-			// look weights stay as they were.
-			if(headAngle>=maxHeadAngle)
-			{
-				return;
-			}
-
 			if(hasFrogMap)
 			{
 				//we do not want the ai to look with body and instantly turn and freak out over the objective
 
 				maxHeadAngle = 108;
 
-				// The early return above already caps headAngle at under 60, so headPresence stays
-				// between about 0.64 and 1.2. For example, 54 degrees gives 1.2 - 54/108 = 0.7.
-				// headBlend then eases toward it at a rate of 10 per second.
+				// The weight fades to 0 at about 130 degrees. For example, 54 degrees gives
+				// 1.2 - 54/108 = 0.7. headBlend then eases toward it at a rate of 10 per second.
 				float headPresence = 1.2f-headAngle/(maxHeadAngle);
 				headPresence = (headPresence>=0) ? headPresence : 0; 
 				headBlend = Mathf.Lerp(headBlend,headPresence,Time.deltaTime*10);
