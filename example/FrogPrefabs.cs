@@ -68,7 +68,6 @@ public static class FrogPrefabs
 		GameObject body = Child(root, "PlayerController", Vector3.zero, typeof(Rigidbody), typeof(CapsuleCollider), typeof(fjCharacterRagdollFrog),
 			typeof(fjCharacterInteraction), typeof(fjFrogSoundPlayer), typeof(fjFrogHandScanner), typeof(fjCombatController));
 		body.layer = avatar;
-		body.tag = "PlayerController";
 		Rigidbody rb = body.GetComponent<Rigidbody>();
 		rb.mass = 80;
 		rb.constraints = RigidbodyConstraints.FreezeRotation;

@@ -34,6 +34,8 @@ public class fjFrogSystem : MonoBehaviour {
 		frogData = fjFrogData.ScanUpwardForFrogData(transform);
 		fAnimation.StartFrog();
 		fCharacter.Init();
+		// Tagged like its limbs, so scans tell players' bodies from NPCs'.
+		fCharacter.gameObject.tag = frogData.isNPC ? "NPCController" : "PlayerController";
 		if(frogData.isNPC) fCharacter.SetAsNPC(); else fCharacter.SetAsPlayer();
 		fRagdoll.StartFrog();
 		fCharacter.SetScale(frogData.frogScale);

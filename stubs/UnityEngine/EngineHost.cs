@@ -165,8 +165,9 @@ namespace UnityEngine
 			Broadcast("LateUpdate");
 			GUILayout.BeginFrame();
 			Broadcast("OnGUI");
-			Resume(WaitKind.EndOfFrame);
+			// Objects are destroyed after the frame's updates and before WaitForEndOfFrame resumes.
 			RunDestroys();
+			Resume(WaitKind.EndOfFrame);
 			if (pendingLevel != null) LoadScene(pendingLevel);
 		}
 

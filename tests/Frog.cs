@@ -1,0 +1,152 @@
+using InControl;
+using UnityEngine;
+using Xunit;
+
+// The frog: life, movement, ragdoll, NPCs (F1 F2 F3 F4).
+public class Frog
+{
+	readonly InputDevice pad;
+
+	public Frog()
+	{
+		EngineHost.Reset();
+		FrogPrefabs.Register();
+		FrogPrefabs.Ground();
+		pad = EngineHost.PlugPad();
+	}
+
+	void Press(InputControl control)
+	{
+		control.SetValue(1f);
+		EngineHost.Step();
+		control.SetValue(0f);
+		EngineHost.Step();
+	}
+
+	[Fact]
+	public void F1_FrogLife_spawns_dies_and_respawns_registered()
+	{
+		// The manager reads the press in FixedUpdate: one fixed step a frame.
+		EngineHost.frameTime = Time.fixedDeltaTime;
+		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
+		EngineHost.Play(0.5f);
+		fjFrogSystem first = fd.frog;
+		Assert.True(first && fd.frogStarted);
+		Assert.Contains(fd, fjFrogManager.GetInstance().GetPlayersInRange(Vector3.zero, 5));
+
+		fd.StartCoroutine(fd.Vaperize());
+		EngineHost.Play(0.2f);
+		Assert.True(fd.HasBeenKilled());
+		Assert.DoesNotContain(fd, fjFrogManager.GetInstance().GetPlayersInRange(Vector3.zero, 5));
+		Press(pad.Action1);
+		Assert.True(fd.HasBeenKilled());
+
+		EngineHost.Play(2f);
+		Press(pad.Action1);
+		EngineHost.Play(0.2f);
+		Assert.False(fd.HasBeenKilled());
+		Assert.True(fd.frog && fd.frog != first);
+		Assert.Contains(fd, fjFrogManager.GetInstance().GetPlayersInRange(Vector3.zero, 5));
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void F2_FrogMovement_walks_with_the_camera_jumps_and_air_jumps()
+	{
+		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
+		EngineHost.Play(0.5f);
+		Transform body = fd.GetCharacter().transform;
+		Vector3 camForward = fd.GetFollowCamera().transform.forward;
+		camForward.y = 0;
+		Vector3 start = body.position;
+		pad.LeftStickY.SetValue(1f);
+		EngineHost.Play(1f);
+		Assert.True(Vector3.Dot(body.position - start, camForward.normalized) > 1f);
+		Assert.True(Mathf.Abs(body.position.y) < 0.1f);
+		Animator animator = fd.frog.fAnimation.GetAnimator();
+		Assert.True(animator.GetFloat("Forward") > 0.5f);
+
+		pad.Action1.SetValue(1f);
+		EngineHost.Play(0.15f);
+		Assert.True(body.position.y > 0.1f);
+		Assert.False(animator.GetBool("OnGround"));
+		Assert.Equal(FrogHop.forward, animator.GetInteger("JumpStyle"));
+
+		pad.Action1.SetValue(0f);
+		pad.LeftStickY.SetValue(0f);
+		EngineHost.Step();
+		Assert.Equal(RAGDOLL_STATE.ANIMATING, fd.GetRagdoll().ragdollState);
+		Press(pad.Action1);
+		Assert.Equal(RAGDOLL_STATE.RAGDOLL, fd.GetRagdoll().ragdollState);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void F3_Ragdoll_goes_limp_stands_after_its_delay_scales_and_dies()
+	{
+		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
+		EngineHost.Play(0.5f);
+		fjRagdollController ragdoll = fd.GetRagdoll();
+		fd.GoLimp(1f);
+		Assert.Equal(RAGDOLL_STATE.RAGDOLL, ragdoll.ragdollState);
+		pad.Action1.SetValue(1f);
+		EngineHost.Play(0.6f);
+		Assert.Equal(RAGDOLL_STATE.RAGDOLL, ragdoll.ragdollState);
+		EngineHost.Play(0.6f);
+		Assert.Equal(RAGDOLL_STATE.ANIMATING, ragdoll.ragdollState);
+		pad.Action1.SetValue(0f);
+
+		ragdoll.SetScale(2f);
+		Assert.Equal(2f, ragdoll.rootLimb.transform.localScale.x);
+
+		fd.ForceKill();
+		EngineHost.Play(0.8f);
+		Assert.False(ragdoll.headLimb.GetComponent<Rigidbody>().isKinematic);
+		Assert.Null(ragdoll.headLimb.GetComponent<CharacterJoint>());
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void Ragdoll_boost_interval_counts_from_the_last_boost()
+	{
+		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
+		EngineHost.Play(0.5f);
+		fjRagdollController ragdoll = fd.GetRagdoll();
+		fd.GoLimp(10f);
+		EngineHost.Play(1f);
+		Rigidbody pelvis = ragdoll.rootLimb.GetComponent<Rigidbody>();
+		ragdoll.RequestFart();
+		EngineHost.Play(0.3f);
+		// Too soon: refused, and the interval still counts from the first boost.
+		ragdoll.RequestFart();
+		EngineHost.Play(0.3f);
+		ragdoll.RequestFart();
+		EngineHost.Play(0.1f);
+		Assert.True(pelvis.velocity.y > 0.5f);
+	}
+
+	[Fact]
+	public void F4_NPC_heads_for_the_nearest_player_in_range()
+	{
+		fjFrogData player = FrogPrefabs.Frog("Player", Vector3.zero, 1, false);
+		fjFrogData npc = FrogPrefabs.Frog("NPC", new Vector3(6, 0, 0), 2, true);
+		npc.zombieEnabled = true;
+		EngineHost.Play(3f);
+		Assert.True(npc.GetLocation().x < 5f);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void NPC_prefers_meat_in_range_to_the_player()
+	{
+		FrogPrefabs.Frog("Player", Vector3.zero, 1, false);
+		fjFrogData npc = FrogPrefabs.Frog("NPC", new Vector3(6, 0, 0), 2, true);
+		npc.zombieEnabled = true;
+		GameObject meat = new GameObject("Meat");
+		meat.tag = "Meat";
+		meat.transform.position = new Vector3(6, 0, 6);
+		EngineHost.Play(3f);
+		Assert.True(npc.GetLocation().z > 1f);
+		Assert.True(npc.GetLocation().x > 5f);
+	}
+}
