@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Each frame, applies a force to every rigidbody caught by a sphere cast. REPEL pushes bodies away
+/// Each frame, applies a force to every rigidbody within radius. REPEL pushes bodies away
 /// from objTransform and ATTRACT pulls them toward it.
 /// </summary>
 [System.Serializable]
@@ -62,26 +62,23 @@ public class BlackHoleObject : MonoBehaviour
 	
 	public virtual void doAttract ()
 	{
-		RaycastHit[] outHit =null;
+		Collider[] outHit =null;
 		var origin = objTransform.position;
 		var objMask = 24849;
-		// The cast runs along upVector with no distance limit, so it catches anything the swept
-		// sphere meets in that direction, not just bodies inside radius.
-		outHit = Physics.SphereCastAll(origin,radius,upVector,float.PositiveInfinity, objMask);
+		outHit = Physics.OverlapSphere(origin,radius, objMask);
 		
 		for(int i = 0; i < outHit.Length; i++)
 		{
-			var tHit = outHit[i];
-			Rigidbody rb = tHit.collider.rigidbody;
+			Rigidbody rb = outHit[i].attachedRigidbody;
 			if(rb)
 			{
-				
-				var dist = outHit[i].distance;
+				var point = rb.position;
+				var dist = Vector3.Distance(origin, point);
 				// Falloff from 1 at the origin to 0 at radius, clamped. For example, radius 8 and
 				// distance 2 give 0.75. Hits beyond radius get no force.
 				var spherePer = (radius-dist)/radius;
 				spherePer = Mathf.Clamp(spherePer,0f,1f);
-				var hit = -objTransform.position + outHit[i].point;		
+				var hit = -objTransform.position + point;		
 			
 				hit.Normalize();				
 				// With the mass factor on, the force grows with mass, so heavy and light bodies
@@ -90,8 +87,8 @@ public class BlackHoleObject : MonoBehaviour
 					spherePer*= rb.mass;
 				
 				// The negated direction pulls the body toward the origin. The force is applied at
-				// the hit point, so it can also spin the body.
-				rb.AddForceAtPosition(-hit*strength*spherePer,outHit[i].point, ForceMode.Force);
+				// the body's position.
+				rb.AddForceAtPosition(-hit*strength*spherePer,point, ForceMode.Force);
 				
 				if(useTorque)
 				{	
@@ -106,27 +103,26 @@ public class BlackHoleObject : MonoBehaviour
 	
 	public virtual void doRepell ()
 	{
-		RaycastHit[] outHit =null;
+		Collider[] outHit =null;
 		var origin = objTransform.position;
 		var objMask = 24849;
-		outHit = Physics.SphereCastAll(origin,radius,upVector,float.PositiveInfinity, objMask);
+		outHit = Physics.OverlapSphere(origin,radius, objMask);
 		
 		for(int i = 0; i < outHit.Length; i++)
 		{
-			var tHit = outHit[i];
-			Rigidbody rb = tHit.collider.rigidbody;
+			Rigidbody rb = outHit[i].attachedRigidbody;
 			if(rb)
 			{
-				
-				var dist = outHit[i].distance;
+				var point = rb.position;
+				var dist = Vector3.Distance(origin, point);
 				var spherePer = (radius-dist)/radius;
 				spherePer = Mathf.Clamp(spherePer,0f,1f);
-				var hit = -objTransform.position + outHit[i].point;		
+				var hit = -objTransform.position + point;		
 				hit.Normalize();				
 				if(useMassFactor)
 					spherePer*= rb.mass;
 				
-				rb.AddForceAtPosition(hit*strength*spherePer,outHit[i].point, ForceMode.Force);
+				rb.AddForceAtPosition(hit*strength*spherePer,point, ForceMode.Force);
 				
 				if(useTorque)
 				{	

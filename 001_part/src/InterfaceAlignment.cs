@@ -3,10 +3,10 @@ using UnityEngine;
 [System.Serializable]
 public class InterfaceAlignment : MonoBehaviour
 {
-	public ScaleAlignment scaleAlignment;	
+	public fjScaleAlignment scaleAlignment;	
 	public InterfaceAlignment ()
 	{
-		scaleAlignment = ScaleAlignment.CENTER;
+		scaleAlignment = fjScaleAlignment.CENTER;
 	}
 	
 	// Use this for initialization

@@ -9,12 +9,12 @@ public class JointBreakMessenger : MonoBehaviour
 
 
     /// <summary>
-    /// Forwards the break without its force, then removes itself so it relays only once.
+    /// Forwards the break with its force, then removes itself so it relays only once.
     /// </summary>
     public virtual void OnJointBreak(float breakForce)
     {
         if (target != null)
-            target.SendMessage("OnJointBreak");
+            target.SendMessage("OnJointBreak", breakForce, SendMessageOptions.DontRequireReceiver);
 
         Destroy((JointBreakMessenger)gameObject.GetComponent(typeof(JointBreakMessenger)));
 

@@ -29,11 +29,11 @@ public class ScaleToFitInterface : MonoBehaviour
 	private Vector3 centerPos;
 	
 	private bool hasBeenStarted;
-	public ScaleDisplayMode displayMode;
+	public fjScaleDisplayMode displayMode;
 	
 	public ScaleToFitInterface ()
 	{
-		displayMode = ScaleDisplayMode.PORTRAIT;
+		displayMode = fjScaleDisplayMode.PORTRAIT;
 	}
 	
 	/// <summary>
@@ -114,7 +114,7 @@ public class ScaleToFitInterface : MonoBehaviour
 	}
 	
 	
-	public virtual void createLocation (ScaleAlignment scaleAlignment)
+	public virtual void createLocation (fjScaleAlignment scaleAlignment)
 	{
 	}
 	
@@ -122,20 +122,20 @@ public class ScaleToFitInterface : MonoBehaviour
 	/// Attaches an element to the anchor for its alignment. Any missing midpoint anchor is created
 	/// lazily between the two corners it joins.
 	/// </summary>
-	public virtual void addInterfaceGameObject (Transform myTransform, ScaleAlignment scaleAlignment)
+	public virtual void addInterfaceGameObject (Transform myTransform, fjScaleAlignment scaleAlignment)
 	{
 		
 		Transform parent = null;
 		GameObject go = null;
 		switch(scaleAlignment)
 		{
-			case ScaleAlignment.TOPLEFT:		parent = topLeft;
+			case fjScaleAlignment.TOPLEFT:		parent = topLeft;
 												break;
-			case ScaleAlignment.TOPRIGHT: 	 	parent = topRight;
+			case fjScaleAlignment.TOPRIGHT: 	 	parent = topRight;
 												break;
-			case ScaleAlignment.CENTER:  	 	parent = centerLoc;
+			case fjScaleAlignment.CENTER:  	 	parent = centerLoc;
 												break;
-			case ScaleAlignment.LEFTCENTER:  	
+			case fjScaleAlignment.LEFTCENTER:  	
 				if(!leftCenter)
 				{
 					go = new GameObject("LeftCenter");
@@ -145,7 +145,7 @@ public class ScaleToFitInterface : MonoBehaviour
 				}
 				parent = leftCenter;
 				break;
-			case ScaleAlignment.RIGHTCENTER:  	
+			case fjScaleAlignment.RIGHTCENTER:  	
 				if(!rightCenter)
 				{
 					go = new GameObject("RightCenter");
@@ -155,11 +155,11 @@ public class ScaleToFitInterface : MonoBehaviour
 				}
 				parent = rightCenter;
 				break;
-			case ScaleAlignment.BOTTOMLEFT:  	parent = bottomLeft;
+			case fjScaleAlignment.BOTTOMLEFT:  	parent = bottomLeft;
 												break;
-			case ScaleAlignment.BOTTOMRIGHT:    parent = bottomRight;
+			case fjScaleAlignment.BOTTOMRIGHT:    parent = bottomRight;
 												break;
-			case ScaleAlignment.TOPCENTER:  	
+			case fjScaleAlignment.TOPCENTER:  	
 				if(!topCenter)
 				{
 					go = new GameObject("TopCenter");
@@ -169,7 +169,7 @@ public class ScaleToFitInterface : MonoBehaviour
 				}
 				parent = topCenter;
 				break;
-			case ScaleAlignment.BOTTOMCENTER:
+			case fjScaleAlignment.BOTTOMCENTER:
 				if(!bottomCenter)
 				{
 					go = new GameObject("BottomCenter");
@@ -182,8 +182,9 @@ public class ScaleToFitInterface : MonoBehaviour
 		}
 		
 		// Before the first layout, the element is simply parented. After that, the anchors are
-		// laid out for a 480x320 size first, the element is parented, and the current screen size
-		// is then reapplied so the element moves with its anchor.
+		// laid out for the reference size of the display mode first (320x480 or 480x320), the
+		// element is parented, and the current screen size is then reapplied so the element moves
+		// with its anchor.
 		if(!hasBeenStarted)
 		{
 			if(parent)
@@ -191,7 +192,10 @@ public class ScaleToFitInterface : MonoBehaviour
 		}
 		else
 		{
-			updatePropotions(480, 320);
+			if(displayMode == fjScaleDisplayMode.PORTRAIT)
+				updatePropotions(320, 480);
+			else
+				updatePropotions(480, 320);
 			myTransform.parent = parent;
 			var width = Screen.width*1f;
 			var height = Screen.height*1f;
@@ -223,9 +227,9 @@ public class ScaleToFitInterface : MonoBehaviour
 	{
 		hasBeenStarted = true;
 		var propotion = (w/h)/(320/480f);
-		if(displayMode == ScaleDisplayMode.PORTRAIT )
+		if(displayMode == fjScaleDisplayMode.PORTRAIT )
 			propotion  = (w/h)/(320/480f);
-		else if(displayMode == ScaleDisplayMode.LANDSCAPE)
+		else if(displayMode == fjScaleDisplayMode.LANDSCAPE)
 			propotion  = (w/h)/(480/320f);
 		float scale;
 		

@@ -61,8 +61,8 @@ public class TextManager : QuadManager
 			}
 		}
 		
-		uvRects = new Rect[length];
-		uvQuads = new UVQuad[length];
+		uvRects = new Rect[Mathf.Max(length, rows*cols)];
+		uvQuads = new UVQuad[Mathf.Max(length, rows*cols)];
 		widthPer = new float[length];
 		
 		// Cells are numbered row-major, so ct equals row*cols+col. Glyph N of letters must sit in
@@ -166,7 +166,8 @@ public class TextManager : QuadManager
 		for(int i = 0; i < length; i++)
 		{
 			var id = letters.IndexOf(str[i]);
-			retVal[i] = uvQuads[id];
+			if(id > -1)
+				retVal[i] = uvQuads[id];
 		}
 		return retVal;
 	}

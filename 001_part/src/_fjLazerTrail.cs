@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 
 [System.Serializable]
-public class SegmentDefinitionOld
+public class SegmentDefinition
 {
 	public int[] normalids;
 	public int A;
@@ -318,8 +318,8 @@ public class fjLazerTrail : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Only the first call sets folding. The wait then lasts until something else clears folding,
-	/// since nothing in this code does.
+	/// Only the first call sets folding. Each frame the taper moves on from the tail by one
+	/// segment and the segment it leaves is collapsed, until the tail reaches the head.
 	/// </summary>
 	public IEnumerator PullIn()
 	{
@@ -328,7 +328,24 @@ public class fjLazerTrail : MonoBehaviour
 		folding = true;
 		
 		while (folding)
+		{
+			taperEnd();
+			
+			segments[lastDrawId].startSide = Vector3.zero;
+			segments[lastDrawId].endSide = Vector3.zero;
+			
+			lastDrawId++;
+			
+			if (lastDrawId>=segments.Length)
+				lastDrawId = 0;
+			
+			if (lastDrawId==currentDrawId)
+				folding = false;
+			
+			mesh.vertices = displayVertices;
+			
 			yield return null;
+		}
 				
 		mesh.vertices = displayVertices;
 		mesh.RecalculateBounds();

@@ -562,10 +562,9 @@ public class fjAPPStrand : MonoBehaviour
 		fSpeedNew = fSpeedNew>=0 ? fSpeedNew : 0;
 		fSpeed = Mathf.Lerp(fSpeed,fSpeedNew,Time.deltaTime*6f);
 
-		// Capped at 1; at a distance of 70 it is 0.1, and below about 69 it turns negative and
-		// pushes backward.
+		// Kept between 0.1 and 1; at a distance of 70 or less it is 0.1.
 		float driveMult = 0.1f + 0.9f*(toTar.magnitude-70f);
-		driveMult = driveMult <= 1 ? driveMult : 1;
+		driveMult = Mathf.Clamp(driveMult, 0.1f, 1f);
 		alphaBody.AddForce(alphaBody.transform.forward*fSpeed*alphaBody.mass*driveMult);
 	}
 

@@ -153,7 +153,9 @@ public class fjArrowTrail : MonoBehaviour
             if (target == (UnityEngine.Object)null || this.targetFinished || this.maxdrawDistance <= 0)
             {
                 this.maxdrawDistance = 0;
-                this.updateVerts(this.lastLoc, this.transform.right);
+                this.updateVerts(this.lastLoc, Vector3.right);
+                if (this.loops > 0)
+                    this.inFlight = false;
             }
             else
             {
@@ -168,11 +170,11 @@ public class fjArrowTrail : MonoBehaviour
                 this.lastLoc = this.transform.InverseTransformPoint(target.transform.position);
 
                 // Update head location and direction
-                this.updateVerts(this.lastLoc, this.transform.TransformDirection(target.transform.right));
+                this.updateVerts(this.lastLoc, this.transform.InverseTransformDirection(target.transform.right));
             }
 
-            // The loop only ends when OnDisable clears inFlight; the object is then destroyed one
-            // second later.
+            // The loop ends once the collapsed trail has gone round the ring, or when OnDisable
+            // clears inFlight; the object is then destroyed one second later.
             yield return new WaitForEndOfFrame();
         }
 
@@ -183,7 +185,7 @@ public class fjArrowTrail : MonoBehaviour
     }
 
     /// <summary>
-    /// This is the only place that clears inFlight, which is what ends the LaunchTrail loop.
+    /// Clearing inFlight ends the LaunchTrail loop.
     /// </summary>
     public virtual void OnDisable()
     {

@@ -60,8 +60,8 @@ public class fjAutoDoorTrigger : MonoBehaviour
 		public virtual void LateUpdate ()
 		{
 				// The pad counts as held for 1 second after the last OpenDoor, so OnTriggerStay
-				// must keep refreshing openTime.
-				if(Time.time - openTime > 1f)
+				// must keep refreshing openTime; a switch holds it for good.
+				if(!activateBySwitch && Time.time - openTime > 1f)
 				{
 						if(padActive)
 						{
@@ -112,6 +112,12 @@ public class fjAutoDoorTrigger : MonoBehaviour
 								enterSound.Play();
 				}
 				isMoving = true;
+		}
+
+		public virtual void ActivateBySwitch ()
+		{
+				if(isEnabled)
+						OpenDoor();
 		}
 
 		public virtual void OnDisable ()

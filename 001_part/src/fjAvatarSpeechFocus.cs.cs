@@ -10,11 +10,12 @@ using UnityEngine;
 	public Camera targetCamera;
 	
 	/// <summary>
-	/// Fills the array with maxSpeechBubbles null slots, so the bubbles must be assigned before
-	/// dropSpeech is called.
+	/// Fills the array with maxSpeechBubbles clones of the scene's speech bubble.
 	/// </summary>
 	public void Start(){
 		speechBubbles = new fjSpeechBubble[maxSpeechBubbles];
+		for(int i = 0; i < maxSpeechBubbles; i++)
+			speechBubbles[i] = fjSpeechBubble.GetInstance().GenerateSpeachBubble();
 	}
 	
 	/// <summary>
@@ -22,6 +23,7 @@ using UnityEngine;
 	/// messages.
 	/// </summary>
 	public virtual void dropSpeech(string message){
+		speechBubbles[nextBubble].setTrackTransfrom(transform);
 		StartCoroutine( speechBubbles[nextBubble].UpdateMessage(message,string.Empty,string.Empty,5.0f));
 		nextBubble++;
 		if(nextBubble >= maxSpeechBubbles) nextBubble = 0;

@@ -94,11 +94,10 @@ public class fjBreakableObject : MonoBehaviour {
 			PlayOneTime2D( breakSound, sVolume, sPitch );
 		if ( spawnOnBreak ){
 			GameObject newObject = null;
-			// Both branches use the same rotation, so orientate has no effect.
 			if ( orientate )
 				newObject = ( GameObject )Instantiate( spawnOnBreak, transform.position, transform.rotation );
 			else
-				newObject = ( GameObject )Instantiate( spawnOnBreak, transform.position, transform.rotation );
+				newObject = ( GameObject )Instantiate( spawnOnBreak, transform.position, spawnOnBreak.transform.rotation );
 			if ( checkForSkin && broadcastSkin ){
 				// override skin
 				fjClonedMaterial clonedMaterial = newObject.GetComponent< fjClonedMaterial >( );

@@ -115,7 +115,7 @@ public class fjBullet : MonoBehaviour
 			return;
 		}
 		float falloff = 1.0f;
-		fjPhysicsToolBox.GetInstance().PointExplosion(transform.position, 0, explosionRadius, 40, 0.2f, 0);
+		fjPhysicsToolBox.GetInstance().PointExplosion(transform.position, 0, explosionRadius, explosiveForce, 0.2f, 0);
 	}
 	public virtual void  DetectForward()
 	{
@@ -147,7 +147,7 @@ public class fjBullet : MonoBehaviour
 						joint.connectedBody = bulletBody;
 					}
 				}
-				else
+				else if (bulletBody != null)
 				{
 					bulletBody.detectCollisions = true;
 					if (impactAngle > minRicochetAngle)
@@ -191,6 +191,7 @@ public class fjBullet : MonoBehaviour
 			if (ricochet > maxRicochet || impactAngle < minRicochetAngle || !checkExplosiveForce)
 			{
 				EndBullet();
+				ExplosiveForce();
 				if (impactId >= 0)
 					newDecal = (GameObject)Instantiate(impacts [impactId], hit.point, rot);
 			}
@@ -213,9 +214,6 @@ public class fjBullet : MonoBehaviour
 					int ricochetId = (int)UnityEngine.Random.Range(0, ricochetSounds.Length);
 					ricochetSounds[ricochetId].Play();
 				}
-				// Together with the increment above, every bounce counts twice against
-				// maxRicochet.
-				ricochet++;
 			}
 		}
 	}
@@ -244,6 +242,7 @@ public class fjBullet : MonoBehaviour
 				if (a > 30)
 				{
 					hasTarget = false;
+					targetRB = null;
 				}
 			}
 		}

@@ -30,8 +30,7 @@ public class fjCameraLayers : MonoBehaviour {
 
 	public virtual void Awake () {		
 		SetLayerNumbers();
-		// Only an initial value; SetCameraDistances below overwrites it with the edge distance of
-		// the active quality level.
+		// The far plane of a camera with forceMaxDistance.
 		forcedDistance = maximumCullDistance;		
 		SetCameraDistances();
 
@@ -254,10 +253,6 @@ public class fjCameraLayers : MonoBehaviour {
             }
         }
 
-		// A camera with forceMaxDistance uses this edge distance as its far plane, not
-		// maximumCullDistance.
-		forcedDistance = EdgeMovableMediumDistance;
-
 		// The array is created just above, so this never returns; the layerNumbers check does
 		// catch a call made before SetLayerNumbers.
 		if(distances == null)
@@ -287,10 +282,6 @@ public class fjCameraLayers : MonoBehaviour {
 		distances[(int)layerNumbers["beta"]] = EdgeMovableMediumDistance;
 		distances[(int)layerNumbers["gamma"]] = EdgeMovableMediumDistance;		
 
-		// Resetting this to true means the Water layer is always in the mask and ShowWater has no
-		// lasting effect.
-		showWater = true;
-		
 		if(!showWater)
 			myCamera.cullingMask =
 			(1 << LayerMask.NameToLayer("Default"))|
@@ -331,7 +322,7 @@ public class fjCameraLayers : MonoBehaviour {
 			1 << LayerMask.NameToLayer("beta")|
 			1 << LayerMask.NameToLayer("gamma");
 			
-			// Non-far cameras stop at the quality cap, forced cameras at the edge distance, and
+			// Non-far cameras stop at the quality cap, forced cameras at maximumCullDistance, and
 			// far cameras at the far draw distance.
 			if(!isFarCam)
 			{

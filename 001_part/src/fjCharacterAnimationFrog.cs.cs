@@ -242,7 +242,7 @@ public class fjCharacterAnimationFrog : fjCharacterAnimationBase {
 				// sv is snapped to one axis: with dot > 0.78 or < -0.78 it keeps only the
 				// forward/back part, otherwise only the sideways part. The magnitude is kept, so
 				// the blend tree gets pure directions.
-				float dot = Vector2.Dot(sv,new Vector2(0,1.0f));
+				float dot = Vector2.Dot(sv.normalized,new Vector2(0,1.0f));
 				
 				if(dot >= 0){
 					if(dot > 0.78f){

@@ -31,12 +31,9 @@ public class fjCrownController : MonoBehaviour {
 		return !crownInUse;
 	}
 	
-	/// <summary>
-	/// The t argument is ignored, and the delay is always one second.
-	/// </summary>
 	public IEnumerator ResumeControl(float t)
 	{
-		yield return new WaitForSeconds(1);
+		yield return new WaitForSeconds(t);
 		isHidden = false;
 	}
 	
@@ -47,7 +44,7 @@ public class fjCrownController : MonoBehaviour {
 	
 	/// <summary>
 	/// Sits the crown 0.6 units above the target, tilts it by upRotation and xRotation, then
-	/// parents it so it follows the player. The previous parent is kept in oldParent.
+	/// parents it so it follows the player. The previous parent is kept in oldParent for LooseCrown.
 	/// </summary>
 	public IEnumerator SetAsCrown(Transform t,int player)
 	{
@@ -56,7 +53,7 @@ public class fjCrownController : MonoBehaviour {
 		targetTransform = t;
 		
 		
-		body.isKinematic = false;
+		body.isKinematic = true;
 		body.useGravity = false;
 		
 		crownInUse = true;
@@ -80,11 +77,12 @@ public class fjCrownController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Makes the crown visible and physical again so it falls, and only after two seconds frees it
-	/// for another player, which stops an immediate pickup.
+	/// Gives the crown back to its old parent and makes it visible and physical again so it falls,
+	/// and only after two seconds frees it for another player, which stops an immediate pickup.
 	/// </summary>
 	public IEnumerator LooseCrown()
 	{
+		transform.parent = oldParent;
 		renderer.enabled = true;
 		body.isKinematic = false;
 		body.useGravity = true;

@@ -112,11 +112,11 @@ public class fjDestructablePhysicsObject : MonoBehaviour {
 			BroadcastMessage("Explode");
 		
 		
+		// The clip is played at this spot, so it keeps playing after this object is destroyed.
 		if(hasAudio)
-			myAudioSource.Play();
+			AudioSource.PlayClipAtPoint(myAudioSource.clip, transform.position, myAudioSource.volume);
 		
 		
-		// Audio is played on this object just before it is destroyed.
 		Destroy(gameObject);
 	}
 	

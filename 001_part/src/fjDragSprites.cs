@@ -41,8 +41,7 @@ public class fjDragSprites : MonoBehaviour
 		while (isDragging) {
 			float xDragMovement = horizontalSpeed * Input.GetAxis ("Mouse X");
 			float xpos = transform.parent.position.x + xDragMovement;
-			// The hard bounds of -576 to 576 apply; minX and maxX are not used.
-			xpos = Mathf.Clamp( xpos, -576f, 576f );
+			xpos = Mathf.Clamp( xpos, minX, maxX );
 			transform.parent.position = new Vector3( xpos, transform.parent.position.y, transform.parent.position.z ); 
 			if ( ! Input.GetMouseButton(0)) 
 				isDragging = false;

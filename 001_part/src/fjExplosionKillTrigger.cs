@@ -49,12 +49,11 @@ public class fjExplosionKillTrigger : MonoBehaviour
 	}
 
 	/// <summary>
-	/// This replaces explosionForce rather than scaling it, and only changes the impulse if called
-	/// before Start.
+	/// This scales explosionForce by rf, and only changes the impulse if called before Start.
 	/// </summary>
 	public virtual void ReduceForce(float rf)
 	{
-		explosionForce = rf;
+		explosionForce *= rf;
 	}
 
 	public virtual IEnumerator Start ()

@@ -4,7 +4,7 @@ using UnityEngine;
 [Serializable]
 public class fjGameOverDisplay : MonoBehaviour
 {
-	public TextDisplaySprites title;
+	public TextDisplay title;
 	public TextMesh totalBeta;
 	public TextMesh totalGamma;
 }

@@ -143,8 +143,7 @@ public class fjIntefaceLabel : MonoBehaviour {
 	public bool overrideInput = false;
 	
 	public virtual void OnMouseDown () {
-		// A mouse click counts as a press; the flag is never cleared here, so it stays set for
-		// later checks.
+		// A mouse click counts as a press at the next CheckInput.
 		overrideInput = true;
 	}
 	
@@ -153,6 +152,7 @@ public class fjIntefaceLabel : MonoBehaviour {
 		if(notInUse) return false;
 		if(!labelActive) return false;
 		bool actionActivated = overrideInput;
+		overrideInput = false;
 		// Letters map to controller actions: a=1, b=3, c=4, d=2. Other labels respond only to a
 		// click.
 		switch(buttonLabel)

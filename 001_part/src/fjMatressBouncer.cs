@@ -83,7 +83,7 @@ public class fjMatressBouncer : MonoBehaviour
 														if (scaleY)
 																iTween.PunchScale (scaleTarget, new Hashtable{{"time", 0.9f}, {"y", -1f*scaleFactor}});
 														else
-																iTween.PunchScale (scaleTarget, new Hashtable{{"time", 0.9f}, {"scale", new Vector3(1f, -1f*scaleFactor, 1f)}});
+																iTween.PunchScale (scaleTarget, new Hashtable{{"time", 0.9f}, {"amount", new Vector3(1f, -1f*scaleFactor, 1f)}});
 												}
 												
 												if (audioSource)

@@ -79,10 +79,11 @@ public class fjPhysicsToolBox : MonoBehaviour
         // The sweep starts one dir length behind pos. The length of dir sets how far back it
         // starts.
         var hits = Physics.SphereCastAll(pos - dir, radius, dir, dist, layerMask);
+        HashSet<Rigidbody> pushed = new HashSet<Rigidbody>();
         foreach (RaycastHit rayHit in hits)
         {
             Rigidbody rb = rayHit.rigidbody;
-            if (!rb)
+            if (!rb || !pushed.Add(rb))
             {
                 continue;
             }
@@ -107,7 +108,7 @@ public class fjPhysicsToolBox : MonoBehaviour
 
     public virtual LayerMask DefaultLayers()
     {
-        return 1 << LayerMask.NameToLayer("Default") | 1 << LayerMask.NameToLayer("Ragdoll") | 1 << LayerMask.NameToLayer("Avatar") | 1 << LayerMask.NameToLayer("Building") | 1 << LayerMask.NameToLayer("BuildingDetailed") | 1 << LayerMask.NameToLayer("MovableSmall") | 1 << LayerMask.NameToLayer("MovableMedium") | 1 << LayerMask.NameToLayer("MoveableLarge") | 1 << LayerMask.NameToLayer("Mechanics") | 1 << LayerMask.NameToLayer("ParticlePhysics") | 1 << LayerMask.NameToLayer("RagdollDeactivated") | 1 << LayerMask.NameToLayer("NoFlesh") | 1 << LayerMask.NameToLayer("alpha") | 1 << LayerMask.NameToLayer("beta") | 1 << LayerMask.NameToLayer("gamma");
+        return 1 << LayerMask.NameToLayer("Default") | 1 << LayerMask.NameToLayer("Ragdoll") | 1 << LayerMask.NameToLayer("Avatar") | 1 << LayerMask.NameToLayer("Building") | 1 << LayerMask.NameToLayer("BuildingDetailed") | 1 << LayerMask.NameToLayer("MovableSmall") | 1 << LayerMask.NameToLayer("MovableMedium") | 1 << LayerMask.NameToLayer("MovableLarge") | 1 << LayerMask.NameToLayer("Mechanics") | 1 << LayerMask.NameToLayer("ParticlePhysics") | 1 << LayerMask.NameToLayer("RagdollDeactivated") | 1 << LayerMask.NameToLayer("NoFlesh") | 1 << LayerMask.NameToLayer("alpha") | 1 << LayerMask.NameToLayer("beta") | 1 << LayerMask.NameToLayer("gamma");
     }
 
     public virtual void PointExplosion(Vector3 pos, float minRadius, float radius, float forceMuliplier, float duration, float upwardfact)
@@ -128,8 +129,9 @@ public class fjPhysicsToolBox : MonoBehaviour
 
 
         // The query has no layer mask. Layers are filtered per rigidbody below, and a body with
-        // several colliders is pushed once per collider.
+        // several colliders is pushed once.
         Collider[] hitColliders = Physics.OverlapSphere(pos, radius + minRadius);
+        HashSet<Rigidbody> pushed = new HashSet<Rigidbody>();
         foreach (Collider hitCol in hitColliders)
         {
             if (!hitCol)
@@ -137,7 +139,7 @@ public class fjPhysicsToolBox : MonoBehaviour
                 continue;
             }
             Rigidbody rb = hitCol.attachedRigidbody;
-            if (!rb)
+            if (!rb || !pushed.Add(rb))
             {
                 continue;
             }
@@ -181,10 +183,12 @@ public class fjPhysicsToolBox : MonoBehaviour
         float totalCounts = duration;
         float counts = totalCounts;
         float passed = 0;
-        // passed advances only while physics runs and the body exists, so frozen time does not
-        // count toward duration.
+        // passed advances only while physics runs, so frozen time does not count toward
+        // duration; a destroyed body ends the push.
         while (passed < (duration))
         {
+            if (rb == null)
+                yield break;
 
             if (!BodyMovementManager.GetInstance().physicsFrozen)
                 if (rb != null)
@@ -198,9 +202,9 @@ public class fjPhysicsToolBox : MonoBehaviour
 
                     passed += deltaPhysics;
 
-                    // This reduces to 2^(-10*passed), independent of duration. Example: 0.5 after
-                    // 0.1 s, about 0.03 after 0.5 s.
-                    float fact = 1 - easeOutExpo(0, duration, passed) / duration;
+                    // This reduces to 2^(-10*passed/duration). Example: with a 1 s duration, 0.5
+                    // after 0.1 s, about 0.03 after 0.5 s.
+                    float fact = 1 - easeOutExpo(0, duration, passed / duration) / duration;
 
                     rb.AddForce(aForce * fact * deltaPhysics, ForceMode.Force);
                 }
@@ -226,6 +230,8 @@ public class fjPhysicsToolBox : MonoBehaviour
         float passed = 0;
         while (counts > 0)
         {
+            if (rb == null)
+                yield break;
 
             if (!BodyMovementManager.GetInstance().physicsFrozen)
                 if (rb != null)
@@ -233,7 +239,7 @@ public class fjPhysicsToolBox : MonoBehaviour
                     passed += deltaPhysics;
                     counts -= deltaPhysics;
 
-                    float fact = 1 - easeOutExpo(0, duration, passed) / duration;
+                    float fact = 1 - easeOutExpo(0, duration, passed / duration) / duration;
 
 
                     Vector3 pos = rb.transform.TransformPoint(lPosition);
@@ -252,6 +258,8 @@ public class fjPhysicsToolBox : MonoBehaviour
         float counts = totalCounts;
         while (counts > 0)
         {
+            if (rb == null)
+                yield break;
 
             if (!BodyMovementManager.GetInstance().physicsFrozen)
                 if (rb != null)

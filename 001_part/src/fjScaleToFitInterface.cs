@@ -196,7 +196,7 @@ public class fjScaleToFitInterface : MonoBehaviour
 			// The layout is reset to the reference size before parenting, so the element's local
 			// offset is taken against the unscaled anchors. The camera's current size is then
 			// reapplied.
-			updatePropotions(1920, 1080);
+			updatePropotions(setPixelWidth, setPixelHeight);
 			myTransform.parent = parent;
 			var width = cameraTracker.pixelRect.width*1f;
 			var height = cameraTracker.pixelRect.height*1f;

@@ -208,6 +208,7 @@ public class fjSpeechBubble : MonoBehaviour
 		this.dialogue1.DrawText(string.Empty);
 		this.dialogue2.DrawText(string.Empty);
 		this.ouyaButton.DrawText(string.Empty);
+		this.speechRenderer.isRendering = false;
 		this.onDisplay = false;
 	}
 

@@ -89,9 +89,7 @@ public class fjSplitScreenCamera : MonoBehaviour
 						// Rect width and height run past the screen edge here; Unity clips the
 						// viewport, so the view still fills only its half.
 						myCamera.rect = new Rect(0f, 0.5f, 1f, 1f);
-						// With two views stacked, the centre y is a quarter of the screen height,
-						// e.g. 1080 high gives 270, for both slots.
-						screenCenter = new Vector3(Screen.width / 2f, Screen.height / 4f, num);
+						screenCenter = new Vector3(Screen.width / 2f, Screen.height - Screen.height / 4f, num);
 						break;
 					case 2:
 						myCamera.rect = new Rect(0f, 0f, 1f, 0.5f);
@@ -142,6 +140,10 @@ public class fjSplitScreenCamera : MonoBehaviour
 						screenCenter = new Vector3(Screen.width - Screen.width / 4f, Screen.height / 4f, num);
 						break;
 					}
+					if (!overrideDefaultFOV)
+					{
+						myCamera.fieldOfView = (!flag2) ? 45f : 65f;
+					}
 				}
 				else
 				{
@@ -149,7 +151,7 @@ public class fjSplitScreenCamera : MonoBehaviour
 					{
 					case 1:
 						myCamera.rect = new Rect(0f, 0.5f, 1f, 1f);
-						screenCenter = new Vector3(Screen.width / 2f, Screen.height / 4f, num);
+						screenCenter = new Vector3(Screen.width / 2f, Screen.height - Screen.height / 4f, num);
 						if (!overrideDefaultFOV)
 						{
 							myCamera.fieldOfView = (!flag2) ? 35f : 55f;
@@ -172,12 +174,6 @@ public class fjSplitScreenCamera : MonoBehaviour
 						}
 						break;
 					}
-				}
-				// This runs after the per-slot values, so with three cameras the field of view is
-				// always 45, or 65 when wide, and the per-slot values above never take effect.
-				if (!overrideDefaultFOV)
-				{
-					myCamera.fieldOfView = (!flag2) ? 45f : 65f;
 				}
 				break;
 			}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Looks up the parent pad when no target is assigned; it does not forward collisions.
+/// Passes collisions on a part of a pad to the pad, looked up on the parent when no target is assigned.
 /// </summary>
 public class fjSwitchCollisionPassUpwards : MonoBehaviour 
 {
@@ -14,5 +14,7 @@ public class fjSwitchCollisionPassUpwards : MonoBehaviour
 	}
 
 	void OnCollisionEnter( Collision collisionInfo ){
+		if ( target )
+			target.ProcessCollision( collisionInfo.collider );
 	}
 }

@@ -93,6 +93,7 @@ public class fjTurretProjectileLauncher : MonoBehaviour {
 		hostPlacement = (fjFrogPlacement) _data["placement"];
 		
 		isControlled = true;
+		isShooting = true;
 		
 		foreach (Transform x in reticules) x.gameObject.SetActive(true);
 	}
@@ -104,6 +105,7 @@ public class fjTurretProjectileLauncher : MonoBehaviour {
 		foreach (Transform x in reticules) x.gameObject.SetActive(false);
 		
 		isControlled = false;
+		isShooting = false;
 	}
 	
 	//Item functions
@@ -112,8 +114,7 @@ public class fjTurretProjectileLauncher : MonoBehaviour {
 	}
 	
 	public virtual void Update () {
-		// Firing depends on ActivatePlayerControl, not ActivateWeapon, which only sets isShooting
-		// for aiming.
+		// Firing depends on ActivatePlayerControl, which also sets isShooting for aiming.
 		if (!isControlled) return;
 		
 		int pad = frogData.playerNum;

@@ -28,6 +28,7 @@ public class fjVsModeMusic : MonoBehaviour {
 	public void StartSounds()
 	{
 		timeFactor = Time.time;
+		StartCoroutine(StartSoundMooding());
 	}
 	
 	public IEnumerator WaitForStartMusic()
@@ -43,8 +44,7 @@ public class fjVsModeMusic : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Only one loop runs at a time. OnDisable ends it, and StartSoundMooding has to be started
-	/// again afterwards.
+	/// Only one loop runs at a time. StartSounds starts it and OnDisable ends it.
 	/// </summary>
 	public IEnumerator StartSoundMooding()
 	{

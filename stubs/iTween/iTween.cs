@@ -80,7 +80,6 @@ public class iTween : MonoBehaviour
 		{
 			if (!hasBase) { baseScale = transform.localScale; hasBase = true; }
 			if (args["amount"] is Vector3 a) amount = a;
-			else if (args["scale"] is Vector3 s) amount = s;
 			if (args.ContainsKey("x")) amount.x = Number(args["x"]);
 			if (args.ContainsKey("y")) amount.y = Number(args["y"]);
 			if (args.ContainsKey("z")) amount.z = Number(args["z"]);

@@ -64,5 +64,15 @@ namespace UnityEngine
 		public void Pause() { if (playing && !paused) { paused = true; pausedAt = Now; } }
 		public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
+		{
+			var go = new GameObject("One shot audio");
+			go.transform.position = position;
+			AudioSource source = go.AddComponent<AudioSource>();
+			source.clip = clip;
+			source.volume = volume;
+			source.Play();
+			Destroy(go, clip != null ? clip.length : 0f);
+		}
 	}
 }
