@@ -44,6 +44,8 @@ public class fjAvatarFocusTarget : MonoBehaviour {
 	
 	public  void SetOldFocus(){
 		if(hasReturnPoint) overrideTransform = oldFocus;
+		else overrideFocus = false;
+		hasReturnPoint = false;
 	}
 	
 	/// <summary>
@@ -60,6 +62,12 @@ public class fjAvatarFocusTarget : MonoBehaviour {
 	public void LateUpdate()
 	{
 		if( !frogData) return;
+		
+		// A demanded focus wins over everything the frog looks at.
+		if( overrideFocus && overrideTransform){
+			transform.position = overrideTransform.position;
+			return;
+		}
 		
 		// Clears the follow flag when the target object has been destroyed.
 		if( hasFollowTarget && followTargetTransform == null) hasFollowTarget = false;
@@ -90,9 +98,9 @@ public class fjAvatarFocusTarget : MonoBehaviour {
 						Vector3 a = ( - ragdoll.headLimb.transform.position + followTargetTransform.position);
 						float angle = Vector3.Angle(character.transform.forward,a);
 						// The detected object replaces the current target when it is closer to the
-						// character, or when the current target lies within 80 degrees of the
+						// character, or when the current target lies more than 80 degrees off the
 						// character's forward.
-						if( (Vector3.Distance(character.transform.position, (ci.GetDetectedObject().position)) < (Vector3.Distance(character.transform.position,followTargetTransform.position))) || angle < 80f){
+						if( (Vector3.Distance(character.transform.position, (ci.GetDetectedObject().position)) < (Vector3.Distance(character.transform.position,followTargetTransform.position))) || angle > 80f){
 							followTargetTransform = ci.GetDetectedObject().transform;
 							hasFollowTarget = true;
 						}
@@ -115,7 +123,7 @@ public class fjAvatarFocusTarget : MonoBehaviour {
 			if( hasFollowTarget && Vector3.Distance( character.transform.position, followTargetTransform.position) > releaseFocusDistance) hasFollowTarget = false;
 			
 			if( hasFollowTarget) transform.position = followTargetTransform.position;
-			else if(frogData.isNPC) transform.position = ( character.transform.forward * 10 + new Vector3( 0, 2.3f, 0));
+			else if(frogData.isNPC) transform.position = ( character.transform.position + character.transform.forward * 10 + new Vector3( 0, 2.3f, 0));
 			else transform.position = Vector3.Lerp( transform.position, camPosition, Time.deltaTime * 10);
 
 		}

@@ -28,7 +28,7 @@ public class fjCameraMaker : MonoBehaviour
 	{
 		frogData = fd;
 		isShooting = true;
-		reticule.gameObject.SetActive(true);
+		if (reticule) reticule.gameObject.SetActive(true);
 		if (pickUpSound)
 			pickUpSound.Play();
 	}
@@ -41,7 +41,7 @@ public class fjCameraMaker : MonoBehaviour
 	public virtual void  Start()
 	{
 		SetCallBack();
-		reticule.gameObject.SetActive(false);
+		if (reticule) reticule.gameObject.SetActive(false);
 		// Assumes a child fjSeekAimLocation exists; launchPosition and LateUpdate both use it.
 		seek = gameObject.GetComponentInChildren(typeof(fjSeekAimLocation)) as fjSeekAimLocation;
 		launchPosition = seek.transform;
@@ -71,6 +71,7 @@ public class fjCameraMaker : MonoBehaviour
 	public virtual void DropCamera()
 	{
 		isShooting = false;
+		if (reticule) reticule.gameObject.SetActive(false);
 		fjCameraManager.GetInstance().SetIsUsingMovieCamera(afCam, false);
 	}
 	public virtual void  Update()

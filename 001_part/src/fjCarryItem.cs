@@ -163,7 +163,7 @@ public class fjCarryItem : MonoBehaviour
                     if (targetState)
                     {
                         Vector3 lookTowards = anAngleVector;
-                        float angC = Vector3.Angle(transform.up, lookTowards);
+                        float angC = Vector3.Angle(transform.forward, lookTowards);
                         Vector3 rotforce = Vector3.Cross(transform.forward, lookTowards);
                         rigidbody.AddTorque(rotforce * angC * angleForce);
                     }
@@ -253,7 +253,7 @@ public class fjCarryItem : MonoBehaviour
                 character.ConvertEnergyToRagdoll();
             return;
         }
-        if (mag > 15)
+        if (mag > maxMag)
             character.ConvertEnergyToRagdoll();
     }
     public virtual void DeActivateCallBacks()

@@ -55,6 +55,7 @@ public class fjCharacterInteraction : MonoBehaviour
             frogData = fjFrogData.ScanUpwardForFrogData(transform);
         if (characterController == null)
             characterController = frogData.GetCharacter();
+        frogScale = frogData.frogScale;
     }
 
     public virtual bool SensesObject()
@@ -78,8 +79,6 @@ public class fjCharacterInteraction : MonoBehaviour
         inputState.drop = fjButtonControls.GetInstance().GetAction4Down(playerNum);
         inputState.pickup = fjButtonControls.GetInstance().GetAction4Down(playerNum);
 
-        // Input state is still refreshed before these early returns, so LateUpdate sees the same
-        // drop press.
         if (frogData.use2DControls) return;
         if (BodyMovementManager.GetInstance().IsFrozen()) return;
         
@@ -167,7 +166,7 @@ public class fjCharacterInteraction : MonoBehaviour
 
     public virtual void DropAllObjects()
     {
-        if (frogItem)
+        if (frogItem && isHolding)
             frogItem.DropObject();
         
         LoseHat();
@@ -178,8 +177,7 @@ public class fjCharacterInteraction : MonoBehaviour
     {
         if (!frogData.objectInteractionEnabled) return;
         
-        // The drop button also sheds the hat every frame it is pressed, whether or not an item was
-        // dropped.
+        // A drop press that no pickup or trigger consumed sheds the hat.
         if (inputState.drop)
             LoseHat();
     }
@@ -422,6 +420,7 @@ public class fjCharacterInteraction : MonoBehaviour
             AttachObject();
             // Consumed so no other handler acts on the same press this frame.
             inputState.pickup = false;
+            inputState.drop = false;
             return isHolding;
         }
 
@@ -436,6 +435,7 @@ public class fjCharacterInteraction : MonoBehaviour
             // The receiver gets a Hash with the frog's data under key "frog".
             pendingTrigger.SendMessage("ActivateInteraction", new Hash {{"frog", frogData}});
             inputState.pickup = false;
+            inputState.drop = false;
             
             return true;
         }
@@ -453,9 +453,14 @@ public class fjCharacterInteraction : MonoBehaviour
         characterController.InvincibleLayer();
         // The blast centre is one radius behind the frog so the sphere covers its front.
         Vector3 position = characterController.transform.position - characterController.transform.forward * radius;
-        StartCoroutine(fjPhysicsToolBox.GetInstance().ImpactExplosion(position, characterController.transform.forward, 
-            radius, reach, strength, 0.2f, 0f, punchableLayers));
-        // Restores the frog after the impact has been started.
+        StartCoroutine(AvatarAfterImpact(fjPhysicsToolBox.GetInstance().ImpactExplosion(position, characterController.transform.forward, 
+            radius, reach, strength, 0.2f, 0f, punchableLayers)));
+    }
+
+    // Restores the frog once the impact's sweep has run.
+    public virtual System.Collections.IEnumerator AvatarAfterImpact(System.Collections.IEnumerator impact)
+    {
+        yield return StartCoroutine(impact);
         characterController.Avatar();
     }
 

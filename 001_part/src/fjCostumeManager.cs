@@ -102,7 +102,7 @@ public class fjCostumeManager : MonoBehaviour
 					Hashtable c = arrayCostume[j] as Hashtable;
 					if(c.ContainsKey("Special_outfit"))
 					{
-						c["Special_outfit"] = overrideOutfit;
+						c["Special_outfit"] = new Hash{{"enum", overrideOutfit}};
 						arrayCostume[j] = c;
 					}
 				}
@@ -226,9 +226,10 @@ public class fjCostumeManager : MonoBehaviour
 
 					c01 = substance.GetProceduralColor(op.name);
 					Color c02 = c01;
+					ArrayList cl = ((Hashtable)data[op.name])["color"] as ArrayList;
 					for(int j = 0; j < numComponentsC; j++)
 					{
-						c01[j] = Single.Parse(data[op.name].ToString());
+						c01[j] = Single.Parse(cl[j].ToString());
 					}
 					
 					if(c01 != c02)
@@ -272,7 +273,7 @@ public class fjCostumeManager : MonoBehaviour
 
 	/// <summary>
 	/// Builds a JSON array with one {name: value} object per procedural property; vectors nest as
-	/// {"vector": [...]} and enums as {"enum": optionName}.
+	/// {"vector": [...]}, colours as {"color": [...]} and enums as {"enum": optionName}.
 	/// </summary>
 	public virtual string CostumeToJson(ProceduralMaterial substance)
 	{		
@@ -323,8 +324,11 @@ public class fjCostumeManager : MonoBehaviour
 				int numComponentsC = op.type == ProceduralPropertyType.Color3 ? 3 : 4;
 
 				c01 = substance.GetProceduralColor(op.name);
+				ArrayList op2 = new ArrayList();
+				for(int j = 0; j < numComponentsC; j++)
+					op2.Add(c01[j]);
 
-				members.Add(new Hash(){{op.name, c01}});
+				members.Add(new Hash(){{op.name, new Hash{{"color", op2}}}});
 
 				break;
 				

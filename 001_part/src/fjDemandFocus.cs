@@ -40,12 +40,17 @@ public class fjDemandFocus : MonoBehaviour
         int length = targets.Length;
         while (index < length)
         {
+            targets[index].StartOverride(this.transform);
             index++;
         }
     }
 
     public virtual void EndFocus()
     {
+        foreach (fjAvatarFocusTarget target in (fjAvatarFocusTarget[]) UnityEngine.Object.FindObjectsOfType(typeof(fjAvatarFocusTarget)))
+        {
+            target.overrideFocus = false;
+        }
     }
 
     public virtual void Main()

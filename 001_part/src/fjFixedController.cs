@@ -67,8 +67,7 @@ public class fjFixedController : MonoBehaviour
 	{
 		fjFrogData fjFrogData = (fjFrogData)RuntimeServices.Coerce(_data["frog"], typeof(fjFrogData));
 		hostPlacement = (fjFrogPlacement)RuntimeServices.Coerce(_data["placement"], typeof(fjFrogPlacement));
-		// Unlike the telescope, this leaves isControlled set, so input keeps being read after the
-		// hold is released.
+		DeactivateControls();
 		StartCoroutine_Auto(hostPlacement.ReleaseHold());
 	}
 

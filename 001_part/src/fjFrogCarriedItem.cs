@@ -147,7 +147,9 @@ public class fjFrogCarriedItem : MonoBehaviour
 		handScanner = character.GetHandScanner();
 		targetRagdoll = frogData.GetRagdoll();
 		characterInteraction = character.GetCharacterInteraction();
-		
+		frogScale = frogData.frogScale;
+		fjHoldItemAnimationController swing = GetComponent<fjHoldItemAnimationController>();
+		if(swing) swing.SetTargetFrog(character);
 	}
 	
 	//start tracking this object with a frog
@@ -315,6 +317,9 @@ public class fjFrogCarriedItem : MonoBehaviour
 		FixedJoint fj = null;
 		//retract items for ragdall mode
 		
+		if(!isHeld)
+		return;
+		
 		if(holdType ==  fjHoldType.WEAR )
 		{
 			AttachToHead();
@@ -340,8 +345,6 @@ public class fjFrogCarriedItem : MonoBehaviour
 						AttachToBumper();
 				}
 			}
-			// Collision with the ragdoll is switched off again even if no joint was found to
-			// rebuild.
 			targetRagdoll.SetCollisionWithRagdollStatus(rigidbody,false);
 		}
 		
@@ -471,7 +474,7 @@ public class fjFrogCarriedItem : MonoBehaviour
 		// Reordering could place the item against a stale bumper pose.
 		yield return new WaitForFixedUpdate();
 		
-		transform.rotation = holdingTransform.rotation * connectivity.connectionPointTransform.localRotation;		
+		transform.rotation = holdingTransform.rotation * Quaternion.Inverse(connectivity.connectionPointTransform.localRotation);		
 		// Shift the item so that its connection point, not its pivot, lands on the holder.
 		transform.position = holdingTransform.position + transform.position - connectivity.connectionPointTransform.position;
 		rigidbody.position = transform.position; 
@@ -537,10 +540,9 @@ public class fjFrogCarriedItem : MonoBehaviour
 			// Clamp the reach at 0.8 times frog scale. With scale 1 and width 2, 0.35+0.7=1.05
 			// becomes 0.8.
 			midFectPercent = (midFectPercent <= 0.8f * frogScale ) ? midFectPercent : 0.8f*frogScale;
-			// Bumper displacement is negative for smaller items. The test uses 5% of mass but the
-			// result is 2.5%, so mass 10 gives -0.25. The result is capped at -0.75 times frog
-			// scale once 5% of mass reaches that cap.
-			bumperDisplace = (-(origionalMass) * 0.05f) >= -(0.75f * frogScale) ? (-(origionalMass) * 0.025f) : -0.75f * frogScale;
+			// Bumper displacement is negative for smaller items: 2.5% of mass, so mass 10 gives
+			// -0.25, capped at -0.75 times frog scale.
+			bumperDisplace = (-(origionalMass) * 0.025f) >= -(0.75f * frogScale) ? (-(origionalMass) * 0.025f) : -0.75f * frogScale;
 			if(objectSize > maxFrontCarry *frogScale)
 			{
 				// Width above maxFrontCarry tilts the item less and pushes it forward. At width 2,
@@ -557,7 +559,7 @@ public class fjFrogCarriedItem : MonoBehaviour
 		{
 			// Full carries use the positive mirror of the same formula, which is then halved. Mass
 			// 100 gives 0.75 capped, then 0.375.
-			bumperDisplace = ((origionalMass) * 0.05f) <= 0.75f * frogScale ? ((origionalMass) * 0.025f) : 0.75f * frogScale;
+			bumperDisplace = ((origionalMass) * 0.025f) <= 0.75f * frogScale ? ((origionalMass) * 0.025f) : 0.75f * frogScale;
 			bumperDisplace *= 0.5f;
 			backupMultiplier = 0.6f*frogScale;
 			midFectPercent = 0.8f*frogScale;

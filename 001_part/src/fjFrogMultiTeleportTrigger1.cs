@@ -19,7 +19,7 @@ public class fjFrogMultiTeleportTrigger1 : MonoBehaviour
 		// started.
 		if(!inUse)
 		{
-			if(fjScan.IsPlayerFrog(other.gameObject))
+			if(fjScan.IsPlayerFrog(other.gameObject) || (allowNPCAccess && fjScan.IsNPCFrog(other.gameObject)))
 			{
 				inUse = true;
 				fjFrogData data = fjScan.GetFrogData(other.gameObject);

@@ -56,8 +56,12 @@ public class fjHoldItemAnimationController : MonoBehaviour {
 	//update is used to detect for attacks
 	public virtual void Update() {
 
+			// Only the holding frog's player swings it.
+			if(!targetFrog)
+			return;
+			
 			//check for button pressed, do it here so the button goes away when this object does
-			bool actionDown = fjButtonControls.GetInstance().GetAction3Down(1);
+			bool actionDown = fjButtonControls.GetInstance().GetAction3Down(targetFrog.frogData.playerNum);
 			
 			// The keyboard or mouse Fire1 button is only checked when the controller button was
 			// not pressed.

@@ -217,6 +217,10 @@ public class fjMissile : MonoBehaviour {
 		myLocation.RotateAround(myLocation.position, myLocation.up, 0f);
 		myLocation.RotateAround(myLocation.position, myLocation.right, 0f);
 		
+		// Heat seeking turns the flight toward a target found ahead.
+		CheckDirection();
+		flightVector = nextFlightVector;
+		myLocation.rotation = Quaternion.LookRotation(flightVector);
 	}
 				
 	public virtual void Move (Vector3 deltaPosition, Quaternion deltaRotation, Vector3 inputVector) {
@@ -244,6 +248,10 @@ public class fjMissile : MonoBehaviour {
 		if (isDestroyed) return;
 		isDestroyed = true;
 		Destroy(gameObject);
+	}
+	
+	public virtual void OnDestroy () {
+		if (myLocation) Destroy(myLocation.gameObject);
 	}
 	
 	/// <summary>

@@ -22,8 +22,8 @@ public class fjScopeCameraController : MonoBehaviour
         {
             this.replaceCam = (fjAmazingFrogCamera) this.gameObject.GetComponent(typeof(fjAmazingFrogCamera));
         }
-        // The scope camera starts disabled and renders only after ActivateScope sets it as an
-        // override.
+        // The scope camera starts disabled and renders only after ActivatePlayerControl's
+        // ActivateScope sets it as an override.
         this.replaceCam.SetCameraEnabled(false);
     }
 
@@ -37,6 +37,16 @@ public class fjScopeCameraController : MonoBehaviour
     public virtual void ActivateScope(fjFrogData frogData)
     {
         this.replaceCam.SetAsCameraOverride(frogData);
+    }
+
+    public virtual void ActivatePlayerControl(Hashtable _data)
+    {
+        if (PlayerPrefs.GetInt("useOculus", 0) == 1)
+        {
+            return;
+        }
+        this.ActivateScope((fjFrogData) _data["frog"]);
+        this.isControlled = true;
     }
 
     public virtual void DeactivatePlayerControl(Hashtable _data)

@@ -86,7 +86,7 @@ public class fjTorqueController : MonoBehaviour {
                 // A jump adds upward force of jumpForce×1000 over 0.3 s; the press is read only on
                 // the frame the button goes down.
                 StartCoroutine(fjPhysicsToolBox.GetInstance().StartAddingForcePosition(ball, jumpForce * 1000f, 0.3f, new Vector3(0, 1, 0),
-                    ball.transform.TransformPoint(transform.position)));
+                    ball.worldCenterOfMass));
             }
         }
     }

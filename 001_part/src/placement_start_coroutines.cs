@@ -50,6 +50,7 @@ public class fjFrogPlacement : MonoBehaviour
 
 	protected bool cancelNextAction = false;
 	protected bool forceLimp=false;
+	protected bool releasing=false;
 
 	//=========================================================================================
 	public virtual bool CanForceExit()
@@ -165,9 +166,10 @@ public class fjFrogPlacement : MonoBehaviour
 			// attempt to go to next location
 			if(nextPlacement != null)
 			{
-				// occupied is cleared before handing over so this teleporter can be used again at
-				// once.
+				// occupied is cleared and the frog unlocked before handing over, so this teleporter
+				// can be used again at once and the next spot can take the frog.
 				occupied = false;
+				frogData.ReleaseHold(exitStyle);
 				nextPlacement.EnterHold(frogData);
 			}
 			else
@@ -197,9 +199,13 @@ public class fjFrogPlacement : MonoBehaviour
 		// wait for press Y, then release
 		if(useExitKey)
 		{
-			// The exit key path releases even if the wait was cancelled.
 			_frogData.GetCharacter().ForceLocation(transform);
 				yield return StartCoroutine(WaitForPressY(frogData));
+				if(cancelNextAction==true)
+				{
+					cancelNextAction=false;
+					yield break;
+				}
 				Release();
 				yield break; 
 		}
@@ -262,6 +268,12 @@ public class fjFrogPlacement : MonoBehaviour
 		if(occupied)
 		{
 			occupied = false;
+			// A release already under way has freed the frog; only its cooldown is cut short.
+			if(releasing)
+			{
+				releasing = false;
+				return;
+			}
 			AudioSource myAudio;
 			foreach(GameObject go in objectsToActivate)
 				if(go)
@@ -269,6 +281,11 @@ public class fjFrogPlacement : MonoBehaviour
 			if(frogData != null)
 			{
 				Debug.Log("drop me");
+				if(followCamera)
+				{
+					followCamera.RevertCamera();
+					followCamera = null;
+				}
 				if(!frogData.HasBeenKilled())
 				{
 					frogData.ReleaseHold(exitStyle);
@@ -292,6 +309,7 @@ public class fjFrogPlacement : MonoBehaviour
 	//=========================================================================================
 	public virtual void ReleaseLimp()
 	{
+		forceLimp = true;
 		foreach(GameObject go in objectsToActivate)
 			if(go)
 				go.SendMessage("DeactivatePlayerControl",new Hashtable(){{"frog",frogData},{"placement",gameObject.GetComponent<fjFrogPlacement>()}},SendMessageOptions.DontRequireReceiver);		
@@ -305,17 +323,24 @@ public class fjFrogPlacement : MonoBehaviour
 	public virtual IEnumerator ReleaseHold()
 	{
 		// Guards against double release.
-		if(!occupied)
+		if(!occupied || releasing)
 			yield break;
+		releasing = true;
 		if(frogData != null)
 		{
 			CancelWaitRelease();
 			Debug.Log("drop me");
+			if(followCamera)
+			{
+				followCamera.RevertCamera();
+				followCamera = null;
+			}
 
 			if(forceLimp)
 			{
 				limpStyle.exitPlacementStyle=ExitPlacementStyle.LIMP;
 				frogData.ReleaseHold(limpStyle);
+				forceLimp = false;
 			}
 			else
 				frogData.ReleaseHold(exitStyle);
@@ -337,6 +362,7 @@ public class fjFrogPlacement : MonoBehaviour
 		cancelNextAction = false;
 		// The spot only becomes free again here, after the cooldown.
 		occupied = false;
+		releasing = false;
 	}
 
 	//=========================================================================================

@@ -104,7 +104,8 @@ namespace UnityEngine
 				if (t2 < tmax) tmax = t2;
 				if (tmin > tmax) return false;
 			}
-			if (axis < 0) return false;
+			// a sweep that starts inside the grown box (near a corner) still advances below
+			if (axis < 0 && extra <= 0f) return false;
 			if (extra > 0f)
 			{
 				// the grown box has sharp corners: advance until the sphere really touches the box
@@ -117,6 +118,7 @@ namespace UnityEngine
 					if (tmin > max) return false;
 				}
 			}
+			if (axis < 0) return false;
 			Vector3 ln = Vector3.zero; ln[axis] = sign;
 			normal = rot * ln;
 			t = tmin;
