@@ -144,9 +144,7 @@ public class fjBlimpController : MonoBehaviour {
 		
 		if(boatBody){
 			
-			// Seats are only scanned when the body's active state disagrees with vEnabled, so
-			// controlled stays false otherwise.
-			if(boatBody.gameObject.activeInHierarchy!=vEnabled){
+			if(boatBody.gameObject.activeInHierarchy==vEnabled){
 				controlled=false;
 				
 				if(boatBody.gameObject.activeInHierarchy==constantTrue){

@@ -274,13 +274,10 @@ public class fjBoatController : MonoBehaviour {
 			
 			defaultIdle=false;
 			
-			boatMotorSound.pitch=Mathf.Lerp(boatMotorSound.pitch,enginePitchMin,Time.deltaTime*5);
 		}else if(hasReverse && tUpReverse>0.05f){
 			
 			boatMotorSound.volume=Mathf.Lerp(boatMotorSound.volume,tUpReverse*0.3f,Time.deltaTime*1);
 			defaultIdle=false;
-			
-			boatMotorSound.pitch=Mathf.Lerp(boatMotorSound.pitch,enginePitchMin,Time.deltaTime*5);
 			
 		}  
 		//else fade to default

@@ -17,16 +17,15 @@ public class fjBoatDummyActivation : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Only logs a warning when a live player interacts and boatDummy is null; there is no other
-	/// effect.
+	/// A live player activates the parked boat; without a boatDummy only a warning is logged.
 	/// </summary>
 	public void ActivateInteraction(Hashtable _data){
 		if(_data.Contains("frog")){
 			fjFrogData d=_data["frog"] as fjFrogData;
 			if(!d.GetIsDoneFor() && !d.HasBeenKilled()){
 				
-				if(boatDummy!=null)return;
-				Debug.Log("WARNING NO PLACEMENT ASSIGNED");
+				if(boatDummy!=null)boatDummy.ActivateBoat();
+				else Debug.Log("WARNING NO PLACEMENT ASSIGNED");
 				
 			}
 		}

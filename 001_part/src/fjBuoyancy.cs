@@ -105,10 +105,8 @@ public class fjBuoyancy : MonoBehaviour
 		{
 			targetCollider = base.gameObject.AddComponent<MeshCollider>();
 			Debug.Log("fjBuoyancy:: meshcollider created");
-			// Only a collider added here counts as a mesh collider, so the concave path runs only
-			// then.
-			isMeshCollider = GetComponent<MeshCollider>() != null;
 		}
+		isMeshCollider = targetCollider is MeshCollider;
 		Bounds bounds = targetCollider.bounds;
 		// Half height is the smallest bounds side over twice the slice count. For example, bounds
 		// 4×2×6 with 2 slices give 2 / 4 = 0.5.
@@ -161,7 +159,7 @@ public class fjBuoyancy : MonoBehaviour
 		List<Vector3> list = new List<Vector3>(slicesPerAxis * slicesPerAxis * slicesPerAxis);
 		if (concave)
 		{
-			MeshCollider component = GetComponent<MeshCollider>();
+			MeshCollider component = targetCollider as MeshCollider;
 			bool convex = component.convex;
 			// Convex is switched off so raycasts test the real mesh. The previous setting is
 			// restored at the end.

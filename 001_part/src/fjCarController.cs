@@ -159,7 +159,7 @@ public class fjCarController : MonoBehaviour
 		Vector3 oldCoM =  Car.rigidbody.centerOfMass;
 		foreach(MeshCollider up in  carDamage.DeformColliders)
 		{
-			if(up && returnDummy.matchDeformColliders.Length > i)
+			if(up && returnDummy.matchDeformColliders.Length > i && returnDummy.matchDeformColliders[i])
 			{
 				Mesh newMesh = new Mesh();
 				newMesh.vertices =  returnDummy.matchDeformColliders[i].sharedMesh.vertices;

@@ -115,6 +115,7 @@ public class fjCarDummyBody : MonoBehaviour {
 	public virtual void  SetParked()
 	{
 		PlayOneTime2D(exitCarSound, 1.5f,1.0f);
+		dummyBody.detectCollisions = true;
 	}
 	
 	public virtual Material GetCarSkin()
@@ -123,15 +124,16 @@ public class fjCarDummyBody : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// A preset id is kept. Only the -1 value is replaced by a random index. An empty
-	/// materialOptions array makes the indexing fail.
+	/// An id of -1 or an out-of-range id is replaced by a random index. An empty materialOptions
+	/// array makes the indexing fail.
 	/// </summary>
 	public virtual void SelectMaterial()
 	{
 		int selMatId = Random.Range(0, materialOptions.Length);
 		
 		if(selectedMaterialId == -1) 
-			selectedMaterialId = selectedMaterialId >= 0 && selectedMaterialId < materialOptions.Length ? selectedMaterialId : selMatId;
+			selectedMaterialId = selMatId;
+		else selectedMaterialId = selectedMaterialId >= 0 && selectedMaterialId < materialOptions.Length ? selectedMaterialId : selMatId;
 		
 		carSkin = materialOptions[selectedMaterialId];
 	}

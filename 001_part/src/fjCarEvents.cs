@@ -14,5 +14,6 @@ public class fjCarEvents : MonoBehaviour {
 	}
 	
 	public virtual void HitExplosion(){
+		target.Explode();
 	}
 }

@@ -7,6 +7,7 @@ public class fjCarExplosion : MonoBehaviour {
 	
 	public virtual void HitExplosion()
 	{
+		parentObject.Explode();
 	}
 		
 }

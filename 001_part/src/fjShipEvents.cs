@@ -1,7 +1,7 @@
 [System.Serializable]
 public class fjShipEvents : UnityEngine.MonoBehaviour
 {
-	public fjCarController target;
+	public fjSpaceShipController target;
 	
 	protected int shotCount;
 	
@@ -11,7 +11,7 @@ public class fjShipEvents : UnityEngine.MonoBehaviour
 	
 	public virtual void HitByBullet()
 	{
-		UnityEngine.Debug.Log("hitbybullet fjCarEvents");
+		UnityEngine.Debug.Log("hitbybullet fjShipEvents");
 		this.shotCount++;
 		// Every hit is forwarded; the count only grows.
 		if (this.shotCount > 0)

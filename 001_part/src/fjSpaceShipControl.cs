@@ -100,7 +100,7 @@ public class fjSpaceShipControl : UnityEngine.MonoBehaviour
 				this.DefaultWarning();
 			}
 			isWarning = !isWarning;
-			yield return new UnityEngine.WaitForSeconds((float)((!isWarning) ? 1 : 2));
+			yield return new UnityEngine.WaitForSeconds((float)((isWarning) ? 1 : 2));
 		}
 	}
 	

@@ -268,9 +268,7 @@ public class fjSpaceShipController : MonoBehaviour {
 
         ship.input.pitch = -leftV;
         ship.input.yaw = leftH;
-        // Thrust mixes both triggers, mostly left: the right trigger value is negated and weighted
-        // 0.1, the left weighted 0.9.
-        ship.input.acceleration = rightT * 0.1f + leftT * 0.9f;
+        ship.input.acceleration = acc - dec;
     }
 
     public virtual void OnSerializeNetworkView(BitStream stream, NetworkMessageInfo info) {
