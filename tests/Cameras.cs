@@ -3,18 +3,8 @@ using UnityEngine;
 using Xunit;
 
 // The camera manager, the follow camera and the scene settings (C1 C2 S4).
-public class Cameras
+public class Cameras : FrogScene
 {
-	readonly InputDevice pad;
-
-	public Cameras()
-	{
-		EngineHost.Reset();
-		FrogPrefabs.Register();
-		FrogPrefabs.Ground();
-		pad = EngineHost.PlugPad();
-	}
-
 	static fjCameraManager Manager(Camera defaultCamera)
 	{
 		GameObject go = new GameObject("fjSceneManager");

@@ -3,26 +3,8 @@ using UnityEngine;
 using Xunit;
 
 // The frog: life, movement, ragdoll, NPCs (F1 F2 F3 F4).
-public class Frog
+public class Frog : FrogScene
 {
-	readonly InputDevice pad;
-
-	public Frog()
-	{
-		EngineHost.Reset();
-		FrogPrefabs.Register();
-		FrogPrefabs.Ground();
-		pad = EngineHost.PlugPad();
-	}
-
-	void Press(InputControl control)
-	{
-		control.SetValue(1f);
-		EngineHost.Step();
-		control.SetValue(0f);
-		EngineHost.Step();
-	}
-
 	[Fact]
 	public void F1_FrogLife_spawns_dies_and_respawns_registered()
 	{

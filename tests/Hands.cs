@@ -4,26 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // Hands: pick up, carry, throw, wear, interact, weapons, look targets (F5 F6 F7 F8).
-public class Hands
+public class Hands : FrogScene
 {
-	readonly InputDevice pad;
-
-	public Hands()
-	{
-		EngineHost.Reset();
-		FrogPrefabs.Register();
-		FrogPrefabs.Ground();
-		pad = EngineHost.PlugPad();
-	}
-
-	void Press(InputControl control)
-	{
-		control.SetValue(1f);
-		EngineHost.Step();
-		control.SetValue(0f);
-		EngineHost.Step();
-	}
-
 	static Rigidbody Box(string name, Vector3 position, float mass)
 	{
 		GameObject go = new GameObject(name, typeof(Rigidbody), typeof(BoxCollider));

@@ -4,26 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // Seats and what they drive: seats, seat cameras, wardrobe, spawner, props (F9 C6 D1 D2 D3).
-public class Seats
+public class Seats : FrogScene
 {
-	readonly InputDevice pad;
-
-	public Seats()
-	{
-		EngineHost.Reset();
-		FrogPrefabs.Register();
-		FrogPrefabs.Ground();
-		pad = EngineHost.PlugPad();
-	}
-
-	void Press(InputControl control)
-	{
-		control.SetValue(1f);
-		EngineHost.Step();
-		control.SetValue(0f);
-		EngineHost.Step();
-	}
-
 	static void NoExceptions()
 	{
 		Assert.True(EngineHost.exceptions.Count == 0, string.Join("\n", EngineHost.exceptions));

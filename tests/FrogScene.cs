@@ -1,0 +1,25 @@
+using InControl;
+using UnityEngine;
+
+// A fresh world with the frog's prefabs, a ground and one pad, for the tests of frog jobs.
+public abstract class FrogScene
+{
+	protected readonly InputDevice pad;
+
+	protected FrogScene()
+	{
+		EngineHost.Reset();
+		FrogPrefabs.Register();
+		FrogPrefabs.Ground();
+		pad = EngineHost.PlugPad();
+	}
+
+	// Presses a button for one frame.
+	protected void Press(InputControl control)
+	{
+		control.SetValue(1f);
+		EngineHost.Step();
+		control.SetValue(0f);
+		EngineHost.Step();
+	}
+}
