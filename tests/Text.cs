@@ -254,19 +254,25 @@ public class Text
 		return Make<fjAutoTrail>("Mover", null, a => { a.trailObject = ribbon; a.trailWidth = 1f; });
 	}
 
-	static float Width(Vector3[] v, SegmentDefinition s) { return Vector3.Distance(v[s.A], v[s.B]); }
-
-	[Fact]
-	public void T5_Ribbon_follows_the_moving_object_and_tapers()
+	// Moves the trail's object 12 steps forward and returns the ribbon it drew.
+	static fjLazerTrail MoveTrail(fjAutoTrail mover)
 	{
-		fjAutoTrail mover = Mover();
 		EngineHost.Step();
 		for (int i = 0; i < 12; i++)
 		{
 			mover.transform.position += new Vector3(0f, 0f, 1f);
 			EngineHost.Step();
 		}
-		fjLazerTrail trail = UnityEngine.Object.FindObjectsOfType<fjLazerTrail>().Single(t => t.GetComponent<MeshFilter>());
+		return UnityEngine.Object.FindObjectsOfType<fjLazerTrail>().Single(t => t.GetComponent<MeshFilter>());
+	}
+
+	static float Width(Vector3[] v, SegmentDefinition s) { return Vector3.Distance(v[s.A], v[s.B]); }
+
+	[Fact]
+	public void T5_Ribbon_follows_the_moving_object_and_tapers()
+	{
+		fjAutoTrail mover = Mover();
+		fjLazerTrail trail = MoveTrail(mover);
 		Vector3[] v = Verts(trail);
 		Assert.Contains(mover.transform.position + new Vector3(0.5f, 0f, 0f), v);
 		float[] widths = trail.segments.Select(s => Width(v, s)).ToArray();
@@ -280,13 +286,7 @@ public class Text
 	public void Ended_trail_pulls_in_before_it_goes()
 	{
 		fjAutoTrail mover = Mover();
-		EngineHost.Step();
-		for (int i = 0; i < 12; i++)
-		{
-			mover.transform.position += new Vector3(0f, 0f, 1f);
-			EngineHost.Step();
-		}
-		fjLazerTrail trail = UnityEngine.Object.FindObjectsOfType<fjLazerTrail>().Single(t => t.GetComponent<MeshFilter>());
+		fjLazerTrail trail = MoveTrail(mover);
 		mover.StartCoroutine(mover.End());
 		EngineHost.Steps(12);
 		Vector3[] v = Verts(trail);

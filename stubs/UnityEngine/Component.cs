@@ -99,7 +99,6 @@ namespace UnityEngine
 		internal string methodName;
 		internal bool done;
 		internal Coroutine waitingOn;
-		internal object wait;
 	}
 	public sealed class WaitForSeconds : YieldInstruction
 	{

@@ -274,7 +274,6 @@ namespace UnityEngine
 			foreach (Component c in go.components.ToArray())
 			{
 				if (!(c is MonoBehaviour) || !c.IsAlive || Methods(c.GetType(), name).Length == 0) continue;
-				MethodInfo[] ms = Methods(c.GetType(), name);
 				received = true;
 				object result = Invoke(c, name, value, true);
 				if (result is IEnumerator e) StartCoroutine((MonoBehaviour)c, e, name);
@@ -489,7 +488,6 @@ namespace UnityEngine
 
 		static void CopyFields(object from, object to, Dictionary<object, object> map)
 		{
-			bool engineType = from.GetType().Assembly == typeof(Object).Assembly;
 			for (Type t = from.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
