@@ -498,6 +498,21 @@ namespace UnityEngine
 				}
 		}
 
+		/// <summary>As Unity's serializer does: a serialized field of a [Serializable] class, an array or a List on a game component is never null.</summary>
+		internal static void FillSerialized(Component c)
+		{
+			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					Type ft = f.FieldType;
+					if (!(f.IsPublic && !f.IsNotSerialized || f.IsDefined(typeof(SerializeField), true)) || f.IsInitOnly || f.GetValue(c) != null) continue;
+					if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)
+						|| ft.IsClass && ft.IsSerializable && !ft.IsAbstract && ft.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+						f.SetValue(c, Activator.CreateInstance(ft));
+				}
+		}
+
 		static object MapValue(object value, Dictionary<object, object> map)
 		{
 			if (value == null) return null;

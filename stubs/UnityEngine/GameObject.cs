@@ -70,6 +70,7 @@ namespace UnityEngine
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				if (req.type != null && GetComponent(req.type) == null) AddComponent(req.type);
 			Component c = (Component)Activator.CreateInstance(type);
+			EngineHost.FillSerialized(c);
 			Attach(c);
 			EngineHost.ComponentAdded(c);
 			return c;

@@ -69,6 +69,8 @@ namespace UnityEngine
 				if (own == null) continue;
 				Rigidbody other = j.connected != null && PhysicsWorld.Live(j.connected) ? j.connected : null;
 				if (!j.bound || j.boundTo != (object)other) j.Bind(own, other);
+				// a sleeping body wakes when the body it is joined to has moved it off the joint
+				if (own.asleep && other != null && (other.transform.TransformPoint(j.connectedAnchor) - own.transform.TransformPoint(j.anchor)).sqrMagnitude > 1e-6f) own.WakeUp();
 				float ia = Inverse(own), ib = Inverse(other);
 				if (ia + ib <= 0f) { j.lastForce = j.lastTorque = Vector3.zero; continue; }
 				if (own.asleep && other != null && !other.asleep && ib > 0f) own.WakeUp();

@@ -91,14 +91,20 @@ namespace UnityEngine
 			bodies.RemoveAll(Dead); joints.RemoveAll(Dead); constantForces.RemoveAll(Dead);
 			Joint.BindAll(joints.ToArray());
 			foreach (Rigidbody rb in bodies.ToArray()) rb.Fresh();
-			foreach (Rigidbody rb in bodies.ToArray()) if (Live(rb)) Integrate(rb, dt);
+			// parents first; a dynamic body keeps its own world pose when a body above it moves
+			Rigidbody[] live = bodies.Where(Live).OrderBy(rb => Depth(rb.transform)).ToArray();
+			var poses = live.Select(rb => (rb.transform.position, rb.transform.rotation)).ToArray();
+			for (int i = 0; i < live.Length; i++) Integrate(live[i], poses[i].position, poses[i].rotation, dt);
 			Joint.SolveAll(joints.ToArray(), dt);
 			Contacts(dt);
 		}
 
-		static void Integrate(Rigidbody rb, float dt)
+		static int Depth(Transform t) { int d = 0; for (; t.parentTransform != null; t = t.parentTransform) d++; return d; }
+
+		static void Integrate(Rigidbody rb, Vector3 startPos, Quaternion startRot, float dt)
 		{
 			Transform t = rb.transform;
+			if (!rb.kinematic) { t.rotation = startRot; t.position = startPos; }
 			if (rb.hasMovePos) { t.position = rb.movePos; rb.hasMovePos = false; }
 			if (rb.hasMoveRot) { t.rotation = rb.moveRot; rb.hasMoveRot = false; }
 			if (rb.kinematic) { rb.pendingDv = rb.pendingDw = Vector3.zero; return; }

@@ -34,8 +34,8 @@ namespace UnityEngine
 			calmSteps = 0;
 		}
 
-		public Vector3 velocity { get { Fresh(); return vel; } set { Fresh(); vel = value; if (value.sqrMagnitude > 0f) WakeUp(); } }
-		public Vector3 angularVelocity { get { Fresh(); return angVel; } set { Fresh(); angVel = value; if (value.sqrMagnitude > 0f) WakeUp(); } }
+		public Vector3 velocity { get { Fresh(); return vel; } set { Fresh(); if (kinematic) return; vel = value; if (value.sqrMagnitude > 0f) WakeUp(); } }
+		public Vector3 angularVelocity { get { Fresh(); return angVel; } set { Fresh(); if (kinematic) return; angVel = value; if (value.sqrMagnitude > 0f) WakeUp(); } }
 		public bool isKinematic { get { return kinematic; } set { if (kinematic != value) { kinematic = value; WakeUp(); } } }
 		public bool detectCollisions { get { return detect; } set { detect = value; WakeUp(); } }
 		public bool freezeRotation
@@ -69,7 +69,7 @@ namespace UnityEngine
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			Fresh();
-			if (kinematic) return;
+			if (kinematic || force == Vector3.zero) return;
 			pendingDv += Change(force, mode);
 			WakeUp();
 		}
@@ -80,7 +80,7 @@ namespace UnityEngine
 		public void AddTorque(Vector3 torque, ForceMode mode)
 		{
 			Fresh();
-			if (kinematic) return;
+			if (kinematic || torque == Vector3.zero) return;
 			// Force and Impulse divide by the inertia; Acceleration and VelocityChange ignore it.
 			Vector3 inertia = PhysicsWorld.Inertia(this);
 			float dt = mode == ForceMode.Force || mode == ForceMode.Acceleration ? Time.fixedDeltaTime : 1f;
