@@ -97,11 +97,11 @@ public class CamerasAndStrands
 		Assert.Equal(CameraClearFlags.SolidColor, cam.clearFlags);
 		Assert.NotEqual(0, cam.cullingMask & 1 << LayerMask.NameToLayer("Water"));
 
-		// At the top level the far camera draws to 12000; before each render the flare is moved.
+		// At the top level the far camera draws to 12000; from the next frame on, before each render, the
+		// distances follow the quality level and the flare is moved.
 		QualitySettings.SetQualityLevel(4);
 		layers.transform.position = new Vector3(10, 0, 0);
 		EngineHost.Step();
-		layers.OnPreRender();
 		Assert.Equal(12000f, LayersCamera(true, true, false).GetComponent<Camera>().farClipPlane);
 		Assert.Equal(600f, cam.layerCullDistances[LayerMask.NameToLayer("MovableLarge")]);
 		Assert.True(Vector3.Distance(new Vector3(10, 3000, 0), flare.transform.position) < 0.01f);

@@ -38,6 +38,11 @@ public class Hands : FrogScene
 		Assert.True(ci.IsHolding());
 		Assert.True(box.GetComponent<fjFrogCarriedItem>().IsHeld());
 		Assert.NotNull(box.GetComponent<FixedJoint>());
+		// Carried along: the box keeps up with the walking frog.
+		pad.LeftStickY.SetValue(1f);
+		EngineHost.Play(1f);
+		pad.LeftStickY.SetValue(0f);
+		Assert.True(Vector3.Distance(box.position, fd.GetCharacter().transform.position) < 1.5f);
 
 		EngineHost.Play(0.6f);
 		pad.RightTrigger.SetValue(1f);

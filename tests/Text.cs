@@ -109,12 +109,22 @@ public class Text
 		label.ActivateLabel();
 		EngineHost.Step();
 		Assert.False(label.CheckInput());
-		label.gameObject.SendMessage("OnMouseDown");
+		PressMouseOver(label);
 		Assert.True(label.CheckInput());
 		Assert.False(label.CheckInput());
 		pad.Action4.SetValue(1f);
 		EngineHost.Step();
 		Assert.True(label.CheckInput());
+	}
+
+	// The main camera looks at the target from 5 m in front and the mouse button goes down over it.
+	static void PressMouseOver(Component target)
+	{
+		new GameObject("Main", typeof(Camera)) { tag = "MainCamera" }.transform.position = target.transform.position - Vector3.forward * 5f;
+		if (!target.GetComponent<Collider>()) target.gameObject.AddComponent<BoxCollider>();
+		Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+		Input.SetKey(KeyCode.Mouse0, true);
+		EngineHost.Step();
 	}
 
 	// A bubble prefab as a scene would hold it, and the interface camera it looks for.
@@ -161,18 +171,19 @@ public class Text
 	[Fact]
 	public void Hidden_bubble_stops_collecting_screen_positions_and_unknown_profiles_show_nothing()
 	{
-		new GameObject("Main", typeof(Camera)) { tag = "MainCamera" };
+		new GameObject("Main", typeof(Camera)) { tag = "MainCamera" }.transform.position = new Vector3(0, 0, -5);
 		fjSpeechBubble bubble = Bubble();
 		EngineHost.Step();
 		bubble.setTrackTransfrom(bubble.transform);
-		bubble.StartCoroutine(bubble.UpdateMessage("", "hi", "", 0.2f));
-		EngineHost.Step();
-		bubble.speechRenderer.OnWillRenderObject();
-		Assert.Single(bubble.speechRenderer.GetScreenRenderPositions());
+		bubble.StartCoroutine(bubble.UpdateMessage("hi", "", "", 0.2f));
+		EngineHost.Steps(2);
+		var positions = bubble.speechRenderer.GetScreenRenderPositions();
+		Assert.NotEmpty(positions);
 		EngineHost.Play(0.5f);
-		Assert.False(bubble.smallRenderer.enabled);
-		bubble.speechRenderer.OnWillRenderObject();
-		Assert.Single(bubble.speechRenderer.GetScreenRenderPositions());
+		Assert.False(bubble.largeRenderer.enabled);
+		int collected = positions.Count;
+		EngineHost.Step();
+		Assert.Equal(collected, positions.Count);
 
 		Assert.NotNull(bubble.GetProfile());
 		bubble.displayMessage("nobody");
@@ -238,10 +249,8 @@ public class Text
 		var strip = new GameObject("Strip");
 		fjDragSprites drag = Make<fjDragSprites>("Handle", strip.transform);
 		drag.SetLimits(-2f, 2f, 1f);
-		Input.SetKey(KeyCode.Mouse0, true);
 		Input.SetAxis("Mouse X", 1.5f);
-		EngineHost.Step();
-		drag.gameObject.SendMessage("OnMouseDown");
+		PressMouseOver(drag);
 		EngineHost.Steps(3);
 		Assert.Equal(2f, strip.transform.position.x);
 	}

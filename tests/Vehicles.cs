@@ -344,12 +344,16 @@ public class Vehicles
 		var debris = Hull("Debris", new Vector3(110, 0, 10), typeof(fjBuoyancy), typeof(fjAutoDestroyObject));
 		var removal = debris.GetComponent<fjAutoDestroyObject>();
 		removal.delayTime = removal.maxFloatTime = 1;
-		removal.minY = -20;
+		removal.minY = -8;
+		// The sunk debris comes to rest on the sea bed: once asleep it falls through and is removed.
+		var seabed = new GameObject("SeaBed", typeof(BoxCollider));
+		seabed.transform.position = new Vector3(110, -5.5f, 10);
+		seabed.transform.localScale = new Vector3(10, 1, 10);
 		crate.SetActive(true);
 		debris.SetActive(true);
 		Play(3f);
 		Assert.True(debris.GetComponent<fjBuoyancy>().isFloating);
-		Play(15f);
+		Play(27f);
 		Assert.True(debris == null);
 		Assert.InRange(crate.transform.position.y, -0.15f, 0.15f);
 		Assert.Empty(exceptions);
@@ -381,6 +385,7 @@ public class Vehicles
 		run.betaText = Part<TextMesh>(ship, "BetaCount");
 		run.gammaText = Part<TextMesh>(ship, "GammaCount");
 		Seat(ship, new Vector3(0, 1.5f, 0), ship);
+		ship.GetComponent<NetworkView>().observed = run;
 		ship.SetActive(true);
 		Network.StartServer();
 		return run;
@@ -394,9 +399,8 @@ public class Vehicles
 		rock.transform.position = new Vector3(0, 10, 150);
 		rock.transform.localScale = new Vector3(50, 50, 40);
 		var run = Ship();
-		Play(0.5f);
 		// The network asks the owner for the ship's pose: this peer writes it, so it reads the pad.
-		run.OnSerializeNetworkView(new BitStream(true), new NetworkMessageInfo());
+		Play(0.5f);
 
 		run.GetComponentInChildren<fjFrogPlacement>().StartHold(fd);
 		pad.LeftTrigger.SetValue(1f);

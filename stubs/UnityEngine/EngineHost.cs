@@ -1,9 +1,9 @@
 // Not Unity API: the host-facing side of the stand-in engine. It holds the world (every live
-// GameObject), plays frames (Awake/OnEnable, Start, FixedUpdate, Update, coroutines, Invoke,
-// LateUpdate, OnGUI, end-of-frame destroy), advances Time, loads scenes through the builders the
-// host registers, serves prefabs the host registers under Resources paths, plugs pads into
-// InControl and resets everything between tests. Scenes and prefabs are engine assets: the host
-// builds the objects they would hold.
+// GameObject), plays frames (Awake/OnEnable, Start, FixedUpdate, OnMouseDown, Update, the network
+// tick, coroutines, Invoke, LateUpdate, the render messages, OnGUI, end-of-frame destroy), advances
+// Time, loads scenes through the builders the host registers, serves prefabs the host registers
+// under Resources paths, plugs pads into InControl and resets everything between tests. Scenes and
+// prefabs are engine assets: the host builds the objects they would hold.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -157,12 +157,15 @@ namespace UnityEngine
 				Time.inFixedStep = false;
 				RunStarts();
 			}
+			if (Input.GetMouseButtonDown(0)) MouseDown();
 			Broadcast("Update");
+			Network.Tick();
 			RunInvokes();
 			Resume(WaitKind.Frame);
 			Resume(WaitKind.Seconds);
 			Resume(WaitKind.Routine);
 			Broadcast("LateUpdate");
+			Render();
 			GUILayout.BeginFrame();
 			Broadcast("OnGUI");
 			// Objects are destroyed after the frame's updates and before WaitForEndOfFrame resumes.
@@ -194,6 +197,33 @@ namespace UnityEngine
 					var b = c as MonoBehaviour;
 					if (b != null && b.started && b.enabledFlag && b.IsAlive && go.activeInHierarchy) Call(b, message);
 				}
+		}
+
+		/// <summary>The mouse button went down: OnMouseDown to the object whose collider is under the mouse, seen from the main camera.</summary>
+		static void MouseDown()
+		{
+			Camera cam = Camera.main;
+			RaycastHit hit;
+			if (cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit)) Deliver(hit.collider.gameObject, "OnMouseDown", null);
+		}
+
+		/// <summary>Nothing is drawn, but each enabled camera, lowest depth first, sends what Unity sends around drawing:
+		/// OnWillRenderObject to the objects with an enabled renderer it sees (with Camera.current set to it), then OnPreRender to its own object.</summary>
+		static void Render()
+		{
+			foreach (Camera cam in Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).OrderBy(c => c.depth).ToArray())
+			{
+				Camera.rendering = cam;
+				foreach (GameObject go in LiveObjects())
+					if (go.activeInHierarchy && go.components.Any(c => c is Renderer r && r.enabled && c.IsAlive && cam.Sees(r))) Notify(go, "OnWillRenderObject");
+				if (cam.IsAlive) Notify(cam.gameObject, "OnPreRender");
+			}
+			Camera.rendering = null;
+		}
+		static void Notify(GameObject go, string message)
+		{
+			foreach (Component c in go.components.ToArray())
+				if (c is MonoBehaviour b && b.enabledFlag && b.IsAlive && go.activeInHierarchy) Call(b, message);
 		}
 
 		// ---- messages ---------------------------------------------------------------------------
@@ -261,7 +291,7 @@ namespace UnityEngine
 		{
 			try { a(); } catch (Exception ex) { Report(ex); }
 		}
-		static void Report(Exception ex)
+		internal static void Report(Exception ex)
 		{
 			exceptions.Add(ex);
 			Debug.LogException(ex);

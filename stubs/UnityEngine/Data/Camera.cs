@@ -57,8 +57,16 @@ namespace UnityEngine
 			return FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled);
 		}
 		public static Camera main { get { return Enabled().FirstOrDefault(c => c.CompareTag("MainCamera")); } }
-		// No frame is rendered here, so the "camera rendering now" is the main camera.
-		public static Camera current { get { return main; } }
+		// The camera whose render messages the player loop is sending; null outside them.
+		internal static Camera rendering;
+		public static Camera current { get { return rendering; } }
+
+		/// <summary>Whether this camera would draw the renderer: its layer is in the mask and the middle of its bounds is in view.</summary>
+		internal bool Sees(Renderer r)
+		{
+			Vector3 v = WorldToViewportPoint(r.bounds.center);
+			return (cullingMask & 1 << r.gameObject.layer) != 0 && v.z >= nearClipPlane && v.z <= farClipPlane && v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
+		}
 
 		// ---- conversions: view space has x right, y up, z forward (distance in front) -------------
 		Vector3 ToView(Vector3 world) { return Quaternion.Inverse(transform.rotation) * (world - transform.position); }

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Network (legacy networking): no connection is ever made; this peer is
 // neither server nor client unless the host starts a server, Instantiate instantiates locally,
-// view ids are allocated locally, and Destroy destroys the object of a view id.
+// view ids are allocated locally, Destroy destroys the object of a view id, and while a server runs
+// each view sends OnSerializeNetworkView to its observed component at sendRate.
 using System.Linq;
 
 namespace UnityEngine
@@ -11,7 +12,19 @@ namespace UnityEngine
 	{
 		internal static int lastViewId;
 		static bool server;
-		static Network() { EngineHost.onReset += () => { server = false; lastViewId = 0; }; }
+		static float lastSend;
+		static Network() { EngineHost.onReset += () => { server = false; lastViewId = 0; sendRate = 15f; lastSend = 0f; }; }
+
+		public static float sendRate = 15f;
+
+		/// <summary>The network tick, once a frame: while a server runs, each view sends its observed component's state at sendRate.</summary>
+		internal static void Tick()
+		{
+			if (!server || Time.time < lastSend + 1f / sendRate) return;
+			lastSend = Time.time;
+			foreach (NetworkView view in Object.FindObjectsOfType(typeof(NetworkView)))
+				if (view.enabled && view.observed != null && view.stateSynchronization != NetworkStateSynchronization.Off) view.Serialize();
+		}
 
 		// host: makes this peer a server (there are still no clients).
 		public static void StartServer() { server = true; }

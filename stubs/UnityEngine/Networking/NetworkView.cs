@@ -56,6 +56,14 @@ namespace UnityEngine
 			if (!found) Debug.LogError("RPC call failed: no [RPC] method " + name + " with " + args.Length + " arguments on " + gameObject.name);
 		}
 
+		/// <summary>Sends OnSerializeNetworkView to the observed component: a writing stream, as every view here is mine.</summary>
+		internal void Serialize()
+		{
+			MethodInfo m = observed.GetType().GetMethod("OnSerializeNetworkView", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(BitStream), typeof(NetworkMessageInfo) }, null);
+			try { m?.Invoke(observed, new object[] { new BitStream(true), new NetworkMessageInfo { networkView = this } }); }
+			catch (TargetInvocationException ex) { EngineHost.Report(ex.InnerException); }
+		}
+
 		static MethodInfo FindRpc(Type type, string name, object[] args)
 		{
 			const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;

@@ -144,7 +144,8 @@ namespace UnityEngine
 			Quaternion target = Rot(other) * relRot;
 			if (freeAxis != Vector3.zero) target = target * Quaternion.AngleAxis(angle, freeAxis);
 			Quaternion error = target * Quaternion.Inverse(own.transform.rotation);
-			float share = ia / (ia + ib);
+			// shared by inertia, as an angular impulse is
+			float iia = InverseInertia(own, ia), iib = InverseInertia(other, ib), share = iia / (iia + iib);
 			if (ia > 0f) own.transform.rotation = (Quaternion.Slerp(Quaternion.identity, error, share) * own.transform.rotation).normalized;
 			if (ib > 0f) other.transform.rotation = (Quaternion.Slerp(Quaternion.identity, Quaternion.Inverse(error), 1f - share) * other.transform.rotation).normalized;
 			Vector3 wb = other != null ? other.angVel : Vector3.zero, dw = own.angVel - wb;
@@ -155,7 +156,7 @@ namespace UnityEngine
 			}
 			if (ia > 0f) own.angVel -= dw * share;
 			if (ib > 0f) other.angVel += dw * (1f - share);
-			float inertia = 1f / Math.Max(1e-6f, InverseInertia(own, ia) + InverseInertia(other, ib));
+			float inertia = 1f / Math.Max(1e-6f, iia + iib);
 			lastTorque = dw * (inertia / dt);
 		}
 
