@@ -59,6 +59,18 @@ public class Seats : FrogScene
 		EngineHost.Play(0.1f);
 		Assert.False(rider.IsLocked());
 		Assert.True(rider.GetRagdoll().IsRagdoll());
+
+		// A portaloo hands the frog on to a teleport target, which sets it down where it stands.
+		GameObject loo = new GameObject("Portaloo", typeof(fjAutoDoorTrigger), typeof(fjTeleportPortaloo));
+		fjTeleportPortaloo portaloo = loo.GetComponent<fjTeleportPortaloo>();
+		portaloo.autoDoor = loo.GetComponent<fjAutoDoorTrigger>();
+		portaloo.target = Hands.Seat(new Vector3(-10, 0, -12));
+		portaloo.target.isTeleportTarget = true;
+		EngineHost.Play(3f);
+		Trigger(rider.GetCharacter().transform.position + Vector3.up, Hands.Seat(new Vector3(19.5f, 0, -1.3f), loo));
+		EngineHost.Play(3f);
+		Assert.False(rider.IsLocked());
+		Assert.True(Vector3.Distance(new Vector3(-10, 0, -12), rider.GetCharacter().transform.position) < 0.1f);
 		NoExceptions();
 	}
 

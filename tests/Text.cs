@@ -290,7 +290,7 @@ public class Text
 		mover.StartCoroutine(mover.End());
 		EngineHost.Steps(12);
 		Vector3[] v = Verts(trail);
-		Assert.True(trail.segments.All(s => Width(v, s) <= 0.2001f));
+		Assert.True(trail.segments.All(s => Width(v, s) < 0.001f));
 		EngineHost.Play(1f);
 		Assert.False(trail);
 	}

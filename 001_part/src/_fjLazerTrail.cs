@@ -319,7 +319,7 @@ public class fjLazerTrail : MonoBehaviour
 	
 	/// <summary>
 	/// Only the first call sets folding. Each frame the taper moves on from the tail by one
-	/// segment and the segment it leaves is collapsed, until the tail reaches the head.
+	/// segment and the segment it leaves is collapsed, until the head segment is collapsed too.
 	/// </summary>
 	public IEnumerator PullIn()
 	{
@@ -334,13 +334,13 @@ public class fjLazerTrail : MonoBehaviour
 			segments[lastDrawId].startSide = Vector3.zero;
 			segments[lastDrawId].endSide = Vector3.zero;
 			
+			if (lastDrawId==currentDrawId)
+				folding = false;
+			
 			lastDrawId++;
 			
 			if (lastDrawId>=segments.Length)
 				lastDrawId = 0;
-			
-			if (lastDrawId==currentDrawId)
-				folding = false;
 			
 			mesh.vertices = displayVertices;
 			

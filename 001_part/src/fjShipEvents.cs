@@ -22,7 +22,7 @@ public class fjShipEvents : UnityEngine.MonoBehaviour
 	
 	public virtual void HitExplosion()
 	{
-		// SendMessage reaches every component on the car object that defines HitExplosion.
+		// SendMessage reaches every component on the ship object that defines HitExplosion.
 		this.target.gameObject.SendMessage("HitExplosion");
 	}
 	

@@ -178,9 +178,10 @@ public class fjFrogPlacement : MonoBehaviour
 
 		}
 		
-		// Teleport targets only receive the frog and release it straight away.
+		// Teleport targets place the frog where they stand and release it straight away.
 		if(isTeleportTarget)
 		{
+			_frogData.GetCharacter().ForceLocation(transform);
 			Release();
 			yield break; 
 		}
