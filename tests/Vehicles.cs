@@ -380,7 +380,9 @@ public class Vehicles
 		run.timeRemaining = Part<TextMesh>(ship, "Time");
 		run.betaText = Part<TextMesh>(ship, "BetaCount");
 		run.gammaText = Part<TextMesh>(ship, "GammaCount");
-		Seat(ship, new Vector3(0, 1.5f, 0), ship);
+		var cockpit = Child(ship, "Cockpit", new Vector3(0, 2, 1), typeof(fjOverrideCamera)).GetComponent<fjOverrideCamera>();
+		cockpit.ship = run.ship;
+		Seat(ship, new Vector3(0, 1.5f, 0), ship, cockpit.gameObject);
 		ship.SetActive(true);
 		Network.StartServer();
 		return run;
@@ -405,6 +407,17 @@ public class Vehicles
 		Assert.Equal(1f, run.ship.input.acceleration);
 		Assert.True(run.transform.position.z > 5f);
 		Assert.Equal("1:59", run.timeRemaining.text);
+		// The pilot sees from the cockpit; LB with the right stick looks 40 degrees aside.
+		var cockpit = run.GetComponentInChildren<fjOverrideCamera>().transform;
+		var view = fd.GetFollowCamera().transform;
+		Assert.True(Vector3.Distance(cockpit.position - cockpit.up * 0.2f, view.position) < 0.01f);
+		Assert.True(Quaternion.Angle(cockpit.rotation, view.rotation) < 0.1f);
+		pad.LeftBumper.SetValue(1f);
+		pad.RightStickX.SetValue(1f);
+		Step();
+		Assert.Equal(40f, Vector3.Angle(cockpit.forward, view.forward), 1);
+		pad.LeftBumper.SetValue(0f);
+		pad.RightStickX.SetValue(0f);
 
 		Play(2f);
 		Assert.False(run.ship.inFlight);

@@ -401,7 +401,8 @@ public class fjFollowCamera : MonoBehaviour
         if (cameraEnabled)
         {
             // The movie camera and overrides only stop rendering. UpdateCamera still runs, so the
-            // pose stays current for when rendering resumes.
+            // pose stays current for when rendering resumes, except while overrideCam holds: then
+            // the overriding component sets the pose.
             if (fjCameraManager.GetInstance().IsUsingMovieCamera())
             {
                 this.myCamera.enabled = false;
@@ -410,18 +411,17 @@ public class fjFollowCamera : MonoBehaviour
             {
                 if (this.afCam.IsOverridden())
                 {
-                    this.overriden = true;
                     this.myCamera.enabled = false;
                 }
                 else
                 {
-                    this.overriden = false;
                     this.myCamera.enabled = true;
                 }
 			if(this.afCam.isOculusCam())
 				this.myCamera.enabled = false;
 			}
-            this.UpdateCamera();
+            if (!this.overriden)
+                this.UpdateCamera();
         }
         else
         {

@@ -167,6 +167,7 @@ public class fjOverrideCamera : MonoBehaviour
         }
         fjFrogPlacement placement = (fjFrogPlacement) placementValue;
         this.isControlled = false;
+        this.followCamera.reset();
     }
 
     public virtual void Main()
