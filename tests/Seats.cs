@@ -78,6 +78,12 @@ public class Seats : FrogScene
 	public void C6_SeatCameras_scope_takes_over_the_players_camera_while_seated()
 	{
 		EngineHost.frameTime = Time.fixedDeltaTime;
+		// This frog's system also holds a vehicle camera on its focus point.
+		Transform system = ((GameObject)Resources.Load("frogs/FrogSystem")).transform;
+		fjVehicleCamera vehicleCam = EngineHost.BuildAsset(() => new GameObject("VehicleCamera", typeof(Camera), typeof(fjVehicleCamera))).GetComponent<fjVehicleCamera>();
+		vehicleCam.transform.parent = system;
+		vehicleCam.lookAtTransform = system.GetComponent<fjFrogSystem>().cameraFocus.transform;
+		vehicleCam.useLateUpdate = true;
 		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
 		EngineHost.Play(0.5f);
 		fjAmazingFrogCamera playerCam = fd.GetFollowCamera().GetComponent<fjAmazingFrogCamera>();

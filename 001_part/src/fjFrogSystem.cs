@@ -44,6 +44,7 @@ public class fjFrogSystem : MonoBehaviour {
 		if(cameraFocus) cameraFocus.StartFrog();
 		foreach(fjAvatarFocusTarget focus in GetComponentsInChildren<fjAvatarFocusTarget>()) focus.StartFrog();
 		if(followCamera) followCamera.StartFrog();
+		foreach(fjVehicleCamera vehicleCamera in GetComponentsInChildren<fjVehicleCamera>()) vehicleCamera.StartFrog();
 		started = true;
 		yield return null;
 	}

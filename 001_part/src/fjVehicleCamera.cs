@@ -133,9 +133,7 @@ public class fjVehicleCamera : MonoBehaviour
 				num7 = 0f - num7;
 			}
 		}
-		// frogData is used here without a null check, so this camera needs frog data from this
-		// point on.
-		if (frogData.IsLocked())
+		if ((bool)frogData && frogData.IsLocked())
 		{
 			num8 = 0f;
 		}
@@ -143,11 +141,11 @@ public class fjVehicleCamera : MonoBehaviour
 		// units per second while the bumper is held.
 		float num11 = 0.6f - num8 * 0.2f;
 		Vector3 vector = (!useRightShoulder) ? ((0f - num11) * lookAtTransform.right) : (num11 * lookAtTransform.right);
-		if (frogData.IsLocked())
+		if ((bool)frogData && frogData.IsLocked())
 		{
 			num9 = 0f;
 		}
-		if (afCam.isOculusCam())
+		if (afCam.isOculusCam() && (bool)frogData)
 		{
 			frogData.useCameraBlend = false;
 		}
