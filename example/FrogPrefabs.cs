@@ -27,7 +27,7 @@ public static class FrogPrefabs
 	}
 
 	/// <summary>A frog as a scene holds it: fjFrogData with its Inspector values, woken once they are set.</summary>
-	public static fjFrogData Frog(string name, Vector3 position, int playerNum, bool isNPC)
+	public static fjFrogData Frog(string name, Vector3 position, int playerNum, bool isNPC, float scale = 1f)
 	{
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
@@ -36,6 +36,7 @@ public static class FrogPrefabs
 		data.playerNum = playerNum;
 		data.cameraReference = playerNum;
 		data.isNPC = isNPC;
+		data.frogScale = scale;
 		data.useSunshine = false;
 		go.SetActive(true);
 		return data;
@@ -61,7 +62,7 @@ public static class FrogPrefabs
 		int ragdollLayer = LayerMask.NameToLayer("Ragdoll");
 		int notFrog = ~(1 << avatar | 1 << ragdollLayer | 1 << LayerMask.NameToLayer("RagdollDeactivated") | 1 << LayerMask.NameToLayer("Ignore Raycast"));
 
-		GameObject root = new GameObject("FrogSystem", typeof(fjFrogSystem));
+		GameObject root = new GameObject("FrogSystem", typeof(fjFrogSystem), typeof(fjFrogCustomizer));
 		fjFrogSystem system = root.GetComponent<fjFrogSystem>();
 
 		// The character: capsule body with its feet at the object's origin.
@@ -80,7 +81,10 @@ public static class FrogPrefabs
 		character.groundLayers = notFrog;
 		character.zeroFrictionMaterial = new PhysicMaterial { dynamicFriction = 0, staticFriction = 0 };
 		character.highFrictionMaterial = new PhysicMaterial { dynamicFriction = 1, staticFriction = 1 };
-		body.GetComponent<fjCharacterInteraction>().pickupLayers = notFrog;
+		fjCharacterInteraction interaction = body.GetComponent<fjCharacterInteraction>();
+		interaction.pickupLayers = notFrog;
+		interaction.punchableLayers = LayerMask.GetMask("Default", "Avatar", "Ragdoll", "MovableSmall", "MovableMedium", "MovableLarge");
+		interaction.frogInteractionLayer = LayerMask.GetMask("FrogInteraction");
 		body.GetComponent<fjFrogHandScanner>().touchLayers = notFrog;
 
 		GameObject bumper = Child(body, "CharacterBumper", new Vector3(0, 0.6f, 0.2f), typeof(Rigidbody), typeof(SphereCollider), typeof(fjCharacterBumper));
@@ -96,7 +100,9 @@ public static class FrogPrefabs
 		animation.strafeController = Controller("Grounded");
 		animation.ragdollController = Controller("Ragdoll");
 		animation.letAnimatorMove = false;
-		animation.minimumSpeed = 0.05f;
+		// Any floor above 0 lets the slope damper see a heading (no motion reads as a wall, which
+		// would hold the frog still for good), and an idle frog creeps at 4 * minimumSpeed m/s.
+		animation.minimumSpeed = 0.0001f;
 		anim.GetComponent<Animator>().runtimeAnimatorController = animation.groundedRunController;
 		GameObject avatarSkin = Child(anim, "AvatarSkin", Vector3.zero, typeof(SkinnedMeshRenderer));
 		GameObject hips = Child(anim, "Hips", new Vector3(0, 0.6f, 0));
@@ -107,6 +113,11 @@ public static class FrogPrefabs
 
 		GameObject focus = Child(body, "CameraFocus", new Vector3(0, 1.6f, 0), typeof(fjCameraFocusTarget));
 
+		// The points a carried gun is held and aimed at, before the chest.
+		fjExoSkeleton exo = Child(body, "ExoSkeleton", Vector3.zero, typeof(fjExoSkeleton)).GetComponent<fjExoSkeleton>();
+		exo.holdPosition = Child(exo.gameObject, "HoldPosition", new Vector3(0.3f, 1, 0.5f)).transform;
+		exo.aimPosition = Child(exo.gameObject, "AimPosition", new Vector3(0.3f, 1, 0.5f)).transform;
+
 		// The ragdoll: one kinematic limb per bone, under and jointed to the pelvis.
 		GameObject ragdoll = Child(root, "Ragdoll", Vector3.zero, typeof(fjRagdollController));
 		fjRagdollController rc = ragdoll.GetComponent<fjRagdollController>();
@@ -116,7 +127,8 @@ public static class FrogPrefabs
 		rc.avatarSkin = avatarSkin;
 		rc.ragdollSkin = Child(ragdoll, "RagdollSkin", Vector3.zero, typeof(SkinnedMeshRenderer));
 		rc.ragdollSkin.GetComponent<Renderer>().sharedMaterial = new Material((Shader)null);
-		rc.lookAtTarget = Child(ragdoll, "LookAtTarget", new Vector3(0, 1.6f, 10)).transform;
+		// What the frog looks at: the avatar focus target.
+		rc.lookAtTarget = Child(ragdoll, "LookAtTarget", new Vector3(0, 1.6f, 10), typeof(fjAvatarFocusTarget)).transform;
 		rc.lastLHandTargetPosition = Child(ragdoll, "LeftHandTarget", Vector3.zero).transform;
 		rc.lastRHandTargetPosition = Child(ragdoll, "RightHandTarget", Vector3.zero).transform;
 		fjRagdollLimbUnit pelvis = Limb(ragdoll, "Pelvis", hips, HumanBodyBones.Hips, null, ragdollLayer);
@@ -128,6 +140,20 @@ public static class FrogPrefabs
 		rc.rightArmLimbs = new[] { Limb(ragdoll, "RightArm", bones[3], HumanBodyBones.RightUpperArm, pelvis, ragdollLayer) };
 		rc.fartTransform = pelvis.transform;
 		rc.eyeCenter = rc.headLimb.transform;
+
+		// The bulb over the head while the frog senses something.
+		fjLightBulb bulb = Child(root, "LightBulb", Vector3.zero, typeof(fjLightBulb)).GetComponent<fjLightBulb>();
+		bulb.asset = Child(bulb.gameObject, "Bulb", Vector3.zero);
+		bulb.targetBody = rc.headLimb.transform;
+
+		// The skin's look: one mesh per player, then the NPC and pixel frogs' four.
+		fjFrogCustomizer customizer = root.GetComponent<fjFrogCustomizer>();
+		customizer.meshes = new Mesh[8];
+		for (int i = 0; i < customizer.meshes.Length; i++) customizer.meshes[i] = new Mesh();
+		customizer.frogRenderer = rc.ragdollSkin.GetComponent<SkinnedMeshRenderer>();
+		customizer.avatarRenderer = avatarSkin.GetComponent<SkinnedMeshRenderer>();
+		customizer.head = head.transform;
+		customizer.body = hips.transform;
 
 		// The player's camera, orbiting the focus point.
 		GameObject camera = Child(root, "FollowCamera", new Vector3(0, 3, -6), typeof(Camera), typeof(fjSplitScreenCamera), typeof(fjFollowCamera));
@@ -142,6 +168,7 @@ public static class FrogPrefabs
 		system.fCharacter = character;
 		system.followCamera = follow;
 		system.cameraFocus = focus.GetComponent<fjCameraFocusTarget>();
+		system.exoSkeleton = exo;
 		return root;
 	}
 

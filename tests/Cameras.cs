@@ -39,6 +39,8 @@ public class Cameras : FrogScene
 
 		fjAmazingFrogCamera movie = Camera("Movie", AmazingFrogCameraType.MOVIE_CAMERA);
 		manager.SetIsUsingMovieCamera(movie, true);
+		// Another player's camera item, put away, leaves this one on.
+		manager.SetIsUsingMovieCamera(Camera("Other", AmazingFrogCameraType.MOVIE_CAMERA), false);
 		EngineHost.Step();
 		Assert.True(movie.GetComponent<Camera>().enabled);
 		Assert.False(follow.enabled);
@@ -88,6 +90,12 @@ public class Cameras : FrogScene
 		pad.LeftBumper.SetValue(1f);
 		EngineHost.Play(0.5f);
 		Assert.True((cam.position - fd.GetFollowCamera().lookAtTransform.position).magnitude < far * 0.6f);
+
+		// One shoulder press, with two fixed steps a frame, moves the unzoomed 1.5 offset to the left.
+		EngineHost.frameTime = 0.04f;
+		Press(pad.RightStickButton);
+		EngineHost.Play(1f);
+		Assert.InRange(Vector3.Dot(cam.position - fd.GetFollowCamera().lookAtTransform.position, cam.right), -1.55f, -1.45f);
 	}
 
 	[Fact]

@@ -28,6 +28,7 @@ public class Frog : FrogScene
 		EngineHost.Play(0.2f);
 		Assert.False(fd.HasBeenKilled());
 		Assert.True(fd.frog && fd.frog != first);
+		Assert.Same(fd.frogCustomizer.meshes[0], fd.frogCustomizer.frogRenderer.sharedMesh);
 		Assert.Contains(fd, fjFrogManager.GetInstance().GetPlayersInRange(Vector3.zero, 5));
 		Assert.Empty(EngineHost.exceptions);
 	}
@@ -41,6 +42,8 @@ public class Frog : FrogScene
 		Vector3 camForward = fd.GetFollowCamera().transform.forward;
 		camForward.y = 0;
 		Vector3 start = body.position;
+		EngineHost.Play(1f);
+		Assert.True(Vector3.Distance(body.position, start) < 0.05f);
 		pad.LeftStickY.SetValue(1f);
 		EngineHost.Play(1f);
 		Assert.True(Vector3.Dot(body.position - start, camForward.normalized) > 1f);
@@ -64,11 +67,14 @@ public class Frog : FrogScene
 	}
 
 	[Fact]
-	public void F3_Ragdoll_goes_limp_stands_after_its_delay_scales_and_dies()
+	public void F3_Ragdoll_scales_goes_limp_stands_after_its_delay_is_knocked_down_and_dies()
 	{
-		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
+		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false, 1.6f);
 		EngineHost.Play(0.5f);
 		fjRagdollController ragdoll = fd.GetRagdoll();
+		Assert.Equal(1.6f, fd.frog.fAnimation.transform.lossyScale.x, 3);
+		Assert.Equal(1.6f, ragdoll.rootLimb.transform.lossyScale.x, 3);
+		Assert.Equal(1.6f, fd.GetFollowCamera().scaleFactor);
 		fd.GoLimp(1f);
 		Assert.Equal(RAGDOLL_STATE.RAGDOLL, ragdoll.ragdollState);
 		pad.Action1.SetValue(1f);
@@ -77,9 +83,16 @@ public class Frog : FrogScene
 		EngineHost.Play(0.6f);
 		Assert.Equal(RAGDOLL_STATE.ANIMATING, ragdoll.ragdollState);
 		pad.Action1.SetValue(0f);
+		EngineHost.Play(0.5f);
 
-		ragdoll.SetScale(2f);
-		Assert.Equal(2f, ragdoll.rootLimb.transform.localScale.x);
+		// A heavy crate thrown at its front.
+		Transform body = fd.GetCharacter().transform;
+		Rigidbody crate = new GameObject("Crate", typeof(Rigidbody), typeof(BoxCollider)).GetComponent<Rigidbody>();
+		crate.transform.position = body.position + body.forward * 2.5f + Vector3.up;
+		crate.mass = 150;
+		crate.velocity = -body.forward * 9f;
+		EngineHost.Play(0.3f);
+		Assert.Equal(RAGDOLL_STATE.RAGDOLL, ragdoll.ragdollState);
 
 		fd.ForceKill();
 		EngineHost.Play(0.8f);

@@ -68,14 +68,8 @@ public class Hands : FrogScene
 	public void F6_Interact_bulb_shows_and_Action4_takes_the_seat_ahead()
 	{
 		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
-		GameObject bulb = new GameObject("Bulb");
-		bulb.SetActive(false);
-		bulb.transform.parent = fd.transform;
-		fjLightBulb lb = bulb.AddComponent<fjLightBulb>();
-		lb.asset = new GameObject("BulbArt");
-		bulb.SetActive(true);
 		EngineHost.Play(0.5f);
-		lb.targetBody = fd.GetCharacter().transform;
+		fjLightBulb lb = fd.GetComponentInChildren<fjLightBulb>();
 		Assert.False(lb.asset.activeSelf);
 
 		fjFrogPlacement seat = Seat(new Vector3(4, 0, 4));
@@ -95,27 +89,11 @@ public class Hands : FrogScene
 		Assert.True(EngineHost.exceptions.Count == 0, string.Join("\n", EngineHost.exceptions));
 	}
 
-	// The frog's exo skeleton: the hold and aim points a carried gun is moved to.
-	static void ExoSkeleton(fjFrogData fd)
-	{
-		Transform body = fd.GetCharacter().transform;
-		fjExoSkeleton exo = new GameObject("ExoSkeleton", typeof(fjExoSkeleton)).GetComponent<fjExoSkeleton>();
-		exo.transform.parent = body;
-		exo.transform.localPosition = Vector3.zero;
-		exo.aimPosition = new GameObject("Aim").transform;
-		exo.holdPosition = new GameObject("Hold").transform;
-		exo.aimPosition.parent = exo.holdPosition.parent = body;
-		exo.aimPosition.localPosition = exo.holdPosition.localPosition = new Vector3(0.3f, 1, 0.5f);
-		exo.aimPosition.localRotation = exo.holdPosition.localRotation = Quaternion.identity;
-		fd.frog.exoSkeleton = exo;
-	}
-
 	[Fact]
 	public void F7_HandWeapons_gun_is_held_and_RightBumper_fires_a_missile_that_hits()
 	{
 		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
 		EngineHost.Play(0.5f);
-		ExoSkeleton(fd);
 		Transform body = fd.GetCharacter().transform;
 		GameObject deposit = EngineHost.BuildAsset(() => new GameObject("Scorch"));
 		GameObject missile = EngineHost.BuildAsset(() => {
@@ -171,6 +149,7 @@ public class Hands : FrogScene
 		EngineHost.Play(0.2f);
 		Press(pad.Action4);
 		fjFrogData victim = FrogPrefabs.Frog("Victim", body.position + body.forward * 1.5f, 2, true);
+		Rigidbody ball = Box("ball", body.position + body.forward * 0.5f + body.right * 0.8f + Vector3.up * 0.3f, 2);
 		EngineHost.Play(0.5f);
 		Assert.False(victim.GetRagdoll().IsRagdoll());
 
@@ -181,6 +160,7 @@ public class Hands : FrogScene
 		bat.SendMessage("OnApplyAttack");
 		EngineHost.Play(0.1f);
 		Assert.True(victim.GetRagdoll().IsRagdoll());
+		Assert.True(ball.velocity.magnitude > 1f);
 		Assert.Equal(LayerMask.NameToLayer("Avatar"), body.gameObject.layer);
 		Assert.True(EngineHost.exceptions.Count == 0, string.Join("\n", EngineHost.exceptions));
 	}
@@ -189,12 +169,8 @@ public class Hands : FrogScene
 	public void F8_LookTargets_follow_the_frog_and_what_it_sees_until_a_focus_is_demanded()
 	{
 		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
-		GameObject look = new GameObject("AvatarFocus");
-		look.SetActive(false);
-		look.transform.parent = fd.transform;
-		look.AddComponent<fjAvatarFocusTarget>().frogData = fd;
-		look.SetActive(true);
 		EngineHost.Play(0.5f);
+		Transform look = fd.GetRagdoll().lookAtTarget;
 		Transform body = fd.GetCharacter().transform;
 		pad.LeftStickY.SetValue(1f);
 		EngineHost.Play(1f);
@@ -205,7 +181,7 @@ public class Hands : FrogScene
 
 		Rigidbody ball = Box("ball", body.position + body.forward * 1.2f + Vector3.up * 0.3f, 2);
 		EngineHost.Play(0.2f);
-		Assert.Equal(ball.position, look.transform.position);
+		Assert.Equal(ball.position, look.position);
 
 		GameObject demand = new GameObject("Demand");
 		demand.SetActive(false);
@@ -213,10 +189,10 @@ public class Hands : FrogScene
 		demand.AddComponent<fjDemandFocus>().focusOnStart = true;
 		demand.SetActive(true);
 		EngineHost.Play(0.2f);
-		Assert.Equal(demand.transform.position, look.transform.position);
+		Assert.Equal(demand.transform.position, look.position);
 		demand.GetComponent<fjDemandFocus>().EndFocus();
 		EngineHost.Play(0.1f);
-		Assert.Equal(ball.position, look.transform.position);
+		Assert.Equal(ball.position, look.position);
 		Assert.True(EngineHost.exceptions.Count == 0, string.Join("\n", EngineHost.exceptions));
 	}
 

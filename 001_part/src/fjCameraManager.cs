@@ -119,8 +119,7 @@ public class fjCameraManager : MonoBehaviour {
 			{
 				if(gameplayCameras == null)
 					gameplayCameras = new List<fjAmazingFrogCamera>();
-				// Ids are renumbered after every add so each id equals the list index that
-				// RemoveAmazingFrogCamera later uses.
+				// Ids are renumbered after every add so each id equals the camera's list index.
 				gameplayCameras.Add(afCam);
 				for(i = 0; i < gameplayCameras.Count; i++)
 					gameplayCameras[i].id = i;
@@ -218,8 +217,9 @@ public class fjCameraManager : MonoBehaviour {
 				isUsingMovieCamera = true;
 			}
 		}
-		else
+		else if(cam == movieCamera)
 		{
+			// Only the camera in use ends movie mode.
 			isUsingMovieCamera = false;
 		}
 	}

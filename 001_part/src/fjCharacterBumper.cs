@@ -107,6 +107,13 @@ public class fjCharacterBumper : MonoBehaviour
 		isFixed = false;
 	}
 
+	//a hit on the bumper is a hit on the frog: the character weighs it as it does its own
+	public virtual void OnCollisionEnter(Collision collisionInfo)
+	{
+		fjFrogControllerBase character = GetComponentInParent<fjFrogControllerBase>();
+		if(character) character.ProcessCollisionData(collisionInfo);
+	}
+
 	#region helpers
 	protected virtual void CaptureRest()
 	{

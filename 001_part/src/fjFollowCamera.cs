@@ -70,8 +70,9 @@ public class fjFollowCamera : MonoBehaviour
         this.useLateUpdate = false;
     }
 
-    public virtual void FixedUpdate()
+    public virtual void Update()
     {
+        this.frogData.SetIsWearingOculus(this.afCam.isOculusCam());
         int playerNum = 1;
         bool interactionEnabled = true;
         if (this.frogData)
@@ -81,7 +82,7 @@ public class fjFollowCamera : MonoBehaviour
             if (interactionEnabled)
             {
                 // The shoulder side flips once for each press reported by TopRightStickDown, read
-                // in the fixed-step loop.
+                // once a frame.
                 if (fjButtonControls.GetInstance().TopRightStickDown(playerNum))
                 {
                     this.useRightShoulder = !this.useRightShoulder;
@@ -171,10 +172,6 @@ public class fjFollowCamera : MonoBehaviour
         {
             shoulderOffset = 0;
             this.frogData.useCameraBlend = false;
-        }
-        else
-        {
-            shoulderOffset = 1f;
         }
         // Positive offset along the camera's right for the right shoulder, negative for the left.
         Vector3 shoulderVector = !this.useRightShoulder ? (-shoulderOffset) * this.transform.right : shoulderOffset * this.transform.right;
@@ -333,11 +330,6 @@ public class fjFollowCamera : MonoBehaviour
     public virtual void SetScale(float _scale)
     {
         this.scaleFactor = _scale;
-    }
-
-    public virtual void Update()
-    {
-        this.frogData.SetIsWearingOculus(this.afCam.isOculusCam());
     }
 
     public virtual void ForceUpdate()

@@ -40,9 +40,13 @@ public class fjFrogSystem : MonoBehaviour {
 		fRagdoll.StartFrog();
 		fCharacter.SetScale(frogData.frogScale);
 		fAnimation.SetScale(frogData.frogScale);
+		// The animation is a child of the character, which already scales it: it keeps its own
+		// scale at 1 once its fjInvertScale children have countered the frog's scale.
+		fAnimation.transform.localScale = Vector3.one;
 		fRagdoll.SetScale(frogData.frogScale);
 		if(cameraFocus) cameraFocus.StartFrog();
 		foreach(fjAvatarFocusTarget focus in GetComponentsInChildren<fjAvatarFocusTarget>()) focus.StartFrog();
+		if(followCamera) followCamera.SetScale(frogData.frogScale);
 		if(followCamera) followCamera.StartFrog();
 		started = true;
 		yield return null;

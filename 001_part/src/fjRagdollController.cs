@@ -595,6 +595,7 @@ public class fjRagdollController : MonoBehaviour
 
 		case RAGDOLL_STATE.PLACEMENT:
 		{
+			standWeight = Time.time - standTime;
 			// && binds tighter than ||, so this runs either when solving is on and the placement
 			// moved, or while the stand blend is still below 1, whatever the solve setting.
 			if(frogData.UseQualaViogdoll() && frogFrame.HasChanged() || standWeight<1)
@@ -1054,7 +1055,7 @@ public class fjRagdollController : MonoBehaviour
 		break;
 
 		case ExitPlacementStyle.LAUNCH:
-			
+			EnterRagdoll();
 		break;
 		}
 	}
@@ -1509,9 +1510,8 @@ public class fjRagdollController : MonoBehaviour
 
 		float raycastSize = 0.2f*frogScale;
 		float armLength = 1.75f*frogScale;
-		// The local armLength already includes frogScale and is multiplied by it again. At scale 1
-		// the ray reaches 2.625 units.
-		return(Physics.Raycast(ray, out armHit, (armLength*1.5f)*frogScale, touchLayers));
+		// At scale 1 the ray reaches 2.625 units.
+		return(Physics.Raycast(ray, out armHit, armLength*1.5f, touchLayers));
 			
 	}
 

@@ -170,14 +170,14 @@ public class fjScan
 	}
 	
 	/// <summary>
-	/// The NPC wins only when it is strictly closer and in range; on a tie, or when the NPC is not
-	/// found, the player result is returned even if it is not in range.
+	/// The NPC wins when it is in range and the player is not, or when it is strictly closer; on a
+	/// tie the player result is returned.
 	/// </summary>
 	public static TrackPlayer GetNearestFrog(Transform t, float trackDistance, float ang)
 	{
 		TrackPlayer p = GetNearestPlayer(t, trackDistance, ang);
 		TrackPlayer n = GetNearestNPC(t, trackDistance, ang);
-		if (n.distance < p.distance && n.inRange)
+		if (n.inRange && (!p.inRange || n.distance < p.distance))
 		{
 			return n;
 		}
