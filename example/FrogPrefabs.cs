@@ -100,9 +100,7 @@ public static class FrogPrefabs
 		animation.strafeController = Controller("Grounded");
 		animation.ragdollController = Controller("Ragdoll");
 		animation.letAnimatorMove = false;
-		// Any floor above 0 lets the slope damper see a heading (no motion reads as a wall, which
-		// would hold the frog still for good), and an idle frog creeps at 4 * minimumSpeed m/s.
-		animation.minimumSpeed = 0.0001f;
+		animation.minimumSpeed = 0f;
 		anim.GetComponent<Animator>().runtimeAnimatorController = animation.groundedRunController;
 		GameObject avatarSkin = Child(anim, "AvatarSkin", Vector3.zero, typeof(SkinnedMeshRenderer));
 		GameObject hips = Child(anim, "Hips", new Vector3(0, 0.6f, 0));
