@@ -6,7 +6,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public class GUISkin : Object { }
-	public class GUIStyle { }
 
 	public class GUIText : Behaviour
 	{

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Material and Shader: a material is its shader and a table of named
-// values (colours, floats, textures, texture offsets and scales) set and read back.
+// values (colours, floats, texture offsets and scales) set and read back.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -40,7 +40,6 @@ namespace UnityEngine
 		internal virtual Material Copy() { return new Material(this); }
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 		public Vector2 mainTextureScale { get { return Get("_MainTex_ST.scale", Vector2.one); } set { values["_MainTex_ST.scale"] = value; } }
 
@@ -51,8 +50,6 @@ namespace UnityEngine
 		public Color GetColor(string name) { return Get(name, new Color(0f, 0f, 0f, 0f)); }
 		public void SetFloat(string name, float value) { values[name] = value; }
 		public float GetFloat(string name) { return Get(name, 0f); }
-		public void SetTexture(string name, Texture value) { values[name] = value; }
-		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
 		public void SetTextureOffset(string name, Vector2 value) { values[name + "_ST.offset"] = value; }
 		public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", Vector2.zero); }
 	}

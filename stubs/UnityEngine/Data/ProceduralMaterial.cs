@@ -50,8 +50,6 @@ namespace UnityEngine
 		public void SetProceduralColor(string inputName, Color value) { procedural[inputName] = value; }
 		public int GetProceduralEnum(string inputName) { return Get<int>(inputName); }
 		public void SetProceduralEnum(string inputName, int value) { procedural[inputName] = value; }
-		public Texture2D GetProceduralTexture(string inputName) { return Get<Texture2D>(inputName); }
-		public void SetProceduralTexture(string inputName, Texture2D value) { procedural[inputName] = value; }
 
 		public bool isProcessing { get { return false; } }
 		public void RebuildTextures() { }

@@ -1,18 +1,6 @@
-// Stand-in for UnityEngine.SceneManagement (SceneManager, Scene): scene loading handed to
-// Application.LoadLevel; the active scene is the level last loaded.
+// Stand-in for the namespace UnityEngine.SceneManagement: the game's files name it in a using and
+// call nothing in it (scenes load through Application.LoadLevel); SceneManager keeps it in being.
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
-		public bool IsValid() { return buildIndex >= 0; }
-	}
-
-	public static class SceneManager
-	{
-		public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }
-		public static void LoadScene(int sceneBuildIndex) { Application.LoadLevel(sceneBuildIndex); }
-		public static Scene GetActiveScene() { return new Scene { name = Application.loadedLevelName, buildIndex = Application.loadedLevel }; }
-	}
+	public static class SceneManager { }
 }

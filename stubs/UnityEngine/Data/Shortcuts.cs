@@ -1,5 +1,5 @@
 // Stand-in for the legacy component shortcuts of UnityEngine.Component and GameObject (renderer,
-// camera, audio, light, animation, particleSystem, guiText, networkView): each is GetComponent of its type.
+// camera, audio, particleSystem, guiText, networkView): each is GetComponent of its type.
 namespace UnityEngine
 {
 	public partial class Component
@@ -7,7 +7,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
@@ -18,7 +17,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public NetworkView networkView { get { return GetComponent<NetworkView>(); } }

@@ -1,14 +1,11 @@
-// Stand-in for UnityEngine.Terrain and TerrainData: the terrain's draw settings and neighbours held
+// Stand-in for UnityEngine.Terrain: the terrain's draw settings and neighbours held
 // as data; activeTerrain is the first active, enabled terrain.
 using System.Linq;
 
 namespace UnityEngine
 {
-	public sealed class TerrainData : Object { }
-
 	public sealed class Terrain : Behaviour
 	{
-		public TerrainData terrainData;
 		public float heightmapPixelError = 5f;
 		public float basemapDistance = 1000f;
 		public float detailObjectDistance = 80f;

@@ -1,14 +1,6 @@
-// Stand-in for UnityEngine.UI (uGUI) widgets: Behaviours holding their data; nothing is drawn.
+// Stand-in for the namespace UnityEngine.UI (uGUI): the game's files name it in a using and use no
+// widget in it; Text keeps it in being.
 namespace UnityEngine.UI
 {
-	public class Text : Behaviour
-	{
-		public string text = "";
-		public Color color = Color.white;
-	}
-
-	public class Image : Behaviour
-	{
-		public Color color = Color.white;
-	}
+	public class Text : Behaviour { }
 }
