@@ -194,91 +194,20 @@ namespace UnityEngine
 	public class HingeJoint : Joint
 	{
 		public JointLimits limits;
-		public JointMotor motor;
-		public JointSpring spring;
-		public bool useLimits, useMotor, useSpring;
-		internal float currentAngle, currentVelocity;
-		public float angle { get { return currentAngle; } }
-		public float velocity { get { return currentVelocity; } }
 
 		internal override void Solve(Rigidbody own, Rigidbody other, float ia, float ib, float dt)
 		{
 			Vector3 localAxis = axis.sqrMagnitude > 0f ? axis.normalized : Vector3.right;
-			Vector3 worldAxis = own.transform.rotation * localAxis;
-			float a = Twist(own, other, localAxis);
-			float rate = Vector3.Dot(own.angVel - (other != null ? other.angVel : Vector3.zero), worldAxis);
-			if (useSpring && ia > 0f) rate += (spring.spring * Mathf.DeltaAngle(a, spring.targetPosition) * Mathf.Deg2Rad - spring.damper * rate) * dt;
-			if (useMotor && ia > 0f) rate = Mathf.MoveTowards(rate, motor.targetVelocity * Mathf.Deg2Rad, motor.force * dt);
-			if (useLimits)
-			{
-				float lo = Math.Min(limits.min, limits.max), hi = Math.Max(limits.min, limits.max);
-				if (a < lo) { a = lo; if (rate < 0f) rate = 0f; }
-				else if (a > hi) { a = hi; if (rate > 0f) rate = 0f; }
-			}
-			if (ia > 0f) own.angVel += worldAxis * (rate - Vector3.Dot(own.angVel - (other != null ? other.angVel : Vector3.zero), worldAxis));
-			LockRotation(own, other, ia, ib, dt, localAxis, a);
+			LockRotation(own, other, ia, ib, dt, localAxis, Twist(own, other, localAxis));
 			Vector3 torque = lastTorque;
 			Ball(own, other, ia, ib, dt);
 			lastTorque = torque;
-			currentAngle = a;
-			currentVelocity = rate * Mathf.Rad2Deg;
 		}
 	}
 
-	public class SpringJoint : Joint
-	{
-		public float spring = 10f;
-		public float damper = 0.2f;
-		public float minDistance, maxDistance;
-		public float tolerance = 0.025f;
+	public class SpringJoint : Joint { }
 
-		internal override void Solve(Rigidbody own, Rigidbody other, float ia, float ib, float dt)
-		{
-			Vector3 pa = own.transform.TransformPoint(anchor), pb = other != null ? other.transform.TransformPoint(connectedAnchor) : connectedAnchor;
-			Vector3 d = pb - pa;
-			float dist = d.magnitude;
-			lastForce = lastTorque = Vector3.zero;
-			if (dist < 1e-6f) return;
-			Vector3 dir = d / dist;
-			float stretch = dist > maxDistance ? dist - maxDistance : dist < minDistance ? dist - minDistance : 0f;
-			float closing = Vector3.Dot((other != null ? other.GetPointVelocity(pb) : Vector3.zero) - own.GetPointVelocity(pa), dir);
-			float f = spring * stretch + damper * closing;
-			Vector3 force = dir * f;
-			if (ia > 0f) own.vel += force * (ia * dt);
-			if (ib > 0f) other.vel -= force * (ib * dt);
-			lastForce = force;
-		}
-	}
+	public class CharacterJoint : Joint { }
 
-	public class CharacterJoint : Joint
-	{
-		public Vector3 swingAxis = Vector3.up;
-		public SoftJointLimit lowTwistLimit, highTwistLimit, swing1Limit, swing2Limit;
-		public SoftJointLimitSpring twistLimitSpring, swingLimitSpring;
-		public bool enableProjection;
-		public float projectionDistance = 0.1f, projectionAngle = 180f;
-	}
-
-	public class ConfigurableJoint : Joint
-	{
-		public ConfigurableJointMotion xMotion = ConfigurableJointMotion.Free, yMotion = ConfigurableJointMotion.Free, zMotion = ConfigurableJointMotion.Free;
-		public ConfigurableJointMotion angularXMotion = ConfigurableJointMotion.Free, angularYMotion = ConfigurableJointMotion.Free, angularZMotion = ConfigurableJointMotion.Free;
-		public Vector3 secondaryAxis = Vector3.up;
-		public SoftJointLimit linearLimit, lowAngularXLimit, highAngularXLimit, angularYLimit, angularZLimit;
-		public JointDrive xDrive, yDrive, zDrive, angularXDrive, angularYZDrive, slerpDrive;
-		public Vector3 targetPosition, targetVelocity, targetAngularVelocity;
-		public Quaternion targetRotation = Quaternion.identity;
-		public JointProjectionMode projectionMode;
-		public bool configuredInWorldSpace, swapBodies;
-
-		internal override void Solve(Rigidbody own, Rigidbody other, float ia, float ib, float dt)
-		{
-			lastForce = lastTorque = Vector3.zero;
-			bool angular = angularXMotion == ConfigurableJointMotion.Locked && angularYMotion == ConfigurableJointMotion.Locked && angularZMotion == ConfigurableJointMotion.Locked;
-			if (angular) LockRotation(own, other, ia, ib, dt, Vector3.zero, 0f);
-			Vector3 torque = lastTorque;
-			if (xMotion == ConfigurableJointMotion.Locked && yMotion == ConfigurableJointMotion.Locked && zMotion == ConfigurableJointMotion.Locked) Ball(own, other, ia, ib, dt);
-			lastTorque = torque;
-		}
-	}
+	public class ConfigurableJoint : Joint { }
 }

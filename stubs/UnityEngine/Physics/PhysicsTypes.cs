@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's physics enums and data: ForceMode, RigidbodyConstraints, PhysicMaterial, RaycastHit, Collision, ContactPoint, joint limit structs.
+// Stand-in for UnityEngine's physics enums and data: ForceMode, RigidbodyConstraints, PhysicMaterial, RaycastHit, Collision, ContactPoint, JointLimits.
 using System;
 
 namespace UnityEngine
@@ -8,8 +8,6 @@ namespace UnityEngine
 	public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2 }
 	public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
 	public enum PhysicMaterialCombine { Average = 0, Minimum = 2, Multiply = 1, Maximum = 3 }
-	public enum JointProjectionMode { None = 0, PositionAndRotation = 1 }
-	public enum ConfigurableJointMotion { Locked = 0, Limited = 1, Free = 2 }
 	[Flags]
 	public enum RigidbodyConstraints
 	{
@@ -87,10 +85,5 @@ namespace UnityEngine
 		public ContactPoint GetContact(int index) { return contactPoints[index]; }
 	}
 
-	[Serializable] public struct JointLimits { public float min, max, bounciness, bounceMinVelocity, contactDistance; }
-	[Serializable] public struct JointMotor { public float targetVelocity, force; public bool freeSpin; }
-	[Serializable] public struct JointSpring { public float spring, damper, targetPosition; }
-	[Serializable] public struct SoftJointLimit { public float limit, bounciness, contactDistance, spring, damper; }
-	[Serializable] public struct SoftJointLimitSpring { public float spring, damper; }
-	[Serializable] public struct JointDrive { public float positionSpring, positionDamper, maximumForce; }
+	[Serializable] public struct JointLimits { public float min, max; }
 }
