@@ -19,7 +19,7 @@ namespace UnityEngine
 
 		sealed class InvokeTimer
 		{
-			public MonoBehaviour target; public string method; public float due; public float repeat;
+			public MonoBehaviour target; public string method; public float due;
 		}
 
 		static readonly List<GameObject> world = new List<GameObject>();
@@ -446,17 +446,13 @@ namespace UnityEngine
 		}
 
 		// ---- Invoke -----------------------------------------------------------------------------
-		internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour target, string method, float time)
 		{
-			invokes.Add(new InvokeTimer { target = target, method = method, due = Time.time + time, repeat = repeat });
+			invokes.Add(new InvokeTimer { target = target, method = method, due = Time.time + time });
 		}
 		internal static void CancelInvoke(MonoBehaviour target, string method)
 		{
 			invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return invokes.Any(i => i.target == (object)target && (method == null || i.method == method));
 		}
 		static void RunInvokes()
 		{
@@ -464,8 +460,8 @@ namespace UnityEngine
 			{
 				if (!invokes.Contains(t) || t.due > Time.time + 1e-5f) continue;
 				if (!t.target.IsAlive) { invokes.Remove(t); continue; }
-				if (t.repeat > 0f) t.due += t.repeat; else invokes.Remove(t);
-				if (t.target.isActiveAndEnabled || t.repeat <= 0f) Invoke(t.target, t.method, null, true);
+				invokes.Remove(t);
+				Invoke(t.target, t.method, null, true);
 			}
 		}
 

@@ -115,29 +115,8 @@ public class iTween : MonoBehaviour
 		const float twoPi = Mathf.PI * 2f;
 		switch (type)
 		{
-			case "linear": return t;
-			case "easeinquad": return t * t;
-			case "easeoutquad": return t * (2f - t);
-			case "easeinoutquad": return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-			case "easeincubic": return t * t * t;
-			case "easeoutcubic": { float u = 1f - t; return 1f - u * u * u; }
-			case "easeinoutcubic": return t < 0.5f ? 4f * t * t * t : 1f - 4f * (1f - t) * (1f - t) * (1f - t);
-			case "easeinsine": return 1f - Mathf.Cos(t * Mathf.PI * 0.5f);
-			case "easeoutsine": return Mathf.Sin(t * Mathf.PI * 0.5f);
-			case "easeinoutsine": return 0.5f - 0.5f * Mathf.Cos(t * Mathf.PI);
-			case "easeinexpo": return t <= 0f ? 0f : Mathf.Pow(2f, 10f * (t - 1f));
 			case "easeoutexpo": return t >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t);
-			case "easeinoutexpo": return t <= 0f ? 0f : t >= 1f ? 1f : t < 0.5f ? 0.5f * Mathf.Pow(2f, 20f * t - 10f) : 1f - 0.5f * Mathf.Pow(2f, 10f - 20f * t);
-			case "easeinelastic": return t <= 0f ? 0f : t >= 1f ? 1f : -Mathf.Pow(2f, 10f * t - 10f) * Mathf.Sin((10f * t - 10.75f) * twoPi / 3f);
 			case "easeoutelastic": return t <= 0f ? 0f : t >= 1f ? 1f : Mathf.Pow(2f, -10f * t) * Mathf.Sin((10f * t - 0.75f) * twoPi / 3f) + 1f;
-			case "easeoutbounce":
-			{
-				const float n = 7.5625f, d = 2.75f;
-				if (t < 1f / d) return n * t * t;
-				if (t < 2f / d) { t -= 1.5f / d; return n * t * t + 0.75f; }
-				if (t < 2.5f / d) { t -= 2.25f / d; return n * t * t + 0.9375f; }
-				t -= 2.625f / d; return n * t * t + 0.984375f;
-			}
 			default: return Ease("easeoutexpo", t);
 		}
 	}
