@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.Input and KeyCode: keys, buttons, axes and the mouse as the host sets
-// them through EngineHost; a change is seen from the next frame on, and Down is true for one frame.
+// Stand-in for UnityEngine.Input and KeyCode: keys, axes and the mouse as the host sets them
+// through EngineHost (virtual buttons stay up); a change is seen from the next frame on, and Down
+// is true for one frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -24,8 +25,6 @@ namespace UnityEngine
 
 		/// <summary>Not Unity API (host): holds a key down or lets it go.</summary>
 		public static void SetKey(KeyCode key, bool down) { pending["key:" + key] = down ? 1f : 0f; }
-		/// <summary>Not Unity API (host): holds a virtual button ("Jump", "Fire1") down or lets it go.</summary>
-		public static void SetButton(string button, bool down) { pending["button:" + button] = down ? 1f : 0f; }
 		/// <summary>Not Unity API (host): sets a virtual axis ("Mouse X", "Horizontal").</summary>
 		public static void SetAxis(string axis, float value) { pending["axis:" + axis] = value; }
 
@@ -43,14 +42,10 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return Now("key:" + key) != 0f; }
 		public static bool GetKeyDown(KeyCode key) { return GetKey(key) && Last("key:" + key) == 0f; }
-		public static bool GetKeyUp(KeyCode key) { return !GetKey(key) && Last("key:" + key) != 0f; }
 		public static bool GetButton(string button) { return Now("button:" + button) != 0f; }
 		public static bool GetButtonDown(string button) { return GetButton(button) && Last("button:" + button) == 0f; }
-		public static bool GetButtonUp(string button) { return !GetButton(button) && Last("button:" + button) != 0f; }
 		public static float GetAxis(string axis) { return Now("axis:" + axis); }
-		public static float GetAxisRaw(string axis) { return Now("axis:" + axis); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 	}
 }

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Animator, RuntimeAnimatorController and AnimatorStateInfo: nothing is
 // animated; parameters are stored and read back, the current state of a layer is the one last
-// played (its normalized time runs on with game time and speed), and the root-motion values are
-// what the host set.
+// played, and the root-motion values are what the host set.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,24 +15,17 @@ namespace UnityEngine
 
 	public struct AnimatorStateInfo
 	{
-		internal string stateName, stateTag;
-		internal float len, normTime;
-		internal bool looping;
+		internal string stateName;
 
-		public int nameHash { get { return Animator.StringToHash(stateName ?? ""); } }
-		public int fullPathHash { get { return Animator.StringToHash("Base Layer." + (stateName ?? "")); } }
-		public float normalizedTime { get { return normTime; } }
-		public float length { get { return len; } }
 		public bool IsName(string name) { return name == stateName || name == "Base Layer." + stateName; }
-		public bool IsTag(string tag) { return tag == stateTag; }
 	}
 
 	public class Animator : Behaviour
 	{
-		sealed class LayerState { public string name = ""; public string tag = ""; public float length = 1f; public float enteredAt; public bool loop = true; public float weight; }
+		sealed class LayerState { public string name = ""; }
 
 		readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
-		readonly List<LayerState> layers = new List<LayerState> { new LayerState { weight = 1f } };
+		readonly List<LayerState> layers = new List<LayerState> { new LayerState() };
 		RuntimeAnimatorController controller;
 		public RuntimeAnimatorController runtimeAnimatorController
 		{
@@ -82,40 +74,21 @@ namespace UnityEngine
 		public void SetInteger(int id, int value) { parameters[id] = value; }
 		public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
 		public int GetInteger(int id) { return Get<int>(id); }
-		public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
-		public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }
 
 		LayerState Layer(int index)
 		{
 			while (layers.Count <= index) layers.Add(new LayerState());
 			return layers[index];
 		}
-		public int layerCount { get { return layers.Count; } }
-		public float GetLayerWeight(int layerIndex) { return Layer(layerIndex).weight; }
-		public void SetLayerWeight(int layerIndex, float weight) { Layer(layerIndex).weight = weight; }
 
-		public void Play(string stateName) { Play(stateName, 0); }
-		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
-		public void Play(string stateName, int layer, float normalizedTime)
-		{
-			LayerState s = Layer(layer < 0 ? 0 : layer);
-			s.name = stateName;
-			s.enteredAt = Time.time - normalizedTime * s.length / Mathf.Max(speed, 1e-6f);
-		}
-		// host: the length, tag and looping of the state now playing on a layer, as the asset would give them.
-		public void SetStateClip(int layer, float length, string tag, bool loop)
-		{
-			LayerState s = Layer(layer);
-			s.length = length > 0f ? length : 1f; s.tag = tag ?? ""; s.loop = loop;
-		}
+		public void Play(string stateName, int layer) { Layer(layer < 0 ? 0 : layer).name = stateName; }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			LayerState s = Layer(layerIndex);
 			string next = layerIndex == 0 && controller != null && controller.transitions != null ? controller.transitions(this) : null;
 			if (next != null && next != s.name) Play(next, 0);
-			float t = (Time.time - s.enteredAt) * speed / s.length;
-			return new AnimatorStateInfo { stateName = s.name, stateTag = s.tag, len = s.length, looping = s.loop, normTime = s.loop ? t : Mathf.Min(t, 1f) };
+			return new AnimatorStateInfo { stateName = s.name };
 		}
 
 		public Transform GetBoneTransform(HumanBodyBones humanBoneId) { return FindBone(transform, humanBoneId.ToString()); }

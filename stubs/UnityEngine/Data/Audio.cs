@@ -12,11 +12,7 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
-	}
+	public sealed class AudioListener : Behaviour { }
 
 	public sealed class AudioSource : Behaviour
 	{
@@ -24,46 +20,29 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
-		public float spatialBlend;
-		internal bool playing, paused;
-		internal float startedAt, pausedAt;
-		// host: the clip last passed to PlayOneShot (one-shots do not change isPlaying here).
-		public AudioClip lastOneShot { get; private set; }
+		internal bool playing;
+		internal float startedAt;
 
 		float Now { get { return Time.unscaledTime; } }
 		float Rate { get { return Mathf.Abs(pitch) > 0f ? Mathf.Abs(pitch) : 0f; } }
-		float Elapsed { get { return ((paused ? pausedAt : Now) - startedAt) * Rate; } }
+		float Elapsed { get { return (Now - startedAt) * Rate; } }
 
-		void Awake() { playing = paused = false; if (playOnAwake && clip != null) Play(); }
+		void Awake() { playing = false; if (playOnAwake && clip != null) Play(); }
 
 		public bool isPlaying
 		{
 			get
 			{
-				if (!playing || paused || clip == null) return false;
+				if (!playing || clip == null) return false;
 				if (loop) return true;
 				return Elapsed < clip.length;
 			}
 		}
-		public float time
-		{
-			get
-			{
-				if (!playing || clip == null) return 0f;
-				float t = Mathf.Max(0f, Elapsed);
-				return loop && clip.length > 0f ? t % clip.length : Mathf.Min(t, clip.length);
-			}
-			set { startedAt = (paused ? pausedAt : Now) - (Rate > 0f ? value / Rate : 0f); }
-		}
 
-		public void Play() { playing = clip != null; paused = false; startedAt = Now; }
-		public void PlayDelayed(float delay) { Play(); startedAt = Now + Mathf.Max(0f, delay); }
-		public void Stop() { playing = false; paused = false; }
-		public void Pause() { if (playing && !paused) { paused = true; pausedAt = Now; } }
-		public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
+		public void Play() { playing = clip != null; startedAt = Now; }
+		public void Stop() { playing = false; }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
 		{
 			var go = new GameObject("One shot audio");

@@ -16,13 +16,11 @@ namespace UnityEngine
 		public float depth;
 		public int cullingMask = -1;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public bool layerCullSpherical;
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public bool useOcclusionCulling = true;
 		internal float[] cullDistances = new float[32];
-		internal float fixedAspect = -1f;
 		internal Rect viewRect = new Rect(0f, 0f, 1f, 1f);
 
 		public float[] layerCullDistances
@@ -39,17 +37,14 @@ namespace UnityEngine
 		public Rect pixelRect
 		{
 			get { return new Rect(viewRect.x * Screen.width, viewRect.y * Screen.height, viewRect.width * Screen.width, viewRect.height * Screen.height); }
-			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
 		public float aspect
 		{
 			get
 			{
-				if (fixedAspect > 0f) return fixedAspect;
 				Rect p = pixelRect;
 				return p.height > 0f ? p.width / p.height : 1f;
 			}
-			set { fixedAspect = value; }
 		}
 
 		static IEnumerable<Camera> Enabled()
@@ -95,7 +90,6 @@ namespace UnityEngine
 			return new Vector3((position.x - p.x) / p.width, (position.y - p.y) / p.height, position.z);
 		}
 		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
 		Ray ViewportPointToRay(Vector3 position)
 		{
 			Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));

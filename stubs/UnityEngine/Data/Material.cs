@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Material and Shader: a material is its shader and a table of named
-// values (colours, floats, texture offsets and scales) set and read back.
+// values (texture offsets) set and read back.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -27,8 +27,6 @@ namespace UnityEngine
 		{
 			this.shader = shader;
 			name = shader != null ? shader.name : "";
-			values["_Color"] = Color.white;
-			values["_MainTex"] = null;
 		}
 		public Material(Material source)
 		{
@@ -39,17 +37,10 @@ namespace UnityEngine
 
 		internal virtual Material Copy() { return new Material(this); }
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return Get("_MainTex_ST.scale", Vector2.one); } set { values["_MainTex_ST.scale"] = value; } }
 
 		T Get<T>(string key, T fallback) { object v; return values.TryGetValue(key, out v) && v is T t ? t : fallback; }
 
-		public bool HasProperty(string name) { return values.ContainsKey(name); }
-		public void SetColor(string name, Color value) { values[name] = value; }
-		public Color GetColor(string name) { return Get(name, new Color(0f, 0f, 0f, 0f)); }
-		public void SetFloat(string name, float value) { values[name] = value; }
-		public float GetFloat(string name) { return Get(name, 0f); }
 		public void SetTextureOffset(string name, Vector2 value) { values[name + "_ST.offset"] = value; }
 		public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", Vector2.zero); }
 	}

@@ -1,13 +1,11 @@
 // Stand-in for the legacy component shortcuts of UnityEngine.Component and GameObject (renderer,
-// camera, audio, particleSystem, guiText, networkView): each is GetComponent of its type.
+// camera, guiText, networkView): each is GetComponent of its type.
 namespace UnityEngine
 {
 	public partial class Component
 	{
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
 	}
@@ -16,8 +14,6 @@ namespace UnityEngine
 	{
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
 	}

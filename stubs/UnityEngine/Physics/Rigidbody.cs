@@ -73,8 +73,6 @@ namespace UnityEngine
 			pendingDv += Change(force, mode);
 			WakeUp();
 		}
-		public void AddRelativeForce(Vector3 force) { AddForce(transform.rotation * force, ForceMode.Force); }
-		public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.rotation * force, mode); }
 		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 		public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z), ForceMode.Force); }
 		public void AddTorque(Vector3 torque, ForceMode mode)
@@ -90,24 +88,11 @@ namespace UnityEngine
 			pendingDw += dw;
 			WakeUp();
 		}
-		public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.rotation * torque, ForceMode.Force); }
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode) { AddTorque(transform.rotation * torque, mode); }
 		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForceAtPosition(force, position, ForceMode.Force); }
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
 		{
 			AddForce(force, mode);
 			AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
-		}
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force); }
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force); }
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
-		{
-			Vector3 centre = worldCenterOfMass, from = explosionPosition - Vector3.up * upwardsModifier;
-			Vector3 d = centre - from;
-			float dist = d.magnitude;
-			if (explosionRadius > 0f && (centre - explosionPosition).magnitude > explosionRadius) return;
-			float falloff = explosionRadius > 0f ? 1f - Mathf.Clamp01((centre - explosionPosition).magnitude / explosionRadius) : 1f;
-			AddForce((dist > 1e-6f ? d / dist : Vector3.up) * explosionForce * falloff, mode);
 		}
 
 		/// <summary>Velocity change a force gives this step: Force and Acceleration act over the fixed step, Impulse and VelocityChange at once.</summary>
@@ -132,11 +117,6 @@ namespace UnityEngine
 		public void Sleep() { Fresh(); asleep = true; vel = angVel = pendingDv = pendingDw = Vector3.zero; }
 		public void WakeUp() { Fresh(); asleep = false; calmSteps = 0; }
 		public bool IsSleeping() { Fresh(); return asleep; }
-		public void SetDensity(float density)
-		{
-			Bounds b; float volume;
-			if (PhysicsWorld.BodyBounds(this, out b, out volume)) mass = Math.Max(1e-4f, density * volume);
-		}
 	}
 
 	public class ConstantForce : Behaviour
