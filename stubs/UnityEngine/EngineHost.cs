@@ -50,7 +50,6 @@ namespace UnityEngine
 		// ---- world ----------------------------------------------------------------------------
 		internal static void Register(GameObject go) { if (!go.isAsset) world.Add(go); }
 		internal static GameObject[] LiveObjects() { return world.Where(g => !g.destroyed).ToArray(); }
-		public static GameObject[] AllObjects() { return LiveObjects(); }
 
 		/// <summary>Destroys every object, forgets scenes, prefabs, prefs, input and time.</summary>
 		public static void Reset()

@@ -1,5 +1,4 @@
-// Plain stand-in for the vehicle package's CarDamage: holds the car's deformable meshes and mesh colliders, drops parts that are gone and readies each mesh as the car's own copy with its undented vertices kept.
-using System.Collections.Generic;
+// Plain stand-in for the vehicle package's CarDamage: holds the car's deformable meshes and mesh colliders, drops parts that are gone and readies each mesh as the car's own copy.
 using System.Linq;
 using UnityEngine;
 
@@ -7,7 +6,6 @@ public class CarDamage : MonoBehaviour
 {
 	public MeshFilter[] DeformMeshes = new MeshFilter[0];
 	public MeshCollider[] DeformColliders = new MeshCollider[0];
-	public List<Vector3[]> originalVertices = new List<Vector3[]>();
 
 	public void TidyUnwantedMeshes()
 	{
@@ -17,8 +15,7 @@ public class CarDamage : MonoBehaviour
 
 	public void ReadyMeshes()
 	{
-		originalVertices.Clear();
 		foreach (MeshFilter m in DeformMeshes)
-			originalVertices.Add(m && m.mesh != null ? m.mesh.vertices : new Vector3[0]);
+			if (m) _ = m.mesh;
 	}
 }

@@ -30,7 +30,6 @@ namespace UnityEngine
 			EngineHost.physicsStep += Step;
 			EngineHost.onReset += Reset;
 		}
-		internal static void Touch() { }
 		internal static void Register(Collider c) { colliders.Add(c); }
 		internal static void Register(Rigidbody r) { bodies.Add(r); }
 		internal static void Register(Joint j) { joints.Add(j); }
