@@ -13,7 +13,6 @@ public class fjPathFindingProxy : MonoBehaviour
 	public float speed = 1.0f;				// path speed; the frog walks at half of it (see UpdateNPC)
 	public float reachDistance = 0.5f;		// flat distance at which the target counts as reached
 
-	protected fjNPCActions actions;
 	protected NavMeshAgent agent;
 	protected Vector3 target;
 	protected bool hasTarget;
@@ -28,7 +27,6 @@ public class fjPathFindingProxy : MonoBehaviour
 
 	public virtual void SetActions(fjNPCActions npcActions)
 	{
-		actions = npcActions;
 	}
 
 	public virtual void SetNewTarget(Vector3 newTarget)

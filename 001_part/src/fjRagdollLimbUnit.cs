@@ -19,18 +19,16 @@ public class fjRagdollLimbUnit : MonoBehaviour
 	//mass used while the limb is made light (SetLightMass)
 	public float lightMass = 0.1f;
 
-	//hits on a falling ragdoll above this speed cost steering and make a thud
+	//hits on a falling ragdoll above this speed cost steering
 	public float hitSpeed = 3.0f;
 
 	protected fjRagdollController ragdollController;
 	protected fjFrogData frogData;
-	protected fjFrogSoundPlayer soundPlayer;
 	protected Vector3 markedPosition;
 	protected Quaternion markedRotation = Quaternion.identity;
 	protected bool isMarked = false;
 	protected float origionalMass = 1.0f;
 	protected bool hasOrigionalMass = false;
-	protected float limbScale = 1.0f;
 	protected GameObject waterSurface;
 	protected bool waterChecked = false;
 
@@ -84,7 +82,6 @@ public class fjRagdollLimbUnit : MonoBehaviour
 
 	public virtual void SetSoundPlayer(fjFrogSoundPlayer sp)
 	{
-		soundPlayer = sp;
 	}
 
 	public virtual Transform GetBoneTransform()
@@ -196,7 +193,6 @@ public class fjRagdollLimbUnit : MonoBehaviour
 	/// </summary>
 	public virtual void SetScale(float _scale)
 	{
-		limbScale = _scale;
 		foreach(Joint j in gameObject.GetComponents<Joint>())
 		{
 			j.connectedBody = j.connectedBody;
@@ -314,8 +310,5 @@ public class fjRagdollLimbUnit : MonoBehaviour
 
 		Vector3 pos = collisionInfo.contacts.Length > 0 ? collisionInfo.contacts[0].point : transform.position;
 		ragdollController.beenHit(colMag, pos);
-
-		// A harder hit makes a louder thud, up to half volume at 20.
-		if(soundPlayer) soundPlayer.footStep(Mathf.Clamp01(colMag / 20.0f) * 0.5f);
 	}
 }
