@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Vector2: 2D float vector with Unity's operators and conversions to and from Vector3.
+// Stand-in for UnityEngine.Vector2: 2D float vector with Unity's operators and its conversion to Vector3.
 using System;
 using System.Globalization;
 
@@ -33,7 +33,6 @@ namespace UnityEngine
 		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
 		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 
-		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
 
 		public bool Equals(Vector2 other) { return x.Equals(other.x) && y.Equals(other.y); }
