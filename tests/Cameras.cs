@@ -30,8 +30,7 @@ public class Cameras : FrogScene
 		Camera defaultCamera = new GameObject("Default", typeof(Camera)).GetComponent<Camera>();
 		fjCameraManager manager = Manager(defaultCamera);
 		AudioListener listener = new GameObject("Listener", typeof(AudioListener)).GetComponent<AudioListener>();
-		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
-		EngineHost.Play(0.5f);
+		fjFrogData fd = PlayerFrog();
 		Camera follow = fd.GetFollowCamera().GetComponent<Camera>();
 		Assert.True(follow.enabled);
 		Assert.False(defaultCamera.enabled);
@@ -73,8 +72,7 @@ public class Cameras : FrogScene
 	[Fact]
 	public void C2_FollowCamera_orbits_with_the_right_stick_and_aims_closer()
 	{
-		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
-		EngineHost.Play(0.5f);
+		fjFrogData fd = PlayerFrog();
 		Transform cam = fd.GetFollowCamera().transform;
 		Vector3 focus = fd.GetFollowCamera().lookAtTransform.position;
 		Vector3 before = cam.position - focus;
@@ -101,8 +99,7 @@ public class Cameras : FrogScene
 	[Fact]
 	public void Follow_camera_keeps_out_of_walls()
 	{
-		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
-		EngineHost.Play(0.5f);
+		fjFrogData fd = PlayerFrog();
 		fjFollowCamera follow = fd.GetFollowCamera();
 		Vector3 away = follow.transform.position - follow.lookAtTransform.position;
 		away.y = 0;

@@ -10,8 +10,7 @@ public class Frog : FrogScene
 	{
 		// The manager reads the press in FixedUpdate: one fixed step a frame.
 		EngineHost.frameTime = Time.fixedDeltaTime;
-		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
-		EngineHost.Play(0.5f);
+		fjFrogData fd = PlayerFrog();
 		fjFrogSystem first = fd.frog;
 		Assert.True(first && fd.frogStarted);
 		Assert.Contains(fd, fjFrogManager.GetInstance().GetPlayersInRange(Vector3.zero, 5));
@@ -36,8 +35,7 @@ public class Frog : FrogScene
 	[Fact]
 	public void F2_FrogMovement_walks_with_the_camera_jumps_and_air_jumps()
 	{
-		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
-		EngineHost.Play(0.5f);
+		fjFrogData fd = PlayerFrog();
 		Transform body = fd.GetCharacter().transform;
 		Vector3 camForward = fd.GetFollowCamera().transform.forward;
 		camForward.y = 0;
@@ -104,8 +102,7 @@ public class Frog : FrogScene
 	[Fact]
 	public void Ragdoll_boost_interval_counts_from_the_last_boost()
 	{
-		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
-		EngineHost.Play(0.5f);
+		fjFrogData fd = PlayerFrog();
 		fjRagdollController ragdoll = fd.GetRagdoll();
 		fd.GoLimp(10f);
 		EngineHost.Play(1f);

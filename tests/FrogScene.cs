@@ -14,6 +14,14 @@ public abstract class FrogScene
 		pad = EngineHost.PlugPad();
 	}
 
+	// The player's frog at the origin, as a scene holds it, once it has started.
+	protected static fjFrogData PlayerFrog()
+	{
+		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
+		EngineHost.Play(0.5f);
+		return fd;
+	}
+
 	// Presses a button for one frame.
 	protected void Press(InputControl control)
 	{

@@ -15,6 +15,18 @@ public class Hands : FrogScene
 		return go.GetComponent<Rigidbody>();
 	}
 
+	// A hat dropped on the frog's head, one second after.
+	static fjFrogCarriedItem DropHat(fjFrogData fd)
+	{
+		Rigidbody hat = Box("hat", fd.GetCharacter().transform.position + Vector3.up * 3.2f, 1);
+		hat.gameObject.tag = "Wearable";
+		fjFrogCarriedItem wear = hat.gameObject.AddComponent<fjFrogCarriedItem>();
+		wear.automaticPickUp = true;
+		wear.holdType = fjHoldType.WEAR;
+		EngineHost.Play(1f);
+		return wear;
+	}
+
 	// A seat as a scene holds it: the Inspector gives it an exit style and an empty list.
 	public static fjFrogPlacement Seat(Vector3 position, params GameObject[] activate)
 	{
@@ -28,8 +40,7 @@ public class Hands : FrogScene
 	[Fact]
 	public void F5_PickUpCarryThrowWear_picks_up_throws_and_wears_a_hat()
 	{
-		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
-		EngineHost.Play(0.5f);
+		fjFrogData fd = PlayerFrog();
 		fjCharacterInteraction ci = fd.GetCharacter().GetCharacterInteraction();
 		Rigidbody box = Box("box", fd.GetCharacter().transform.position + fd.GetCharacter().transform.forward * 1.2f + Vector3.up * 0.3f, 5);
 		EngineHost.Play(0.2f);
@@ -55,14 +66,9 @@ public class Hands : FrogScene
 		Object.Destroy(box.gameObject);
 
 		// A hat bumped into is worn on the head; Action4 with nothing ahead sheds it.
-		Rigidbody hat = Box("hat", fd.GetCharacter().transform.position + Vector3.up * 3.2f, 1);
-		hat.gameObject.tag = "Wearable";
-		fjFrogCarriedItem wear = hat.gameObject.AddComponent<fjFrogCarriedItem>();
-		wear.automaticPickUp = true;
-		wear.holdType = fjHoldType.WEAR;
-		EngineHost.Play(1f);
+		fjFrogCarriedItem wear = DropHat(fd);
 		Assert.True(ci.hasHat);
-		Assert.Equal(fd.GetRagdoll().headLimb.transform, hat.transform.parent);
+		Assert.Equal(fd.GetRagdoll().headLimb.transform, wear.transform.parent);
 		Press(pad.Action4);
 		Assert.False(ci.hasHat);
 		Assert.False(wear.IsHeld());
@@ -72,8 +78,7 @@ public class Hands : FrogScene
 	[Fact]
 	public void F6_Interact_bulb_shows_and_Action4_takes_the_seat_ahead()
 	{
-		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
-		EngineHost.Play(0.5f);
+		fjFrogData fd = PlayerFrog();
 		fjLightBulb lb = fd.GetComponentInChildren<fjLightBulb>();
 		Assert.False(lb.asset.activeSelf);
 
@@ -97,8 +102,7 @@ public class Hands : FrogScene
 	[Fact]
 	public void F7_HandWeapons_gun_is_held_and_RightBumper_fires_a_missile_that_hits()
 	{
-		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
-		EngineHost.Play(0.5f);
+		fjFrogData fd = PlayerFrog();
 		Transform body = fd.GetCharacter().transform;
 		GameObject deposit = EngineHost.BuildAsset(() => new GameObject("Scorch"));
 		GameObject missile = EngineHost.BuildAsset(() => {
@@ -145,8 +149,7 @@ public class Hands : FrogScene
 	[Fact]
 	public void F7_Swing_of_a_held_bat_knocks_down_the_frog_ahead()
 	{
-		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
-		EngineHost.Play(0.5f);
+		fjFrogData fd = PlayerFrog();
 		Transform body = fd.GetCharacter().transform;
 		Rigidbody bat = Box("bat", body.position + body.forward * 1.2f + Vector3.up * 0.3f, 2);
 		bat.gameObject.AddComponent<Animator>();
@@ -173,8 +176,7 @@ public class Hands : FrogScene
 	[Fact]
 	public void F8_LookTargets_follow_the_frog_and_what_it_sees_until_a_focus_is_demanded()
 	{
-		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
-		EngineHost.Play(0.5f);
+		fjFrogData fd = PlayerFrog();
 		Transform look = fd.GetRagdoll().lookAtTarget;
 		Transform body = fd.GetCharacter().transform;
 		pad.LeftStickY.SetValue(1f);
@@ -204,15 +206,9 @@ public class Hands : FrogScene
 	[Fact]
 	public void F5_Pickup_press_does_not_also_shed_the_hat()
 	{
-		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
-		EngineHost.Play(0.5f);
+		fjFrogData fd = PlayerFrog();
 		fjCharacterInteraction ci = fd.GetCharacter().GetCharacterInteraction();
-		Rigidbody hat = Box("hat", fd.GetCharacter().transform.position + Vector3.up * 3.2f, 1);
-		hat.gameObject.tag = "Wearable";
-		fjFrogCarriedItem wear = hat.gameObject.AddComponent<fjFrogCarriedItem>();
-		wear.automaticPickUp = true;
-		wear.holdType = fjHoldType.WEAR;
-		EngineHost.Play(1f);
+		DropHat(fd);
 		Assert.True(ci.hasHat);
 		Box("box", fd.GetCharacter().transform.position + fd.GetCharacter().transform.forward * 1.2f + Vector3.up * 0.3f, 5);
 		EngineHost.Play(0.2f);

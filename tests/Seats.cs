@@ -84,8 +84,7 @@ public class Seats : FrogScene
 		vehicleCam.transform.parent = system;
 		vehicleCam.lookAtTransform = system.GetComponent<fjFrogSystem>().cameraFocus.transform;
 		vehicleCam.useLateUpdate = true;
-		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
-		EngineHost.Play(0.5f);
+		fjFrogData fd = PlayerFrog();
 		fjAmazingFrogCamera playerCam = fd.GetFollowCamera().GetComponent<fjAmazingFrogCamera>();
 		GameObject scope = new GameObject("Scope", typeof(Camera));
 		scope.SetActive(false);
@@ -106,8 +105,7 @@ public class Seats : FrogScene
 	[Fact]
 	public void D2_FrogSpawnerSwitch_sitting_spawns_a_frog()
 	{
-		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
-		EngineHost.Play(0.5f);
+		fjFrogData fd = PlayerFrog();
 		GameObject npc = EngineHost.BuildAsset(() => {
 			GameObject go = new GameObject("SpawnedFrog");
 			go.AddComponent<fjFrogData>().isNPC = true;
@@ -137,8 +135,7 @@ public class Seats : FrogScene
 	public void D3_DrivenProps_seated_stick_rolls_the_ball_and_Action1_jumps_it()
 	{
 		EngineHost.frameTime = Time.fixedDeltaTime;
-		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
-		EngineHost.Play(0.5f);
+		fjFrogData fd = PlayerFrog();
 		Rigidbody ball = new GameObject("Ball", typeof(Rigidbody), typeof(SphereCollider)).GetComponent<Rigidbody>();
 		ball.transform.position = new Vector3(20, 0.5f, 20);
 		ball.gameObject.SetActive(false);
