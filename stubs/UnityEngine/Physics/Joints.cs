@@ -47,28 +47,32 @@ namespace UnityEngine
 			return set;
 		}
 
-		/// <summary>Joints take the bodies' relative pose when first simulated (or when connectedBody changes), before the bodies move.</summary>
+		/// <summary>The joint's own body and the live body it is joined to (null: the world), bound to their relative pose
+		/// when first simulated or when connectedBody changes; false when the joint takes no part.</summary>
+		bool Bodies(out Rigidbody own, out Rigidbody other)
+		{
+			own = other = null;
+			if (!PhysicsWorld.Live(this)) return false;
+			own = gameObject.GetComponent<Rigidbody>();
+			if (own == null) return false;
+			other = connected != null && PhysicsWorld.Live(connected) ? connected : null;
+			if (!bound || boundTo != (object)other) Bind(own, other);
+			return true;
+		}
+
+		/// <summary>Joints take the bodies' relative pose before the bodies move.</summary>
 		internal static void BindAll(Joint[] joints)
 		{
-			foreach (Joint j in joints)
-			{
-				if (!PhysicsWorld.Live(j)) continue;
-				Rigidbody own = j.gameObject.GetComponent<Rigidbody>();
-				if (own == null) continue;
-				Rigidbody other = j.connected != null && PhysicsWorld.Live(j.connected) ? j.connected : null;
-				if (!j.bound || j.boundTo != (object)other) j.Bind(own, other);
-			}
+			Rigidbody own, other;
+			foreach (Joint j in joints) j.Bodies(out own, out other);
 		}
 
 		internal static void SolveAll(Joint[] joints, float dt)
 		{
 			foreach (Joint j in joints)
 			{
-				if (!PhysicsWorld.Live(j)) continue;
-				Rigidbody own = j.gameObject.GetComponent<Rigidbody>();
-				if (own == null) continue;
-				Rigidbody other = j.connected != null && PhysicsWorld.Live(j.connected) ? j.connected : null;
-				if (!j.bound || j.boundTo != (object)other) j.Bind(own, other);
+				Rigidbody own, other;
+				if (!j.Bodies(out own, out other)) continue;
 				// a sleeping body wakes when the body it is joined to has moved it off the joint
 				if (own.asleep && other != null && (other.transform.TransformPoint(j.connectedAnchor) - own.transform.TransformPoint(j.anchor)).sqrMagnitude > 1e-6f) own.WakeUp();
 				float ia = Inverse(own), ib = Inverse(other);
