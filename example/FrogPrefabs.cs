@@ -42,7 +42,8 @@ public static class FrogPrefabs
 		return data;
 	}
 
-	static GameObject Child(GameObject parent, string name, Vector3 localPosition, params Type[] components)
+	/// <summary>A child object with its components, at a local position under its parent.</summary>
+	public static GameObject Child(GameObject parent, string name, Vector3 localPosition, params Type[] components)
 	{
 		GameObject go = new GameObject(name, components);
 		go.transform.parent = parent.transform;

@@ -4,6 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 using static UnityEngine.EngineHost;
+using static FrogPrefabs;
 
 // Vehicles: car, boat, blimp, buoyancy and the ship run (V1 V2 V3 V4 V5).
 public class Vehicles
@@ -26,14 +27,6 @@ public class Vehicles
 		go.SetActive(false);
 		go.transform.position = position;
 		foreach (Type t in components) go.AddComponent(t);
-		return go;
-	}
-
-	static GameObject Child(GameObject parent, string name, Vector3 localPosition, params Type[] components)
-	{
-		var go = new GameObject(name, components);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = localPosition;
 		return go;
 	}
 
