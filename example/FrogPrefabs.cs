@@ -101,7 +101,6 @@ public static class FrogPrefabs
 		animation.strafeController = Controller("Grounded");
 		animation.ragdollController = Controller("Ragdoll");
 		animation.letAnimatorMove = false;
-		animation.minimumSpeed = 0f;
 		anim.GetComponent<Animator>().runtimeAnimatorController = animation.groundedRunController;
 		GameObject avatarSkin = Child(anim, "AvatarSkin", Vector3.zero, typeof(SkinnedMeshRenderer));
 		GameObject hips = Child(anim, "Hips", new Vector3(0, 0.6f, 0));

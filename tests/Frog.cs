@@ -72,7 +72,10 @@ public class Frog : FrogScene
 		fjRagdollController ragdoll = fd.GetRagdoll();
 		Assert.Equal(1.6f, fd.frog.fAnimation.transform.lossyScale.x, 3);
 		Assert.Equal(1.6f, ragdoll.rootLimb.transform.lossyScale.x, 3);
-		Assert.Equal(1.6f, fd.GetFollowCamera().scaleFactor);
+		// the camera, tilted above the ground, stands 9 m off the focus at scale 1
+		fd.GetFollowCamera().SetViewXRot(-15f);
+		EngineHost.Step();
+		Assert.Equal(9f * 1.6f, Vector3.Distance(fd.GetFollowCamera().transform.position, fd.frog.cameraFocus.transform.position), 2);
 		fd.GoLimp(1f);
 		Assert.Equal(RAGDOLL_STATE.RAGDOLL, ragdoll.ragdollState);
 		pad.Action1.SetValue(1f);

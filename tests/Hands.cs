@@ -170,6 +170,11 @@ public class Hands : FrogScene
 		Assert.True(victim.GetRagdoll().IsRagdoll());
 		Assert.True(ball.velocity.magnitude > 1f);
 		Assert.Equal(LayerMask.NameToLayer("Avatar"), body.gameObject.layer);
+		// the keyboard's Fire1 swings it when the pad's button is not pressed
+		Assert.Equal(0, swing.animator.GetInteger("attack"));
+		Input.SetButton("Fire1", true);
+		EngineHost.Step();
+		Assert.Equal(1, swing.animator.GetInteger("attack"));
 		Assert.True(EngineHost.exceptions.Count == 0, string.Join("\n", EngineHost.exceptions));
 	}
 

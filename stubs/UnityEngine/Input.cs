@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.Input and KeyCode: keys, axes and the mouse as the host sets them
-// through EngineHost (virtual buttons stay up); a change is seen from the next frame on, and Down
-// is true for one frame.
+// Stand-in for UnityEngine.Input and KeyCode: keys, virtual buttons, axes and the mouse as the host
+// sets them (the Input Manager's mapping of buttons to keys is not rebuilt); a change is seen from
+// the next frame on, and Down is true for one frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -25,6 +25,8 @@ namespace UnityEngine
 
 		/// <summary>Not Unity API (host): holds a key down or lets it go.</summary>
 		public static void SetKey(KeyCode key, bool down) { pending["key:" + key] = down ? 1f : 0f; }
+		/// <summary>Not Unity API (host): holds a virtual button ("Jump", "Fire1") down or lets it go.</summary>
+		public static void SetButton(string button, bool down) { pending["button:" + button] = down ? 1f : 0f; }
 		/// <summary>Not Unity API (host): sets a virtual axis ("Mouse X", "Horizontal").</summary>
 		public static void SetAxis(string axis, float value) { pending["axis:" + axis] = value; }
 
