@@ -121,6 +121,35 @@ public class Frog : FrogScene
 	}
 
 	[Fact]
+	public void F3_A_limp_frog_lies_still_and_a_push_lifts_it_as_it_lifts_one_limb()
+	{
+		fjFrogData fd = PlayerFrog();
+		fd.GoLimp(100f);
+		// a lone body of a limb's size and mass
+		Rigidbody box = new GameObject("Box", typeof(BoxCollider), typeof(Rigidbody)).GetComponent<Rigidbody>();
+		box.GetComponent<BoxCollider>().size = new Vector3(0.25f, 0.25f, 0.25f);
+		box.mass = 5;
+		box.transform.position = new Vector3(5, 0.125f, 5);
+		EngineHost.Play(2f);
+		Transform pelvis = fd.GetRagdoll().rootLimb.transform;
+		Vector3 lying = pelvis.position;
+		EngineHost.Play(8f);
+		Assert.True(Vector3.Distance(lying, pelvis.position) < 0.05f);
+
+		// the push a mattress gives each limb, and the same push on the lone body
+		float frogFrom = pelvis.position.y, boxFrom = box.position.y, frogRise = 0, boxRise = 0;
+		fd.GetRagdoll().StartAddingImpactForce(50f, 0.3f, Vector3.up);
+		fjPhysicsToolBox.GetInstance().StartAddingForceDecreasing(box, 50f, 0.3f, Vector3.up);
+		for (int i = 0; i < 50; i++)
+		{
+			EngineHost.Step();
+			frogRise = Mathf.Max(frogRise, pelvis.position.y - frogFrom);
+			boxRise = Mathf.Max(boxRise, box.position.y - boxFrom);
+		}
+		Assert.True(frogRise > 0.75f * boxRise, frogRise + " against " + boxRise);
+	}
+
+	[Fact]
 	public void F4_NPC_heads_for_the_nearest_player_in_range()
 	{
 		fjFrogData player = FrogPrefabs.Frog("Player", Vector3.zero, 1, false);

@@ -364,7 +364,8 @@ public class World
 		shark.transform.position = new Vector3(0, 1, 0);
 		GameObject jaws = new GameObject("Jaws", typeof(BoxCollider), typeof(fjSharkJawsTrigger));
 		jaws.GetComponent<BoxCollider>().isTrigger = true;
-		jaws.transform.position = new Vector3(0, 1, 0);
+		jaws.transform.parent = shark.transform;
+		jaws.transform.localPosition = Vector3.zero;
 		jaws.GetComponent<fjSharkJawsTrigger>().shark = shark;
 		EngineHost.Play(0.5f);
 		return fd;
@@ -392,6 +393,8 @@ public class World
 		fjSharkController shark;
 		fjFrogData fd = Bitten(out shark);
 		fd.EscapeShark();
+		// the shark swims on without it
+		shark.transform.position = new Vector3(0, 1, 10);
 		EngineHost.Play(5f);
 
 		Assert.False(fd.GetIsDoneFor() || fd.HasBeenKilled());

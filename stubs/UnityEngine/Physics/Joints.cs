@@ -124,8 +124,8 @@ namespace UnityEngine
 			float iia = InverseInertia(own, ia), iib = InverseInertia(other, ib);
 			Vector3 pa = own.transform.TransformPoint(anchor), pb = other != null ? other.transform.TransformPoint(connectedAnchor) : connectedAnchor;
 			Vector3 err = pb - pa;
-			if (ia > 0f) own.transform.position += err * (ia / (ia + ib));
-			if (ib > 0f) other.transform.position -= err * (ib / (ia + ib));
+			if (ia > 0f) PhysicsWorld.Shift(own, err * (ia / (ia + ib)), Quaternion.identity);
+			if (ib > 0f) PhysicsWorld.Shift(other, -err * (ib / (ia + ib)), Quaternion.identity);
 			pa = own.transform.TransformPoint(anchor);
 			Vector3 ra = pa - own.worldCenterOfMass, rb = other != null ? pa - other.worldCenterOfMass : Vector3.zero;
 			Vector3 total = Vector3.zero;
@@ -150,8 +150,8 @@ namespace UnityEngine
 			Quaternion error = target * Quaternion.Inverse(own.transform.rotation);
 			// shared by inertia, as an angular impulse is
 			float iia = InverseInertia(own, ia), iib = InverseInertia(other, ib), share = iia / (iia + iib);
-			if (ia > 0f) own.transform.rotation = (Quaternion.Slerp(Quaternion.identity, error, share) * own.transform.rotation).normalized;
-			if (ib > 0f) other.transform.rotation = (Quaternion.Slerp(Quaternion.identity, Quaternion.Inverse(error), 1f - share) * other.transform.rotation).normalized;
+			if (ia > 0f) PhysicsWorld.Shift(own, Vector3.zero, Quaternion.Slerp(Quaternion.identity, error, share));
+			if (ib > 0f) PhysicsWorld.Shift(other, Vector3.zero, Quaternion.Slerp(Quaternion.identity, Quaternion.Inverse(error), 1f - share));
 			Vector3 wb = other != null ? other.angVel : Vector3.zero, dw = own.angVel - wb;
 			if (freeAxis != Vector3.zero)
 			{
@@ -184,8 +184,8 @@ namespace UnityEngine
 			LockRotation(own, other, ia, ib, dt, Vector3.zero, 0f);
 			Vector3 torque = lastTorque;
 			Vector3 target = Pos(other) + Rot(other) * relPos, err = target - own.transform.position;
-			if (ia > 0f) own.transform.position += err * (ia / (ia + ib));
-			if (ib > 0f) other.transform.position -= err * (ib / (ia + ib));
+			if (ia > 0f) PhysicsWorld.Shift(own, err * (ia / (ia + ib)), Quaternion.identity);
+			if (ib > 0f) PhysicsWorld.Shift(other, -err * (ib / (ia + ib)), Quaternion.identity);
 			Vector3 follow = other != null ? other.GetPointVelocity(own.worldCenterOfMass) : Vector3.zero;
 			Vector3 dv = own.vel - follow;
 			if (ia > 0f) own.vel -= dv * (ia / (ia + ib));

@@ -100,6 +100,16 @@ namespace UnityEngine
 
 		static int Depth(Transform t) { int d = 0; for (; t.parentTransform != null; t = t.parentTransform) d++; return d; }
 
+		/// <summary>Turns and moves a body by a correction; dynamic bodies nested under it keep their own world pose.</summary>
+		internal static void Shift(Rigidbody rb, Vector3 offset, Quaternion turn)
+		{
+			var nested = rb.GetComponentsInChildren<Rigidbody>().Where(n => n != rb && Dynamic(n)).Select(n => (n.transform, n.transform.position, n.transform.rotation)).ToArray();
+			Transform t = rb.transform;
+			t.rotation = (turn * t.rotation).normalized;
+			t.position += offset;
+			foreach (var n in nested) { n.transform.rotation = n.rotation; n.transform.position = n.position; }
+		}
+
 		static void Integrate(Rigidbody rb, Vector3 startPos, Quaternion startRot, float dt)
 		{
 			Transform t = rb.transform;
@@ -215,8 +225,8 @@ namespace UnityEngine
 			Geo.Penetration(pair.a.GetShape(), pair.b.GetShape(), out n, out depth, out p);
 			if (depth > 0f)
 			{
-				if (ia > 0f) ra.transform.position += n * (depth * ia / (ia + ib));
-				if (ib > 0f) rb.transform.position -= n * (depth * ib / (ia + ib));
+				if (ia > 0f) Shift(ra, n * (depth * ia / (ia + ib)), Quaternion.identity);
+				if (ib > 0f) Shift(rb, -n * (depth * ib / (ia + ib)), Quaternion.identity);
 			}
 			Vector3 va = ra != null ? ra.vel : Vector3.zero, vb = rb != null ? rb.vel : Vector3.zero;
 			Vector3 rel = va - vb;
