@@ -97,6 +97,19 @@ public class Cameras : FrogScene
 	}
 
 	[Fact]
+	public void Follow_camera_with_no_frog_above_it_still_orbits_its_target()
+	{
+		GameObject target = new GameObject("Target");
+		fjFollowCamera follow = new GameObject("Camera", typeof(Camera)).AddComponent<fjFollowCamera>();
+		follow.lookAtTransform = target.transform;
+		follow.useLateUpdate = true;
+		follow.StartFrog();
+		EngineHost.Steps(2);
+		Assert.Empty(EngineHost.exceptions);
+		Assert.InRange((follow.transform.position - target.transform.position).magnitude, 8f, 10f);
+	}
+
+	[Fact]
 	public void Follow_camera_keeps_out_of_walls()
 	{
 		fjFrogData fd = PlayerFrog();

@@ -236,6 +236,14 @@ public class CamerasAndStrands
 		EngineHost.Step();
 		Assert.False(flight);
 		Assert.Equal(1, PlayerPrefs.GetInt("betaDestroyed", 0));
+
+		// Once gamma is cut too, a client follows the pose the server sends, its turn included.
+		strand.DestroyGamma();
+		strand.UpdateStrandState();
+		Quaternion turn = Quaternion.Euler(0, 90, 0);
+		strand.SetNetworklocation(strand.alphaTarget.parent.position, turn);
+		EngineHost.Steps(3);
+		Assert.True(Quaternion.Angle(turn, strand.alphaTarget.parent.rotation) < 1);
 		Assert.Empty(EngineHost.exceptions);
 	}
 

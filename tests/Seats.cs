@@ -75,6 +75,25 @@ public class Seats : FrogScene
 	}
 
 	[Fact]
+	public void F9_A_seat_switched_off_while_it_waits_holds_the_frog_again_when_switched_on()
+	{
+		fjFrogData fd = PlayerFrog();
+		fjFrogPlacement seat = Hands.Seat(new Vector3(3, 0, 3));
+		Trigger(Vector3.up, seat);
+		EngineHost.Play(0.3f);
+		Assert.True(fd.IsLocked());
+		seat.gameObject.SetActive(false);
+		EngineHost.Step();
+		Assert.False(fd.IsLocked());
+
+		seat.gameObject.SetActive(true);
+		Trigger(fd.GetCharacter().transform.position + Vector3.up, seat);
+		EngineHost.Play(1f);
+		Assert.True(seat.occupied && fd.IsLocked());
+		NoExceptions();
+	}
+
+	[Fact]
 	public void C6_SeatCameras_scope_takes_over_the_players_camera_while_seated()
 	{
 		EngineHost.frameTime = Time.fixedDeltaTime;

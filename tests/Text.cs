@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using InControl;
 using UnityEngine;
@@ -54,6 +55,16 @@ public class Text
 		// 'a' is cell 0 (top left of the texture), 'b' cell 1.
 		Assert.Equal(new Vector2(0f, 1f), mesh.uv[4]);
 		Assert.Equal(new Vector2(32f / 288f, 1f), mesh.uv[8]);
+
+		// The widths read the same where the decimal separator is a comma.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try { text.DrawText("iab"); }
+		finally { CultureInfo.CurrentCulture = culture; }
+		Assert.Equal(0.4f - 0.1f, Verts(text)[4].x, 4);
 		Assert.Empty(EngineHost.exceptions);
 	}
 

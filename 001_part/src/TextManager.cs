@@ -90,7 +90,7 @@ public class TextManager : QuadManager
 	/// </summary>
 	public override float letterSpace (int id)
 	{
-		var num = float.Parse(numbers[id]);
+		var num = float.Parse(numbers[id], System.Globalization.CultureInfo.InvariantCulture);
 		return letterWidth * num;
 	}
 	
@@ -109,7 +109,7 @@ public class TextManager : QuadManager
 		var id = letters.IndexOf(str[l]);
 		if(id > -1)
 		{
-			var v = float.Parse(numbers[id]);
+			var v = float.Parse(numbers[id], System.Globalization.CultureInfo.InvariantCulture);
 		    return v;
 		}
 		return 0f;

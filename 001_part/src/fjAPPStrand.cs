@@ -574,6 +574,7 @@ public class fjAPPStrand : MonoBehaviour
 		if (alphaBody.isKinematic)
 		{
 			alphaPart.transform.position = alphaPart.transform.position + newVelocity;
+			alphaPart.transform.rotation = alphaPart.transform.rotation * deltaRotation;
 		}
 		else
 		{

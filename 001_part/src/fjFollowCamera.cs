@@ -72,11 +72,11 @@ public class fjFollowCamera : MonoBehaviour
 
     public virtual void Update()
     {
-        this.frogData.SetIsWearingOculus(this.afCam.isOculusCam());
         int playerNum = 1;
         bool interactionEnabled = true;
         if (this.frogData)
         {
+            this.frogData.SetIsWearingOculus(this.afCam.isOculusCam());
             playerNum = this.frogData.playerNum;
             interactionEnabled = this.frogData.interactionEnabled;
             if (interactionEnabled)
@@ -156,7 +156,7 @@ public class fjFollowCamera : MonoBehaviour
                 rightY = -rightY;
             }
         }
-        if (this.frogData.IsLocked())
+        if (this.frogData && this.frogData.IsLocked())
         {
             zoom = 0;
         }
@@ -164,7 +164,7 @@ public class fjFollowCamera : MonoBehaviour
         float heightScale = 30f;
         float shoulderOffset = 1.5f - (zoom * 1.25f);
         Vector3 ragdollUp = new Vector3(0, 0, 0);
-        if (this.frogData.GetRagdoll().IsRagdoll())
+        if (this.frogData && this.frogData.GetRagdoll().IsRagdoll())
         {
             ragdollUp = this.lookAtTransform.up;
         }
@@ -178,7 +178,7 @@ public class fjFollowCamera : MonoBehaviour
         float lateralInput = leftX;
         bool canMove = true;
         bool locked = false;
-        if (this.frogData.IsLocked())
+        if (this.frogData && this.frogData.IsLocked())
         {
             canMove = false;
             trigger = 0;

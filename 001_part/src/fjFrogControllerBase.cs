@@ -158,8 +158,8 @@ public class fjFrogControllerBase : MonoBehaviour
 		SetStandDelay(0);
 		//verify data
 		if (!frogData) frogData = fjFrogData.ScanUpwardForFrogData(transform);
-		fjFrogSystem data = frogData.frog;
-		immediateJumpForce = frogData.scaleJumpForce;
+		fjFrogSystem data = frogData ? frogData.frog : null;
+		if(frogData) immediateJumpForce = frogData.scaleJumpForce;
 		if(!frogData) Debug.Log("NO PLAYER DATA FOUND "+frogData);
 		if(frogData)
 		{

@@ -265,7 +265,8 @@ public class fjFrogPlacement : MonoBehaviour
 	public virtual void OnDisable()
 	{
 		// Disabling the spot releases the frog unless it was killed, so it is not left locked to
-		// an inactive spot.
+		// an inactive spot. Its wait stops with it, so the next frog waits afresh.
+		isWaiting = false;
 		if(occupied)
 		{
 			occupied = false;
