@@ -246,6 +246,22 @@ public class Doors
 	}
 
 	[Fact]
+	public void W13_Crown_stays_on_a_frog_gone_limp()
+	{
+		GameObject go = Box("Crown", new Vector3(0, 5, 10), new Vector3(0.3f, 0.3f, 0.3f), false);
+		go.AddComponent<Rigidbody>().useGravity = false;
+		fjCrownController crown = go.AddComponent<fjCrownController>();
+		fjFrogData fd = FrogPrefabs.Frog("Frog", Vector3.zero, 1, false);
+		EngineHost.Play(0.5f);
+		Transform head = fd.GetRagdoll().headLimb.transform;
+		crown.StartCoroutine(crown.SetAsCrown(head, 1));
+		fd.GoLimp(1f);
+		EngineHost.Play(0.5f);
+
+		Assert.True(Vector3.Distance(head.position + head.up * 0.6f, go.transform.position) < 0.01f);
+	}
+
+	[Fact]
 	public void W14_Peptides_drop_in_strands_and_home_in_on_a_player()
 	{
 		GameObject peptide = EngineHost.BuildAsset(() =>

@@ -113,6 +113,23 @@ public class World
 	}
 
 	[Fact]
+	public void W1_A_push_ends_when_its_body_is_destroyed()
+	{
+		Rigidbody box = Box(new Vector3(3, 5, 0), false);
+		fjPhysicsToolBox toolBox = fjPhysicsToolBox.GetInstance();
+		IEnumerator decreasing = toolBox.StartAddingForceDecreasing(box, 1, 1f, Vector3.right, false);
+		IEnumerator atPosition = toolBox.StartAddingForcePosition(box, 1, 1f, Vector3.right, box.position);
+		IEnumerator linear = toolBox.StartAddingForce(box, 1, 1f, Vector3.right);
+		Assert.True(decreasing.MoveNext() && atPosition.MoveNext() && linear.MoveNext());
+		Object.Destroy(box.gameObject);
+		EngineHost.Step();
+
+		Assert.False(decreasing.MoveNext());
+		Assert.False(atPosition.MoveNext());
+		Assert.False(linear.MoveNext());
+	}
+
+	[Fact]
 	public void W2_Breakable_breaks_on_a_hard_impact_and_spawns_its_pieces()
 	{
 		GameObject pieces = EngineHost.BuildAsset(() => new GameObject("Pieces"));
@@ -213,6 +230,19 @@ public class World
 
 		Assert.True(bullet.transform.position.x > 1f);
 		Assert.True(bullet.transform.position.z > 15f);
+	}
+
+	[Fact]
+	public void W3_A_fixing_bullet_with_no_body_ends_on_a_wall()
+	{
+		Wall(new Vector3(0, 5, 10), new Vector3(6, 6, 1), 0);
+		fjBullet bullet = Bullet(new Vector3(0, 5, 0), Vector3.forward);
+		bullet.fixOnImpact = true;
+		bullet.removalDelay = 0.5f;
+		EngineHost.Play(1f);
+
+		Assert.Empty(EngineHost.exceptions);
+		Assert.False(bullet);
 	}
 
 	[Fact]
