@@ -173,4 +173,17 @@ public class Frog : FrogScene
 		Assert.True(npc.GetLocation().z > 1f);
 		Assert.True(npc.GetLocation().x > 5f);
 	}
+
+	[Fact]
+	public void F4_Nearest_frog_is_the_NPC_when_it_is_closer_than_the_player()
+	{
+		GameObject player = new GameObject("Player");
+		player.tag = "PlayerController";
+		player.transform.position = new Vector3(0, 0, 3);
+		GameObject npc = new GameObject("NPC");
+		npc.tag = "NPCController";
+		npc.transform.position = new Vector3(0, 0, 2);
+		TrackPlayer nearest = fjScan.GetNearestFrog(new GameObject("Seeker").transform, 10f, 90f);
+		Assert.Equal("NPC", nearest.target.name);
+	}
 }

@@ -122,6 +122,19 @@ public class Seats : FrogScene
 	}
 
 	[Fact]
+	public void C6_Vehicle_camera_with_no_frog_above_it_still_orbits_its_target()
+	{
+		GameObject target = new GameObject("Target");
+		fjVehicleCamera vehicleCam = new GameObject("VehicleCamera", typeof(Camera)).AddComponent<fjVehicleCamera>();
+		vehicleCam.lookAtTransform = target.transform;
+		vehicleCam.useLateUpdate = true;
+		vehicleCam.StartFrog();
+		EngineHost.Steps(2);
+		NoExceptions();
+		Assert.InRange((vehicleCam.transform.position - target.transform.position).magnitude, 8f, 10f);
+	}
+
+	[Fact]
 	public void D2_FrogSpawnerSwitch_sitting_spawns_a_frog()
 	{
 		fjFrogData fd = PlayerFrog();
