@@ -94,6 +94,29 @@ public class Seats : FrogScene
 	}
 
 	[Fact]
+	public void F9_A_seat_switched_off_while_it_cools_down_leaves_its_frog_in_the_next_seat()
+	{
+		EngineHost.frameTime = Time.fixedDeltaTime;
+		fjFrogData fd = PlayerFrog();
+		fjFrogPlacement seat = Hands.Seat(new Vector3(3, 0, 3));
+		Trigger(Vector3.up, seat);
+		EngineHost.Play(0.3f);
+		Press(pad.Action4);
+		EngineHost.Play(0.3f);
+		Assert.False(fd.IsLocked());
+
+		fjFrogPlacement next = Hands.Seat(new Vector3(-3, 0, 3));
+		Trigger(fd.GetCharacter().transform.position + Vector3.up, next);
+		EngineHost.Play(0.3f);
+		Assert.True(seat.occupied && next.occupied && fd.IsLocked());
+		seat.gameObject.SetActive(false);
+		EngineHost.Step();
+		Assert.True(fd.IsLocked());
+		Assert.Equal(next, fd.GetRagdoll().GetFrogFrame());
+		NoExceptions();
+	}
+
+	[Fact]
 	public void C6_SeatCameras_scope_takes_over_the_players_camera_while_seated()
 	{
 		EngineHost.frameTime = Time.fixedDeltaTime;

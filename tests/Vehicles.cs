@@ -182,6 +182,27 @@ public class Vehicles
 		Assert.Empty(exceptions);
 	}
 
+	[Fact]
+	public void V1_Car_is_entered_when_the_dummy_leaves_a_dent_collider_slot_unassigned()
+	{
+		fd = FrogPrefabs.Frog("Driver", new Vector3(0, 0, -3.5f), 1, false);
+		var dummy = ParkedCar(new Material((Shader)null));
+		// The car prefab has a dent collider; the dummy's slot for it holds nothing.
+		BuildAsset(() =>
+		{
+			var car = dummy.carPrefab;
+			car.GetComponent<CarDamage>().DeformColliders = new[] { Part<MeshCollider>(car, "Body") };
+			return car;
+		});
+		dummy.matchDeformColliders = new MeshCollider[1];
+		Play(0.5f);
+		Press(pad.Action4);
+		Play(0.5f);
+		Assert.True(Object.FindObjectOfType<fjCarController>().isControlled);
+		Assert.True(fd.IsLocked());
+		Assert.Empty(exceptions);
+	}
+
 	static fjBoatDummyBody ParkedBoat(Vector3 position)
 	{
 		var prefab = BuildAsset(() =>
