@@ -57,8 +57,7 @@ public class fjButtonControls : MonoBehaviour {
 		}
 
 		
-		InputDevice inputDevice =  InputManager.Devices.Count > controllerNumber ? InputManager.Devices[controllerNumber] : null;
-		return inputDevice;
+		return InputManager.Devices.Count > controllerNumber ? InputManager.Devices[controllerNumber] : null;
 	}
 
 	/// <summary>
@@ -78,11 +77,10 @@ public class fjButtonControls : MonoBehaviour {
 	/// Returns the value of the highest-numbered player whose stick is past the dead zone, not the
 	/// largest magnitude; later players overwrite earlier ones. The result is already dead-zone
 	/// adjusted, so any non-zero value counts.
-	/// The loop is bounded by a literal 4 rather than maxPlayers.
 	/// </summary>
 	public float GetAxis( fjPlayAxis axis ) {
 		float highestAxis = 0f;
-		for ( int i = 1; i <= 4; i++) {
+		for ( int i = 1; i <= maxPlayers; i++) {
 			float playerAxis = GetAxis( i, axis );
 			if ( playerAxis != 0f ) {
 				highestAxis = playerAxis;
