@@ -192,7 +192,7 @@ public class fjFollowCamera : MonoBehaviour
         }
         else
         {
-            this.cameraOffset = Vector3.MoveTowards(this.cameraOffset, shoulderVector * 1f, 5f * Time.deltaTime);
+            this.cameraOffset = Vector3.MoveTowards(this.cameraOffset, shoulderVector, 5f * Time.deltaTime);
         }
         this.trackPosition = this.lookAtTransform.position + this.cameraOffset;
         this.viewVectorDefault = new Vector3(0, 0, 1);
