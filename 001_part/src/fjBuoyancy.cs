@@ -82,16 +82,16 @@ public class fjBuoyancy : MonoBehaviour
 
 	public virtual void Start()
 	{
-		GameObject gameObject = GameObject.FindWithTag("WaterSurface");
-		if (gameObject != null)
+		GameObject waterSurface = GameObject.FindWithTag("WaterSurface");
+		if (waterSurface != null)
 		{
-			baseWaterLevel = gameObject.transform.position.y - 0.3f;
+			baseWaterLevel = waterSurface.transform.position.y - 0.3f;
 		}
 		if (freezeAtCurrentHeight)
 		{
 			// Puts the water line at the centre-of-mass transform's current height, so
 			// centerOfMassTransform must be assigned.
-			submergeOffset = 0f - baseWaterLevel + centerOfMassTransform.position.y;
+			submergeOffset = -baseWaterLevel + centerOfMassTransform.position.y;
 		}
 		forces = new List<Vector3[]>();
 		Quaternion rotation = base.transform.rotation;
@@ -121,19 +121,19 @@ public class fjBuoyancy : MonoBehaviour
 		{
 			// The y term is multiplied by zero, so the centre of mass is just the local bounds
 			// centre.
-			GetComponent<Rigidbody>().centerOfMass = new Vector3(0, (0f - bounds.extents.y) * 0f, 0f) + base.transform.InverseTransformPoint(bounds.center);
+			GetComponent<Rigidbody>().centerOfMass = new Vector3(0, -bounds.extents.y * 0f, 0f) + base.transform.InverseTransformPoint(bounds.center);
 		}
 		voxels = SliceIntoVoxels(isMeshCollider && isConcave);
 		base.transform.rotation = rotation;
 		base.transform.position = position;
 		// Displaced volume is mass over density. Mass 500 at density 500 gives 1, so buoyancy is
 		// 1000 × 9.81 × 1 = 9810, split across the points.
-		float num = GetComponent<Rigidbody>().mass / density;
+		float volume = GetComponent<Rigidbody>().mass / density;
 		// Welding must come before the division below, which splits the force by the final point
 		// count.
 		WeldPoints(voxels, voxelsLimit);
-		float num2 = WATER_DENSITY * Mathf.Abs(Physics.gravity.y) * num;
-		localArchimedesForce = new Vector3(0f, num2, 0f) / (float)voxels.Count;
+		float buoyantForce = WATER_DENSITY * Mathf.Abs(Physics.gravity.y) * volume;
+		localArchimedesForce = new Vector3(0f, buoyantForce, 0f) / (float)voxels.Count;
 		if (usesProxy)
 		{
 			// The proxy is hidden only after the voxels have been sampled from it.
@@ -159,11 +159,11 @@ public class fjBuoyancy : MonoBehaviour
 		List<Vector3> list = new List<Vector3>(slicesPerAxis * slicesPerAxis * slicesPerAxis);
 		if (concave)
 		{
-			MeshCollider component = targetCollider as MeshCollider;
-			bool convex = component.convex;
+			MeshCollider meshCollider = targetCollider as MeshCollider;
+			bool convex = meshCollider.convex;
 			// Convex is switched off so raycasts test the real mesh. The previous setting is
 			// restored at the end.
-			component.convex = false;
+			meshCollider.convex = false;
 			Bounds bounds = targetCollider.bounds;
 			for (int i = 0; i < slicesPerAxis; i++)
 			{
@@ -175,10 +175,10 @@ public class fjBuoyancy : MonoBehaviour
 						float x = bounds.min.x + bounds.size.x / (float)slicesPerAxis * (0.5f + (float)i);
 						float y = bounds.min.y + bounds.size.y / (float)slicesPerAxis * (0.5f + (float)j);
 						float z = bounds.min.z + bounds.size.z / (float)slicesPerAxis * (0.5f + (float)k);
-						Vector3 vector = base.transform.InverseTransformPoint(new Vector3(x, y, z));
-						if (PointIsInsideMeshCollider(component, vector))
+						Vector3 localPoint = base.transform.InverseTransformPoint(new Vector3(x, y, z));
+						if (PointIsInsideMeshCollider(meshCollider, localPoint))
 						{
-							list.Add(vector);
+							list.Add(localPoint);
 						}
 					}
 				}
@@ -188,7 +188,7 @@ public class fjBuoyancy : MonoBehaviour
 				// Keeps at least one point so the force is never split by zero.
 				list.Add(bounds.center);
 			}
-			component.convex = convex;
+			meshCollider.convex = convex;
 		}
 		else
 		{
@@ -197,18 +197,18 @@ public class fjBuoyancy : MonoBehaviour
 			{
 				Debug.Log("No Collider found");
 			}
-			Bounds bounds2 = collider.bounds;
-			for (int l = 0; l < slicesPerAxis; l++)
+			Bounds bounds = collider.bounds;
+			for (int i = 0; i < slicesPerAxis; i++)
 			{
-				for (int m = 0; m < slicesPerAxis; m++)
+				for (int j = 0; j < slicesPerAxis; j++)
 				{
-					for (int n = 0; n < slicesPerAxis; n++)
+					for (int k = 0; k < slicesPerAxis; k++)
 					{
-						float x2 = bounds2.min.x + bounds2.size.x / (float)slicesPerAxis * (0.5f + (float)l);
-						float y2 = bounds2.min.y + bounds2.size.y / (float)slicesPerAxis * (0.5f + (float)m);
-						float z2 = bounds2.min.z + bounds2.size.z / (float)slicesPerAxis * (0.5f + (float)n);
-						Vector3 value = base.transform.InverseTransformPoint(new Vector3(x2, y2, z2));
-						list.Add(value);
+						float x = bounds.min.x + bounds.size.x / (float)slicesPerAxis * (0.5f + (float)i);
+						float y = bounds.min.y + bounds.size.y / (float)slicesPerAxis * (0.5f + (float)j);
+						float z = bounds.min.z + bounds.size.z / (float)slicesPerAxis * (0.5f + (float)k);
+						Vector3 localPoint = base.transform.InverseTransformPoint(new Vector3(x, y, z));
+						list.Add(localPoint);
 					}
 				}
 			}
@@ -222,7 +222,7 @@ public class fjBuoyancy : MonoBehaviour
 	/// </summary>
 	public static bool PointIsInsideMeshCollider(Collider c, Vector3 p)
 	{
-		Vector3[] array = new Vector3[6]
+		Vector3[] directions = new Vector3[6]
 		{
 			Vector3.up,
 			Vector3.down,
@@ -231,10 +231,10 @@ public class fjBuoyancy : MonoBehaviour
 			Vector3.forward,
 			Vector3.back
 		};
-		for (int num = 0; num < array.Length; num++)
+		for (int i = 0; i < directions.Length; i++)
 		{
 			RaycastHit hitInfo = default(RaycastHit);
-			if (!c.Raycast(new Ray(p - array[num] * 1000f, array[num]), out hitInfo, 1000f))
+			if (!c.Raycast(new Ray(p - directions[i] * 1000f, directions[i]), out hitInfo, 1000f))
 			{
 				return false;
 			}
@@ -248,17 +248,17 @@ public class fjBuoyancy : MonoBehaviour
 	/// </summary>
 	public static void FindClosestPoints(List<Vector3> list)
 	{
-		float num = float.MaxValue;
+		float minDistance = float.MaxValue;
 		firstIndex = 0;
 		secondIndex = 1;
 		for (int i = 0; i < list.Count - 1; i++)
 		{
 			for (int j = i + 1; j < list.Count; j++)
 			{
-				float num3 = Vector3.Distance(list[i], list[j]);
-				if (num3 < num)
+				float distance = Vector3.Distance(list[i], list[j]);
+				if (distance < minDistance)
 				{
-					num = num3;
+					minDistance = distance;
 					firstIndex = i;
 					secondIndex = j;
 				}
@@ -279,11 +279,11 @@ public class fjBuoyancy : MonoBehaviour
 		while (list.Count > targetCount)
 		{
 			FindClosestPoints(list);
-			Vector3 item = (list[firstIndex] + list[secondIndex]) * 0.5f;
+			Vector3 midpoint = (list[firstIndex] + list[secondIndex]) * 0.5f;
 			// The higher index is removed first so the lower one stays valid.
 			list.RemoveAt(secondIndex);
 			list.RemoveAt(firstIndex);
-			list.Add(item);
+			list.Add(midpoint);
 		}
 	}
 
@@ -355,30 +355,29 @@ public class fjBuoyancy : MonoBehaviour
 		{
 			// Fades linearly from 1 to 0 over sinkTime. For example, 1 s into a 2 s sink gives
 			// 0.5.
-			sinkFactor = 1f - (Time.time - startSinkTime) / (float)sinkTime;
+			sinkFactor = 1f - (Time.time - startSinkTime) / sinkTime;
 			sinkFactor = ((!(sinkFactor >= 0f)) ? 0f : sinkFactor);
 		}
 		if (!(sinkFactor < 0f))
 		{
 			foreach (Vector3 voxel in voxels)
 			{
-				Vector3 vector = base.transform.TransformPoint(voxel);
-				float waterLevel = GetWaterLevel(vector.x, vector.z);
+				Vector3 worldPoint = base.transform.TransformPoint(voxel);
+				float waterLevel = GetWaterLevel(worldPoint.x, worldPoint.z);
 				// Points whose bottom is above the water get no force.
-				if (!(vector.y - voxelHalfHeight >= waterLevel))
+				if (!(worldPoint.y - voxelHalfHeight >= waterLevel))
 				{
 					// Submerged fraction is 0.5 with the point's centre at the water line, clamped
 					// to 0–1.
-					float num = (waterLevel - vector.y) / (2f * voxelHalfHeight) + 0.5f;
-					num = ((!(num <= 1f)) ? 1f : ((!(num >= 0f)) ? 0f : num));
-					Vector3 pointVelocity = GetComponent<Rigidbody>().GetPointVelocity(vector);
-					Vector3 vector2 = -pointVelocity * DAMPFER * GetComponent<Rigidbody>().mass;
-					Vector3 vector3 = vector2 + Mathf.Sqrt(num) * localArchimedesForce;
+					float submerged = (waterLevel - worldPoint.y) / (2f * voxelHalfHeight) + 0.5f;
+					submerged = ((!(submerged <= 1f)) ? 1f : ((!(submerged >= 0f)) ? 0f : submerged));
+					Vector3 pointVelocity = GetComponent<Rigidbody>().GetPointVelocity(worldPoint);
+					Vector3 damping = -pointVelocity * DAMPFER * GetComponent<Rigidbody>().mass;
+					Vector3 force = damping + Mathf.Sqrt(submerged) * localArchimedesForce;
 					// Only the applied force is scaled by sinkFactor. The force recorded for
 					// gizmos is not.
-					GetComponent<Rigidbody>().AddForceAtPosition(vector3 * sinkFactor, vector);
-					Vector3[] item = new Vector3[2] { vector, vector3 };
-					forces.Add(item);
+					GetComponent<Rigidbody>().AddForceAtPosition(force * sinkFactor, worldPoint);
+					forces.Add(new Vector3[2] { worldPoint, force });
 				}
 			}
 		}
@@ -388,17 +387,17 @@ public class fjBuoyancy : MonoBehaviour
 	{
 		if (isFloating && !RuntimeServices.EqualityOperator(voxels, null) && !RuntimeServices.EqualityOperator(forces, null))
 		{
-			float num = 0.05f;
+			float cubeSize = 0.05f;
 			Gizmos.color = Color.yellow;
 			foreach (Vector3 voxel in voxels)
 			{
-				Gizmos.DrawCube(base.transform.TransformPoint(voxel), new Vector3(num, num, num));
+				Gizmos.DrawCube(base.transform.TransformPoint(voxel), new Vector3(cubeSize, cubeSize, cubeSize));
 			}
 			Gizmos.color = Color.cyan;
-			foreach (Vector3[] array in forces)
+			foreach (Vector3[] pointForce in forces)
 			{
-				Gizmos.DrawCube(array[0], new Vector3(num, num, num));
-				Gizmos.DrawLine(array[0], array[0] + array[1] / GetComponent<Rigidbody>().mass);
+				Gizmos.DrawCube(pointForce[0], new Vector3(cubeSize, cubeSize, cubeSize));
+				Gizmos.DrawLine(pointForce[0], pointForce[0] + pointForce[1] / GetComponent<Rigidbody>().mass);
 			}
 		}
 	}
