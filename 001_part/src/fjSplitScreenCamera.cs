@@ -58,10 +58,10 @@ public class fjSplitScreenCamera : MonoBehaviour
 			return;
 		}
 		// Panorama split stacks the views top and bottom instead of side by side.
-		bool flag = PlayerPrefs.GetInt("usePanoramaSplit", 0) == 1;
-		float num = 100f;
+		bool panoramaSplit = PlayerPrefs.GetInt("usePanoramaSplit", 0) == 1;
+		float centerDepth = 100f;
 		// Wide mode gives a larger field of view in every layout except four players.
-		bool flag2 = fjCameraManager.GetInstance().forceWide;
+		bool forceWide = fjCameraManager.GetInstance().forceWide;
 		if (totalCams > 4 || slot > 4 || slot < 1)
 		{
 			return;
@@ -70,10 +70,10 @@ public class fjSplitScreenCamera : MonoBehaviour
 		{
 			if (!overrideDefaultFOV)
 			{
-				myCamera.fieldOfView = (!flag2) ? 55f : 75f;
+				myCamera.fieldOfView = (!forceWide) ? 55f : 75f;
 			}
 			myCamera.rect = new Rect(0f, 0f, 1f, 1f);
-			screenCenter = new Vector3(Screen.width / 2f, Screen.height / 2f, num);
+			screenCenter = new Vector3(Screen.width / 2f, Screen.height / 2f, centerDepth);
 		}
 		else
 		{
@@ -81,7 +81,7 @@ public class fjSplitScreenCamera : MonoBehaviour
 			{
 			case 2:
 			{
-				if (flag)
+				if (panoramaSplit)
 				{
 					switch (slot)
 					{
@@ -89,16 +89,16 @@ public class fjSplitScreenCamera : MonoBehaviour
 						// Rect width and height run past the screen edge here; Unity clips the
 						// viewport, so the view still fills only its half.
 						myCamera.rect = new Rect(0f, 0.5f, 1f, 1f);
-						screenCenter = new Vector3(Screen.width / 2f, Screen.height - Screen.height / 4f, num);
+						screenCenter = new Vector3(Screen.width / 2f, Screen.height - Screen.height / 4f, centerDepth);
 						break;
 					case 2:
 						myCamera.rect = new Rect(0f, 0f, 1f, 0.5f);
-						screenCenter = new Vector3(Screen.width - Screen.width / 2f, Screen.height / 4f, num);
+						screenCenter = new Vector3(Screen.width - Screen.width / 2f, Screen.height / 4f, centerDepth);
 						break;
 					}
 					if (!overrideDefaultFOV)
 					{
-						myCamera.fieldOfView = (!flag2) ? 35f : 55f;
+						myCamera.fieldOfView = (!forceWide) ? 35f : 55f;
 					}
 				}
 				else
@@ -107,42 +107,42 @@ public class fjSplitScreenCamera : MonoBehaviour
 					{
 					case 1:
 						myCamera.rect = new Rect(0f, 0f, 0.5f, 1f);
-						screenCenter = new Vector3(Screen.width / 4f, Screen.height / 2f, num);
+						screenCenter = new Vector3(Screen.width / 4f, Screen.height / 2f, centerDepth);
 						break;
 					case 2:
 						myCamera.rect = new Rect(0.5f, 0f, 1f, 1f);
-						screenCenter = new Vector3(Screen.width - Screen.width / 4f, Screen.height / 2f, num);
+						screenCenter = new Vector3(Screen.width - Screen.width / 4f, Screen.height / 2f, centerDepth);
 						break;
 					}
 					if (!overrideDefaultFOV)
 					{
-						myCamera.fieldOfView = (!flag2) ? 65f : 75f;
+						myCamera.fieldOfView = (!forceWide) ? 65f : 75f;
 					}
 				}
 				break;
 			}
 			case 3:
 			{
-				if (!flag)
+				if (!panoramaSplit)
 				{
 					switch (slot)
 					{
 					case 1:
 						myCamera.rect = new Rect(0f, 0f, 0.5f, 1f);
-						screenCenter = new Vector3(Screen.width / 4f, Screen.height / 2f, num);
+						screenCenter = new Vector3(Screen.width / 4f, Screen.height / 2f, centerDepth);
 						break;
 					case 2:
 						myCamera.rect = new Rect(0.5f, 0.5f, 1f, 1f);
-						screenCenter = new Vector3(Screen.width - Screen.width / 4f, Screen.height - Screen.height / 4f, num);
+						screenCenter = new Vector3(Screen.width - Screen.width / 4f, Screen.height - Screen.height / 4f, centerDepth);
 						break;
 					case 3:
 						myCamera.rect = new Rect(0.5f, 0f, 1f, 0.5f);
-						screenCenter = new Vector3(Screen.width - Screen.width / 4f, Screen.height / 4f, num);
+						screenCenter = new Vector3(Screen.width - Screen.width / 4f, Screen.height / 4f, centerDepth);
 						break;
 					}
 					if (!overrideDefaultFOV)
 					{
-						myCamera.fieldOfView = (!flag2) ? 45f : 65f;
+						myCamera.fieldOfView = (!forceWide) ? 45f : 65f;
 					}
 				}
 				else
@@ -151,26 +151,26 @@ public class fjSplitScreenCamera : MonoBehaviour
 					{
 					case 1:
 						myCamera.rect = new Rect(0f, 0.5f, 1f, 1f);
-						screenCenter = new Vector3(Screen.width / 2f, Screen.height - Screen.height / 4f, num);
+						screenCenter = new Vector3(Screen.width / 2f, Screen.height - Screen.height / 4f, centerDepth);
 						if (!overrideDefaultFOV)
 						{
-							myCamera.fieldOfView = (!flag2) ? 35f : 55f;
+							myCamera.fieldOfView = (!forceWide) ? 35f : 55f;
 						}
 						break;
 					case 2:
 						myCamera.rect = new Rect(0f, 0f, 0.5f, 0.5f);
-						screenCenter = new Vector3(Screen.width / 4f, Screen.height / 4f, num);
+						screenCenter = new Vector3(Screen.width / 4f, Screen.height / 4f, centerDepth);
 						if (!overrideDefaultFOV)
 						{
-							myCamera.fieldOfView = (!flag2) ? 55f : 75f;
+							myCamera.fieldOfView = (!forceWide) ? 55f : 75f;
 						}
 						break;
 					case 3:
 						myCamera.rect = new Rect(0.5f, 0f, 1f, 0.5f);
-						screenCenter = new Vector3(Screen.width - Screen.width / 4f, Screen.height / 4f, num);
+						screenCenter = new Vector3(Screen.width - Screen.width / 4f, Screen.height / 4f, centerDepth);
 						if (!overrideDefaultFOV)
 						{
-							myCamera.fieldOfView = (!flag2) ? 55f : 75f;
+							myCamera.fieldOfView = (!forceWide) ? 55f : 75f;
 						}
 						break;
 					}
@@ -183,19 +183,19 @@ public class fjSplitScreenCamera : MonoBehaviour
 				{
 				case 1:
 					myCamera.rect = new Rect(0f, 0.5f, 0.5f, 1f);
-					screenCenter = new Vector3(Screen.width / 4f, Screen.height - Screen.height / 4f, num);
+					screenCenter = new Vector3(Screen.width / 4f, Screen.height - Screen.height / 4f, centerDepth);
 					break;
 				case 2:
 					myCamera.rect = new Rect(0.5f, 0.5f, 1f, 1f);
-					screenCenter = new Vector3(Screen.width - Screen.width / 4f, Screen.height - Screen.height / 4f, num);
+					screenCenter = new Vector3(Screen.width - Screen.width / 4f, Screen.height - Screen.height / 4f, centerDepth);
 					break;
 				case 3:
 					myCamera.rect = new Rect(0f, 0f, 0.5f, 0.5f);
-					screenCenter = new Vector3(Screen.width / 4f, Screen.height / 4f, num);
+					screenCenter = new Vector3(Screen.width / 4f, Screen.height / 4f, centerDepth);
 					break;
 				case 4:
 					myCamera.rect = new Rect(0.5f, 0f, 1f, 0.5f);
-					screenCenter = new Vector3(Screen.width - Screen.width / 4f, Screen.height / 4f, num);
+					screenCenter = new Vector3(Screen.width - Screen.width / 4f, Screen.height / 4f, centerDepth);
 					break;
 				}
 				if (!overrideDefaultFOV)
@@ -214,11 +214,10 @@ public class fjSplitScreenCamera : MonoBehaviour
 		}
 		// Child cameras copy this camera only after its rect and field of view are final, so they
 		// must be updated last.
-		fjCameraClone[] array = childCameras;
-		for (int i = 0; i < array.Length; i++)
+		fjCameraClone[] clones = childCameras;
+		for (int i = 0; i < clones.Length; i++)
 		{
-			fjCameraClone obj = array[i];
-			obj.UpdateCamera();
+			clones[i].UpdateCamera();
 		}
 	}
 }
