@@ -55,51 +55,51 @@ public class fjBlimpCamera : MonoBehaviour
 
 	public virtual void UpdateCamera(int playerNum)
 	{
-		float num3 = 0f;
-		float num4 = 0f;
-		num3 = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Horizontal2);
-		num4 = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Vertical2);
+		float lookX = 0f;
+		float lookY = 0f;
+		lookX = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Horizontal2);
+		lookY = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Vertical2);
 		if (PlayerPrefs.GetInt("useInvert") == 1)
 		{
-			num4 = 0f - num4;
+			lookY = -lookY;
 		}
-		bool flag = false;
-		flag = fjButtonControls.GetInstance().LeftBumper(playerNum);
+		bool zoomed = false;
+		zoomed = fjButtonControls.GetInstance().LeftBumper(playerNum);
 		// While zoomed, orbit angles are not advanced, so releasing the bumper returns to the
 		// previous view.
-		if (flag)
+		if (zoomed)
 		{
 			base.transform.position = cameraZoomed.position;
 			base.transform.rotation = cameraZoomed.rotation;
 			return;
 		}
-		viewXRot -= 40f * num4 * Time.deltaTime;
-		viewUpRot += 100f * num3 * Time.deltaTime;
+		viewXRot -= 40f * lookY * Time.deltaTime;
+		viewUpRot += 100f * lookX * Time.deltaTime;
 		trackPosition = cameraFocus.position;
 		viewVectorDefault = new Vector3(0f, 0f, 1f);
 		viewXRot = Mathf.Clamp(viewXRot, minXrot, maxXrot);
-		Quaternion quaternion = default(Quaternion);
-		Quaternion quaternion2 = default(Quaternion);
-		Vector3 vector = viewVectorDefault;
-		quaternion2 = Quaternion.AngleAxis(viewUpRot, new Vector3(0f, 1f, 0f));
-		quaternion = Quaternion.AngleAxis(viewXRot, new Vector3(1f, 0f, 0f));
-		vector = quaternion * vector;
-		vector = quaternion2 * vector;
-		Vector3 vector2 = default(Vector3);
-		vector2 = trackPosition + vector * viewDist;
+		Quaternion pitchRotation = default(Quaternion);
+		Quaternion yawRotation = default(Quaternion);
+		Vector3 viewVector = viewVectorDefault;
+		yawRotation = Quaternion.AngleAxis(viewUpRot, new Vector3(0f, 1f, 0f));
+		pitchRotation = Quaternion.AngleAxis(viewXRot, new Vector3(1f, 0f, 0f));
+		viewVector = pitchRotation * viewVector;
+		viewVector = yawRotation * viewVector;
+		Vector3 cameraPosition = default(Vector3);
+		cameraPosition = trackPosition + viewVector * viewDist;
 		LayerMask layerMask = stopCameraLayers;
 		RaycastHit hitInfo = default(RaycastHit);
-		Vector3 vector3 = -trackPosition + vector2;
-		float magnitude = vector3.magnitude;
-		vector3.Normalize();
+		Vector3 viewDirection = -trackPosition + cameraPosition;
+		float magnitude = viewDirection.magnitude;
+		viewDirection.Normalize();
 		// Wall collision keeps the camera 0.3 in front of the hit surface, or 0.3 from the focus
 		// when the wall is nearer than that.
-		float num7 = 0.3f;
-		if (Physics.Raycast(trackPosition, vector3, out hitInfo, magnitude, layerMask))
+		float wallBuffer = 0.3f;
+		if (Physics.Raycast(trackPosition, viewDirection, out hitInfo, magnitude, layerMask))
 		{
-			vector2 = ((!(hitInfo.distance <= num7)) ? (hitInfo.point + hitInfo.normal * 0.3f) : (trackPosition + vector3 * num7));
+			cameraPosition = ((!(hitInfo.distance <= wallBuffer)) ? (hitInfo.point + hitInfo.normal * 0.3f) : (trackPosition + viewDirection * wallBuffer));
 		}
-		base.transform.position = vector2;
+		base.transform.position = cameraPosition;
 		base.transform.LookAt(trackPosition, new Vector3(0f, 1f, 0f));
 	}
 }
