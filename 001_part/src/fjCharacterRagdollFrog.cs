@@ -104,16 +104,14 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase
                 }
 
                 chasingFrog = true;
-                Vector3 a = goal;
-                Vector3 vec3 = -transform.position + a;
+                Vector3 toGoal = -transform.position + goal;
                 // Flattened to the ground plane so height differences don't drive movement.
-                vec3 = Vector3.Scale(vec3, new Vector3(1, 0, 1));
-                float mag = vec3.magnitude;
-                float b = mag;
+                toGoal = Vector3.Scale(toGoal, new Vector3(1, 0, 1));
+                float moveScale = toGoal.magnitude;
                 // Clamps distance to 0.1..1: at 3 units speed is 0.5·chaseSpeed, at 0.4 it is
                 // 0.2·chaseSpeed.
-                b = b >= 0.1f ? b <= 1f ? b : 1f : 0.1f;
-                inputState.move = vec3.normalized * b * 0.5f * frogData.chaseSpeed;
+                moveScale = moveScale >= 0.1f ? moveScale <= 1f ? moveScale : 1f : 0.1f;
+                inputState.move = toGoal.normalized * moveScale * 0.5f * frogData.chaseSpeed;
             }
             
         }
@@ -183,13 +181,13 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase
         {
             animState.jump = false;
             // Air control fades over 3 s: factor 1.3 at takeoff, 0.3 after 3 s.
-            float b = (Time.time - startAirTime) / 3f;
-            b = b <= 1f ? b : 1f;
+            float airFade = (Time.time - startAirTime) / 3f;
+            airFade = airFade <= 1f ? airFade : 1f;
             rigidbody.rotation = rigidbody.rotation * characterAnimation.GetAnimator().deltaRotation;
 			 
             // Gravity is strengthened 7x for faster falls; steering force scales with mass.
             rigidbody.AddForce(Physics.gravity * 7f +
-                               inputState.move * forward * airSpeed * (1.3f - b) * rigidbody.mass);
+                               inputState.move * forward * airSpeed * (1.3f - airFade) * rigidbody.mass);
         }
 
         if (animState != null)
@@ -278,16 +276,16 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase
                     if (characterAnimation.IsJumpAnimation())
                         ragdollController.FreeLegs();
                     accumulatedJumpForce += inputState.move.magnitude * Time.deltaTime;
-                    float b = (Time.time - startAirTime) / 3f;
-                    b = b <= 1f ? b : 1f;
+                    float airFade = (Time.time - startAirTime) / 3f;
+                    airFade = airFade <= 1f ? airFade : 1f;
                     rigidbody.rotation = rigidbody.rotation * characterAnimation.GetAnimator().deltaRotation;
                     // Mass drops with air steering, clamped to at least 5; with no stick input it
                     // is 80.
-                    rigidbody.mass = 80 - inputState.move.magnitude * forward * airSpeed * (1.3f - b) * 75 >= 5f
-                        ? 80 - inputState.move.magnitude * forward * airSpeed * (1.3f - b) * 75
+                    rigidbody.mass = 80 - inputState.move.magnitude * forward * airSpeed * (1.3f - airFade) * 75 >= 5f
+                        ? 80 - inputState.move.magnitude * forward * airSpeed * (1.3f - airFade) * 75
                         : 5f;
                     rigidbody.AddForce(Physics.gravity * 7f +
-                                       inputState.move * forward * airSpeed * (1.3f - b) * rigidbody.mass);
+                                       inputState.move * forward * airSpeed * (1.3f - airFade) * rigidbody.mass);
 
                     // Sustained steering in the air builds up; past 0.3 the frog becomes a
                     // ragdoll.
@@ -375,34 +373,34 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase
 
         Vector3 v = inputState.move;
         float mlp = 1f;
-        float i = GetAngleFromForward(v) * turnAcceleration * mlp;
+        float turnAngle = GetAngleFromForward(v) * turnAcceleration * mlp;
         rigidbody.rotation = rigidbody.rotation *
-                             Quaternion.AngleAxis(i * Time.deltaTime * advancedSettings.movingTurnSpeed, transform.up);
+                             Quaternion.AngleAxis(turnAngle * Time.deltaTime * advancedSettings.movingTurnSpeed, transform.up);
     }
 	
     public override void Look()
     {
         lookPosSmooth = Vector3.Lerp(lookPosSmooth, inputState.lookPos, Time.deltaTime * 
                                                                     advancedSettings.headLookResponseSpeed);
-        Vector3 vector = (!inputState.strafe) 
+        Vector3 inputDirection = (!inputState.strafe) 
             ? inputState.move 
             : inputState.lookInput;
         bool canMove = inputState.move!=Vector3.zero;
-        Vector3 v = (!canMove) ? inputState.lookPos - rigidbody.position : vector;
+        Vector3 v = (!canMove) ? inputState.lookPos - rigidbody.position : inputDirection;
         v.Normalize();
         float mlp = 1f;
-        // Strafing keeps the heading and turns at 0.3 of the rate while moving.
+        // Strafing keeps the inputDirection and turns at 0.3 of the rate while moving.
         if (inputState.strafe)
         { 
             if (canMove)
                 mlp = 0.3f;
             v = transform.forward;
         }
-        float i = GetAngleFromForward(v) * turnAcceleration * mlp;
+        float turnAngle = GetAngleFromForward(v) * turnAcceleration * mlp;
         if (!canMove)
-            i *= (1.01f - Mathf.Abs(i) / 180f) * advancedSettings.stationaryTurnSpeedMlp;
+            turnAngle *= (1.01f - Mathf.Abs(turnAngle) / 180f) * advancedSettings.stationaryTurnSpeedMlp;
         rigidbody.rotation = rigidbody.rotation *
-                             Quaternion.AngleAxis(i * Time.deltaTime * advancedSettings.movingTurnSpeed, transform.up);
+                             Quaternion.AngleAxis(turnAngle * Time.deltaTime * advancedSettings.movingTurnSpeed, transform.up);
     }
 
     public override void EmptyHands()
