@@ -102,17 +102,17 @@ public class fjAmazingFrogCamera : MonoBehaviour
 
 	public virtual void OnDestroy()
 	{
-		if ((bool)fjCameraManager.instance)
+		if (fjCameraManager.instance)
 		{
 			fjCameraManager.instance.RemoveAmazingFrogCamera(this);
 		}
 	}
 
-	public virtual void SetCameraRect(int @ref, int camCount)
+	public virtual void SetCameraRect(int slot, int camCount)
 	{
-		if ((bool)splitScreen)
+		if (splitScreen)
 		{
-			splitScreen.calculateCameraFrame(@ref, camCount);
+			splitScreen.calculateCameraFrame(slot, camCount);
 		}
 	}
 
@@ -138,10 +138,10 @@ public class fjAmazingFrogCamera : MonoBehaviour
 			Transform parent = oculusObject.transform.parent;
 			if (parent != null)
 			{
-				fjAmazingFrogCamera component = parent.GetComponent<fjAmazingFrogCamera>();
-				if (component != null)
+				fjAmazingFrogCamera previousCamera = parent.GetComponent<fjAmazingFrogCamera>();
+				if (previousCamera != null)
 				{
-					component.StopOculusParent();
+					previousCamera.StopOculusParent();
 				}
 			}
 			oculusObject.transform.position = base.transform.position;
@@ -159,9 +159,9 @@ public class fjAmazingFrogCamera : MonoBehaviour
 	{
 		AwakenCamera();
 		fjFollowCamera followCamera = hostFrog.GetFollowCamera();
-		GameObject gameObject = followCamera.gameObject;
+		GameObject followObject = followCamera.gameObject;
 		cameraAwake = true;
-		cameraToOverride = gameObject.GetComponent<fjAmazingFrogCamera>();
+		cameraToOverride = followObject.GetComponent<fjAmazingFrogCamera>();
 		cameraToOverride.SetOverridden(this.gameObject.GetComponent<fjAmazingFrogCamera>());
 	}
 
@@ -170,7 +170,7 @@ public class fjAmazingFrogCamera : MonoBehaviour
 	/// </summary>
 	public virtual void StopOverrideCamera()
 	{
-		if ((bool)cameraToOverride)
+		if (cameraToOverride)
 		{
 			cameraToOverride.StopOverride();
 		}
@@ -186,11 +186,11 @@ public class fjAmazingFrogCamera : MonoBehaviour
 		SetEnabled(true);
 	}
 
-	public virtual void SetCameraEnabled(bool @bool)
+	public virtual void SetCameraEnabled(bool cameraEnabled)
 	{
-		if ((bool)myCamera)
+		if (myCamera)
 		{
-			myCamera.enabled = @bool;
+			myCamera.enabled = cameraEnabled;
 		}
 	}
 
