@@ -40,31 +40,28 @@ public class fjRollingDoor : MonoBehaviour
 		{
 				// The push back uses the first quarter: state 0.1 gives a = 0.4, reaching 1 at
 				// 0.25.
-				var num = state*4f;
-				var a = (num > 1f) ? 1f : num;
+				var backPhase = state*4f;
+				var a = (backPhase > 1f) ? 1f : backPhase;
 				// Sideways slide and rotation span the other three quarters: state 0.25 gives b =
 				// 0, state 1 gives b = 1.
-				var num2 = (state-0.25f) * 4f / 3f;
-				var b = (num2 < 0) ? 0 : num2;
+				var slidePhase = (state-0.25f) * 4f / 3f;
+				var b = (slidePhase < 0) ? 0 : slidePhase;
 			
-				var num3 = closedBack + (0f-closedBack+openBack)*a;
+				var target = closedBack + (-closedBack+openBack)*a;
 				Vector3 localPosition = rollDoor.localPosition;
-				var y = num3;
-				localPosition.z = y;
+				localPosition.z = target;
 				rollDoor.localPosition = localPosition;
 		
-				num3 = closedSide + (0f-closedSide+openSide)*b;
+				target = closedSide + (-closedSide+openSide)*b;
 				localPosition = rollDoor.localPosition;
-				var x = num3;
-				localPosition.x = x;
+				localPosition.x = target;
 				rollDoor.localPosition = localPosition;
 		
 				// Euler angles are set directly, so large rot values are read back wrapped to
 				// 0..360.
-				num3 = closedRot + (0f-closedRot+openRot)*b;
+				target = closedRot + (-closedRot+openRot)*b;
 				Vector3 localEulerAngles = rollDoor.localEulerAngles;
-				var z = num3;
-				localEulerAngles.z = z;
+				localEulerAngles.z = target;
 				rollDoor.localEulerAngles = localEulerAngles;
 		}
 }
