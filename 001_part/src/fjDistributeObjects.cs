@@ -107,16 +107,16 @@ public class fjDistributeObjects : MonoBehaviour
 		{
 			return;
 		}
-		Vector3 vector = scatter.DropObject(base.transform, orientateToLandscape);
+		Vector3 dropLocation = scatter.DropObject(base.transform, orientateToLandscape);
 		// A zero vector from DropObject means nothing is spawned.
-		if (!(vector.magnitude <= 0f))
+		if (!(dropLocation.magnitude <= 0f))
 		{
-			int num = UnityEngine.Random.Range(0, objectList.Length);
+			int prefabIndex = UnityEngine.Random.Range(0, objectList.Length);
 			// Spawns at this transform and hands the strand the drop location through replaceLoc.
-			GameObject gameObject = (GameObject)Network.Instantiate(objectList[num], base.transform.position, base.transform.rotation, 0);
-			fjAPPStrand component = gameObject.GetComponent<fjAPPStrand>();
-			component.replaceLoc = vector;
-			component.scatter = scatter;
+			GameObject strandObject = (GameObject)Network.Instantiate(objectList[prefabIndex], base.transform.position, base.transform.rotation, 0);
+			fjAPPStrand strand = strandObject.GetComponent<fjAPPStrand>();
+			strand.replaceLoc = dropLocation;
+			strand.scatter = scatter;
 		}
 	}
 }
