@@ -50,12 +50,11 @@ public class fjSpeechRenderer : MonoBehaviour
 	{
 		if (this.isRendering)
 		{
-			Camera camera = Camera.current;
-			Vector3 vector = camera.WorldToScreenPoint(base.transform.position);
+			Vector3 screenPosition = Camera.current.WorldToScreenPoint(base.transform.position);
 			// A Vector3 is never null, so every computed position is added.
-			if (!RuntimeServices.EqualityOperator(vector, null))
+			if (!RuntimeServices.EqualityOperator(screenPosition, null))
 			{
-				this.screenPositionsToRender.Add(vector);
+				this.screenPositionsToRender.Add(screenPosition);
 			}
 		}
 	}
