@@ -56,12 +56,12 @@ public class fjCarryItem : MonoBehaviour
     public virtual bool CanShoot()
     {
         // Shooting requires both an active carry and an aim state set this tick.
-        bool flag = activated;
-        if (flag)
+        bool ready = activated;
+        if (ready)
         {
-            flag = canShoot;
+            ready = canShoot;
         }
-        return flag;
+        return ready;
     }
     public virtual void RequestShootPosition(bool b)
     {
@@ -194,18 +194,18 @@ public class fjCarryItem : MonoBehaviour
                 else
                 {
                     frogData.GetRagdoll().AimFactorTarget(0);
-                    Transform dist = null;
+                    Transform destination = null;
                     if (forceShootPosition)
                     {
                         exoSkeleton.aimPosition.LookAt(exoSkeleton.aimPosition.position + forwardVector * 100, new Vector3(0, 1, 0));
-                        dist = exoSkeleton.aimPosition;
+                        destination = exoSkeleton.aimPosition;
                         canShoot = true;
                     }
                     else
                     {
-                        dist = exoSkeleton.holdPosition;
+                        destination = exoSkeleton.holdPosition;
                     }
-                    deltaPos = (-rigidbody.position + dist.position);
+                    deltaPos = (-rigidbody.position + destination.position);
                     if (deltaPos.magnitude > 2.5f)
                     {
                         Debug.Log("gun made you fall");
@@ -214,8 +214,8 @@ public class fjCarryItem : MonoBehaviour
                     }
                     if (deltaPos.magnitude > maxFrameMove)
                         deltaPos = deltaPos.normalized * maxFrameMove;
-                    ang = Vector3.Angle(transform.forward, dist.forward);
-                    deltaRot = Quaternion.Inverse(transform.rotation) * Quaternion.RotateTowards(transform.rotation, dist.rotation, rotSpeed * Time.deltaTime);
+                    ang = Vector3.Angle(transform.forward, destination.forward);
+                    deltaRot = Quaternion.Inverse(transform.rotation) * Quaternion.RotateTowards(transform.rotation, destination.rotation, rotSpeed * Time.deltaTime);
                     Move(rigidbody, deltaPos, deltaRot);
                 }
             }
@@ -234,8 +234,7 @@ public class fjCarryItem : MonoBehaviour
             rb.rotation = rb.rotation * deltaRotation;
             // Non-kinematic bodies are driven by velocity, so the body reaches deltaPosition in
             // one physics step and still collides.
-            Vector3 dpVel = deltaPosition / Time.deltaTime;
-            rb.velocity = dpVel;
+            rb.velocity = deltaPosition / Time.deltaTime;
         }
     }
     public virtual void OnCollisionEnter(Collision collisionInfo)
