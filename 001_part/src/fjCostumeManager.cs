@@ -22,10 +22,10 @@ public class fjCostumeManager : MonoBehaviour
 	/// </summary>
 	public static fjCostumeManager GetInstance()
 	{
-		if(!(bool)instance)
+		if(!instance)
 		{
 			instance = (fjCostumeManager) UnityEngine.Object.FindObjectOfType(typeof(fjCostumeManager));
-			if(!(bool)instance)
+			if(!instance)
 			{
 				GameObject container = GameObject.Find("_fjCostumeManager");
 				if(container == null)
@@ -34,7 +34,7 @@ public class fjCostumeManager : MonoBehaviour
 				}
 
 				instance = (fjCostumeManager) container.GetComponent(typeof(fjCostumeManager));
-				if(!(bool)instance)
+				if(!instance)
 				{
 					instance = (fjCostumeManager)container.AddComponent(typeof(fjCostumeManager));
 				}
