@@ -120,7 +120,7 @@ public class fjConveyorBelt : MonoBehaviour
             {
 
                 // Settings come from a ConveyorBelt controller, not from another fjConveyorBelt.
-                ConveyorBelt c = (ConveyorBelt)g.GetComponent(typeof(ConveyorBelt)) as ConveyorBelt;
+                ConveyorBelt c = (ConveyorBelt)g.GetComponent(typeof(ConveyorBelt));
 
                 if (c)
                 {

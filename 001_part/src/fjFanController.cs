@@ -17,7 +17,7 @@ public class fjFanController : MonoBehaviour {
 	public fjVariableFanControls fanControls = new fjVariableFanControls();
 	
 	public virtual void Start( ) {
-		capsule =  (CapsuleCollider)gameObject.GetComponent<CapsuleCollider>();
+		capsule =  gameObject.GetComponent<CapsuleCollider>();
 	}
 	
 	public virtual void Update () {

@@ -118,8 +118,8 @@ public class fjScaleToFitInterface : MonoBehaviour
 		
 		// The camera size read here is not applied. The first layout happens in Update or when an
 		// element is added.
-		var width = cameraTracker.pixelRect.width*1f;
-		var height = cameraTracker.pixelRect.height*1f;
+		var width = cameraTracker.pixelRect.width;
+		var height = cameraTracker.pixelRect.height;
 	}
 	
 	
@@ -198,8 +198,8 @@ public class fjScaleToFitInterface : MonoBehaviour
 			// reapplied.
 			updatePropotions(setPixelWidth, setPixelHeight);
 			myTransform.parent = parent;
-			var width = cameraTracker.pixelRect.width*1f;
-			var height = cameraTracker.pixelRect.height*1f;
+			var width = cameraTracker.pixelRect.width;
+			var height = cameraTracker.pixelRect.height;
 			updatePropotions(width, height);
 		}
 	}
@@ -210,8 +210,8 @@ public class fjScaleToFitInterface : MonoBehaviour
 	/// </summary>
 	public virtual void Update ()
 	{
-		var width = cameraTracker.pixelRect.width*1f;
-		var height = cameraTracker.pixelRect.height*1f;
+		var width = cameraTracker.pixelRect.width;
+		var height = cameraTracker.pixelRect.height;
 		if(lastHeight != height || lastWidth != width)
 		{
 			updatePropotions(width, height);
