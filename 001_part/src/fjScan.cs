@@ -42,25 +42,25 @@ public class fjScan
 		RaycastHit hit = new RaycastHit();
 		Ray ray = new Ray(pos, castRay);
 		int layerMask2 = GetWalkableLayers();
-		bool TRUEFALSE;
+		bool locked;
 		if (Physics.Raycast(ray, out hit, float.PositiveInfinity, layerMask))
 		{
 			if (!(hit.distance > nearestDistance))
 			{
 				t.position = hit.point - hit.normal * floorOffset;
-				TRUEFALSE = true;
+				locked = true;
 			}
 			else
 			{
 				Debug.Log("distance " + hit.distance);
-				TRUEFALSE = false;
+				locked = false;
 			}
 		}
 		else
 		{
-			TRUEFALSE = false;
+			locked = false;
 		}
-		return TRUEFALSE;
+		return locked;
 	}
 	
 	public static int GetActivePlayers()
@@ -110,7 +110,7 @@ public class fjScan
 	/// </summary>
 	public static fjFrogData GetFrogData(GameObject go)
 	{
-		fjFrogData TRUEFALSE = null;
+		fjFrogData frogData = null;
 		if (go.tag == "PlayerController" || go.tag == "NPCController")
 		{
 			fjCharacterRagdollFrog c = go.GetComponent<fjCharacterRagdollFrog>();
@@ -130,43 +130,43 @@ public class fjScan
 		if (go.name == "CharacterBumper")
 		{
 			fjCharacterBumper b = go.GetComponent<fjCharacterBumper>();
-			TRUEFALSE = b.GetFrogData();
+			frogData = b.GetFrogData();
 		}
 		else
 		{
-			TRUEFALSE = null;
+			frogData = null;
 		}
-		return TRUEFALSE;
+		return frogData;
 	}
 	
 	public static bool IsPlayerFrog(GameObject go)
 	{
-		bool TRUEFALSE = false;
+		bool isPlayer = false;
 		if (go.tag == "PlayerController" || go.tag == "PlayerLimb")
 		{
-			TRUEFALSE = true;
+			isPlayer = true;
 		}
-		return TRUEFALSE;
+		return isPlayer;
 	}
 	
 	public static bool IsNPCFrog(GameObject go)
 	{
-		bool TRUEFALSE = false;
+		bool isNPC = false;
 		if (go.tag == "NPCController" || go.tag == "NPCLimb")
 		{
-			TRUEFALSE = true;
+			isNPC = true;
 		}
-		return TRUEFALSE;
+		return isNPC;
 	}
 	
 	public static bool IsFrog(GameObject go)
 	{
-		bool TRUEFALSE = false;
+		bool isFrog = false;
 		if (go.tag == "PlayerController" || go.tag == "PlayerLimb" || go.tag == "NPCController" || go.tag == "NPCLimb" || go.name == "CharacterBumper")
 		{
-			TRUEFALSE = true;
+			isFrog = true;
 		}
-		return TRUEFALSE;
+		return isFrog;
 	}
 	
 	/// <summary>
