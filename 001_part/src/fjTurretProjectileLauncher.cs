@@ -87,8 +87,7 @@ public class fjTurretProjectileLauncher : MonoBehaviour {
 	public virtual void ActivatePlayerControl (Hashtable _data) {
 		Debug.Log("Activate turret controls");
 		
-		fjFrogData fd = (fjFrogData) _data["frog"];
-		frogData = fd;
+		frogData = (fjFrogData) _data["frog"];
 		
 		hostPlacement = (fjFrogPlacement) _data["placement"];
 		
