@@ -84,7 +84,7 @@ public class fjVehicleCamera : MonoBehaviour
 		{
 			frogData = fjFrogData.ScanUpwardForFrogData(transform);
 		}
-		if ((bool)frogData && frogData.useSunshine)
+		if (frogData && frogData.useSunshine)
 		{
 			gameObject.SendMessage("AddSunshine");
 		}
@@ -99,113 +99,112 @@ public class fjVehicleCamera : MonoBehaviour
 			return;
 		}
 		// Without frog data, input is read for player 1 and is always enabled.
-		int num2 = 1;
-		bool flag = true;
-		if ((bool)frogData)
+		int playerNum = 1;
+		bool interactionOn = true;
+		if (frogData)
 		{
-			num2 = frogData.playerNum;
-			flag = frogData.interactionEnabled;
+			playerNum = frogData.playerNum;
+			interactionOn = frogData.interactionEnabled;
 		}
-		float num6 = 0f;
-		float num7 = 0f;
-		float num8 = 0f;
-		float num9 = 0f;
-		bool flag2 = false;
-		if (flag)
+		float lookX = 0f;
+		float lookY = 0f;
+		float aim = 0f;
+		float zoom = 0f;
+		bool bumperHeld = false;
+		if (interactionOn)
 		{
-			num6 = fjButtonControls.GetInstance().GetAxis(num2, fjPlayAxis.Horizontal2);
-			num7 = fjButtonControls.GetInstance().GetAxis(num2, fjPlayAxis.Vertical2);
-			num9 = fjButtonControls.GetInstance().GetAxis(num2, fjPlayAxis.Trigger);
-			flag2 = fjButtonControls.GetInstance().LeftBumper(num2);
+			lookX = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Horizontal2);
+			lookY = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Vertical2);
+			zoom = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Trigger);
+			bumperHeld = fjButtonControls.GetInstance().LeftBumper(playerNum);
 			// Full aim needs both the trigger past half and the left bumper; the bumper alone
 			// still counts as a full trigger for zoom.
-			if (!(num9 < 0.5f) && flag2)
+			if (!(zoom < 0.5f) && bumperHeld)
 			{
-				num8 = 1f;
+				aim = 1f;
 			}
-			if (flag2)
+			if (bumperHeld)
 			{
-				num9 = 1f;
+				zoom = 1f;
 			}
 			useInvert = PlayerPrefs.GetInt("useInvert") == 1;
 			if (useInvert)
 			{
-				num7 = 0f - num7;
+				lookY = -lookY;
 			}
 		}
-		if ((bool)frogData && frogData.IsLocked())
+		if (frogData && frogData.IsLocked())
 		{
-			num8 = 0f;
+			aim = 0f;
 		}
 		// Shoulder offset is 0.6 to the side, or 0.4 at full aim; it is doubled and eased in at 5
 		// units per second while the bumper is held.
-		float num11 = 0.6f - num8 * 0.2f;
-		Vector3 vector = (!useRightShoulder) ? ((0f - num11) * lookAtTransform.right) : (num11 * lookAtTransform.right);
-		if ((bool)frogData && frogData.IsLocked())
+		float shoulderDist = 0.6f - aim * 0.2f;
+		Vector3 shoulderOffset = (!useRightShoulder) ? (-shoulderDist * lookAtTransform.right) : (shoulderDist * lookAtTransform.right);
+		if (frogData && frogData.IsLocked())
 		{
-			num9 = 0f;
+			zoom = 0f;
 		}
-		if (afCam.isOculusCam() && (bool)frogData)
+		if (afCam.isOculusCam() && frogData)
 		{
 			frogData.useCameraBlend = false;
 		}
-		cameraOffset = (flag2 ? Vector3.MoveTowards(cameraOffset, vector * 2f, 5f * Time.deltaTime) : Vector3.MoveTowards(cameraOffset, new Vector3(0f, 0f, 0f), 5f * Time.deltaTime));
+		cameraOffset = (bumperHeld ? Vector3.MoveTowards(cameraOffset, shoulderOffset * 2f, 5f * Time.deltaTime) : Vector3.MoveTowards(cameraOffset, new Vector3(0f, 0f, 0f), 5f * Time.deltaTime));
 		trackPosition = lookAtTransform.position + cameraOffset;
 		viewVectorDefault = new Vector3(0f, 0f, 1f);
 		// Free look limits pitch to -65..50 degrees; while aiming the limit widens to almost
 		// straight up or down.
-		if (num9 == 0f)
+		if (zoom == 0f)
 		{
-			viewXRot -= 50f * num7 * Time.deltaTime;
+			viewXRot -= 50f * lookY * Time.deltaTime;
 			viewXRot = Mathf.Clamp(viewXRot, -65f, 50f);
 		}
 		else
 		{
-			viewXRot -= (40f - num8 * 10f) * num7 * Time.deltaTime;
+			viewXRot -= (40f - aim * 10f) * lookY * Time.deltaTime;
 			viewXRot = Mathf.Clamp(viewXRot, -89f, 89f);
 		}
 		if (afCam.isOculusCam())
 		{
 			viewXRot = 0f;
 		}
-		Vector3 vector2 = viewVectorDefault;
-		Quaternion quaternion = default(Quaternion);
-		Quaternion quaternion2 = default(Quaternion);
+		Vector3 viewDir = viewVectorDefault;
+		Quaternion pitch = default(Quaternion);
+		Quaternion yaw = default(Quaternion);
 		// Distance runs from 9 when free down to 2.5 * 0.3 = 0.75 at full aim, before scaling.
-		viewDist = (9f - num8 * 6.5f) * (1f - num9 * 0.7f);
-		if (num9 != 0f)
+		viewDist = (9f - aim * 6.5f) * (1f - zoom * 0.7f);
+		if (zoom != 0f)
 		{
-			viewUpRot += (80f - num8 * 30f) * num6 * Time.deltaTime;
+			viewUpRot += (80f - aim * 30f) * lookX * Time.deltaTime;
 		}
 		else
 		{
-			viewUpRot += 100f * num6 * Time.deltaTime;
+			viewUpRot += 100f * lookX * Time.deltaTime;
 		}
 		// Pitch is applied before yaw so the pitch axis stays horizontal after the orbit turns.
-		quaternion2 = Quaternion.AngleAxis(viewUpRot, new Vector3(0f, 1f, 0f));
-		quaternion = Quaternion.AngleAxis(viewXRot, new Vector3(1f, 0f, 0f));
-		vector2 = quaternion * vector2;
-		vector2 = quaternion2 * vector2;
+		yaw = Quaternion.AngleAxis(viewUpRot, new Vector3(0f, 1f, 0f));
+		pitch = Quaternion.AngleAxis(viewXRot, new Vector3(1f, 0f, 0f));
+		viewDir = pitch * viewDir;
+		viewDir = yaw * viewDir;
 		viewDist *= scaleFactor;
-		targetPosition = trackPosition + vector2 * viewDist;
+		targetPosition = trackPosition + viewDir * viewDist;
 		LayerMask layerMask = cameraWallLayers;
 		RaycastHit hitInfo = default(RaycastHit);
-		Vector3 vector3 = -trackPosition + targetPosition;
-		float magnitude = vector3.magnitude;
-		vector3.Normalize();
+		Vector3 toTarget = -trackPosition + targetPosition;
+		float magnitude = toTarget.magnitude;
+		toTarget.Normalize();
 		// If a wall lies within 0.21 of the target the camera stays at that distance along the
 		// ray; otherwise it sits 0.21 off the hit surface so the near plane does not clip it.
-		float num14 = 0.21f;
-		if (Physics.Raycast(trackPosition, vector3, out hitInfo, magnitude, layerMask))
+		float minWallDist = 0.21f;
+		if (Physics.Raycast(trackPosition, toTarget, out hitInfo, magnitude, layerMask))
 		{
-			targetPosition = ((!(hitInfo.distance <= num14)) ? (hitInfo.point + hitInfo.normal * 0.21f) : (trackPosition + vector3 * num14));
+			targetPosition = ((!(hitInfo.distance <= minWallDist)) ? (hitInfo.point + hitInfo.normal * 0.21f) : (trackPosition + toTarget * minWallDist));
 		}
 		base.transform.position = targetPosition;
-		// num16 is zero, so the look target is just the tracked point and the height term has no
-		// effect.
-		float num16 = 0f;
-		float num17 = scaleFactor;
-		base.transform.LookAt(trackPosition + new Vector3(0f, num17 + xtraCamHeight, 0f) * num16, new Vector3(0f, 1f, 0f));
+		// heightWeight is zero, so the look target is just the tracked point and the height term
+		// has no effect.
+		float heightWeight = 0f;
+		base.transform.LookAt(trackPosition + new Vector3(0f, scaleFactor + xtraCamHeight, 0f) * heightWeight, new Vector3(0f, 1f, 0f));
 		// Later overrides win: the headset eye position, then a replacement transform, then the
 		// head view, each replacing what was set before.
 		if (afCam.isOculusCam())
@@ -214,13 +213,13 @@ public class fjVehicleCamera : MonoBehaviour
 			if (frogData.GetRagdoll().IsHeld())
 			{
 				fjFrogPlacement frogFrame = frogData.GetRagdoll().GetFrogFrame();
-				if ((bool)frogFrame)
+				if (frogFrame)
 				{
 					base.transform.rotation = frogFrame.transform.rotation;
 				}
 			}
 		}
-		if (replaceCameraTranform && (bool)replaceTransform)
+		if (replaceCameraTranform && replaceTransform)
 		{
 			base.transform.position = replaceTransform.position;
 			base.transform.rotation = replaceTransform.rotation;
@@ -243,7 +242,7 @@ public class fjVehicleCamera : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if ((bool)frogData)
+		if (frogData)
 		{
 			frogData.SetIsWearingOculus(afCam.isOculusCam());
 		}
@@ -300,16 +299,16 @@ public class fjVehicleCamera : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = true;
-		if ((bool)frogData)
+		bool cameraOn = true;
+		if (frogData)
 		{
-			flag = frogData.cameraEnabled;
-			if (flag)
+			cameraOn = frogData.cameraEnabled;
+			if (cameraOn)
 			{
 				afCam.AwakenCamera();
 			}
 		}
-		if (flag)
+		if (cameraOn)
 		{
 			// Movie cameras and takeovers hide this camera but it keeps tracking, so it is in
 			// place when control returns.
