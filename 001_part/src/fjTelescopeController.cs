@@ -135,58 +135,54 @@ public class fjTelescopeController : MonoBehaviour
 
 	public virtual void SendInput()
 	{
-		float num = 0f;
-		float axis = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		float axis2 = 0f;
-		float num4 = 0f;
-		num = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Horizontal);
-		axis = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Vertical);
-		num2 = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.LStickHorizontal);
-		num3 = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.LStickVertical);
-		num4 = (0f - fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.RStickVertical));
-		axis2 = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Triggers);
-		num = (flipSteering ? (0f - num) : num);
+		float horizontal = 0f;
+		float vertical = 0f;
+		float leftStickX = 0f;
+		float leftStickY = 0f;
+		float triggers = 0f;
+		float rightStickY = 0f;
+		horizontal = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Horizontal);
+		vertical = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Vertical);
+		leftStickX = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.LStickHorizontal);
+		leftStickY = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.LStickVertical);
+		rightStickY = (-fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.RStickVertical));
+		triggers = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Triggers);
+		horizontal = (flipSteering ? (-horizontal) : horizontal);
 		bool button = fjButtonControls.GetInstance().GetAction1(playerNum);
-		float num5 = Mathf.Clamp(num, -1f, 1f);
-		float num6 = Mathf.Clamp(axis2, 0f, 1f);
-		float num7 = -1f * Mathf.Clamp(num4, -1f, 0f);
+		float steer = Mathf.Clamp(horizontal, -1f, 1f);
+		float accel = Mathf.Clamp(triggers, 0f, 1f);
+		float brake = -1f * Mathf.Clamp(rightStickY, -1f, 0f);
 		if (fjButtonControls.GetInstance().IsMainKeyboard(playerNum))
 		{
-			num6 = Mathf.Clamp(axis, 0f, 1f);
-			num7 = -1f * Mathf.Clamp(axis, -1f, 0f);
+			accel = Mathf.Clamp(vertical, 0f, 1f);
+			brake = -1f * Mathf.Clamp(vertical, -1f, 0f);
 		}
 		// Zoom speed is 10 degrees of field of view per second at full stick; pushing left stick
 		// up narrows the view.
-		float num8 = teleScope.fieldOfView - num3 * Time.deltaTime * 10f;
+		float fov = teleScope.fieldOfView - leftStickY * Time.deltaTime * 10f;
 		// Keeps the field of view within minFov and maxFov, 10 to 30 by default.
-		teleScope.fieldOfView = ((num8 < minFov) ? minFov : ((!(num8 > maxFov)) ? num8 : maxFov));
+		teleScope.fieldOfView = ((fov < minFov) ? minFov : ((!(fov > maxFov)) ? fov : maxFov));
 		// Panning builds up as an offset so the limits stay centred on the starting heading, not
 		// on 0 degrees.
-		displaceRotation += num * Time.deltaTime * 10f;
+		displaceRotation += horizontal * Time.deltaTime * 10f;
 		// With rotationRange 30 the turret can turn at most 30 degrees either side of its start,
 		// for example start 90 gives 60 to 120.
-		displaceRotation = ((displaceRotation < 0f - rotationRange) ? (0f - rotationRange) : ((!(displaceRotation > rotationRange)) ? displaceRotation : rotationRange));
+		displaceRotation = ((displaceRotation < -rotationRange) ? (-rotationRange) : ((!(displaceRotation > rotationRange)) ? displaceRotation : rotationRange));
 		float y = startTurretRotation + displaceRotation;
-		Vector3 vector = turret.localEulerAngles;
-		float num9;
-		Vector3 vector2;
-		float num10;
-		vector.y = (num10 = y);
-		Vector3 vector4;
+		Vector3 turretAngles = turret.localEulerAngles;
+		float x;
+		Vector3 elevationAngles;
+		turretAngles.y = y;
 		// The angles are copied out, changed and assigned back, since changing a component of the
 		// returned Vector3 would not affect the transform.
-		Vector3 vector3 = (turret.localEulerAngles = (vector4 = vector));
-		displaceElevation += axis * Time.deltaTime * 10f;
+		turret.localEulerAngles = turretAngles;
+		displaceElevation += vertical * Time.deltaTime * 10f;
 		// Tilt is limited by minElevation and maxElevation as offsets from the start angle, not as
 		// absolute angles.
 		displaceElevation = ((displaceElevation < minElevation) ? minElevation : ((!(displaceElevation > maxElevation)) ? displaceElevation : maxElevation));
-		num9 = startElevation + displaceElevation;
-		vector2 = elevation.localEulerAngles;
-		float num11;
-		vector2.x = (num11 = num9);
-		Vector3 localEulerAngles;
-		Vector3 vector5 = (elevation.localEulerAngles = (localEulerAngles = vector2));
+		x = startElevation + displaceElevation;
+		elevationAngles = elevation.localEulerAngles;
+		elevationAngles.x = x;
+		elevation.localEulerAngles = elevationAngles;
 	}
 }
