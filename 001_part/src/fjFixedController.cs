@@ -97,33 +97,33 @@ public class fjFixedController : MonoBehaviour
 
 	public virtual void SendInput()
 	{
-		float num = 0f;
-		float axis = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		float axis2 = 0f;
-		float num4 = 0f;
-		num = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Horizontal);
-		axis = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Vertical);
-		num2 = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.LStickHorizontal);
-		num3 = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.LStickVertical);
+		float horizontal = 0f;
+		float vertical = 0f;
+		float leftStickX = 0f;
+		float leftStickY = 0f;
+		float triggers = 0f;
+		float rightStickY = 0f;
+		horizontal = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Horizontal);
+		vertical = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Vertical);
+		leftStickX = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.LStickHorizontal);
+		leftStickY = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.LStickVertical);
 		// Right stick vertical is negated so that pushing the stick one way reads as positive for
 		// the clamp below.
-		num4 = (0f - fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.RStickVertical));
-		axis2 = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Triggers);
-		num = (flipSteering ? (0f - num) : num);
+		rightStickY = (-fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.RStickVertical));
+		triggers = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Triggers);
+		horizontal = (flipSteering ? (-horizontal) : horizontal);
 		bool button = fjButtonControls.GetInstance().GetAction1(playerNum);
-		float num5 = Mathf.Clamp(num, -1f, 1f);
-		float num6 = Mathf.Clamp(axis2, 0f, 1f);
+		float steer = Mathf.Clamp(horizontal, -1f, 1f);
+		float accel = Mathf.Clamp(triggers, 0f, 1f);
 		// Keeps only the negative half of the flipped stick and turns it positive, giving a 0 to 1
 		// amount.
-		float num7 = -1f * Mathf.Clamp(num4, -1f, 0f);
-		// On the main keyboard one vertical axis drives both amounts: its positive half gives num6
-		// and its negative half gives num7.
+		float brake = -1f * Mathf.Clamp(rightStickY, -1f, 0f);
+		// On the main keyboard one vertical axis drives both amounts: its positive half gives accel
+		// and its negative half gives brake.
 		if (fjButtonControls.GetInstance().IsMainKeyboard(playerNum))
 		{
-			num6 = Mathf.Clamp(axis, 0f, 1f);
-			num7 = -1f * Mathf.Clamp(axis, -1f, 0f);
+			accel = Mathf.Clamp(vertical, 0f, 1f);
+			brake = -1f * Mathf.Clamp(vertical, -1f, 0f);
 		}
 	}
 }
