@@ -29,7 +29,7 @@ public class fjCharacterEditor : MonoBehaviour
 		substance = _substance;
 		// The window only opens for a real ProceduralMaterial; the cursor is freed so the sliders
 		// can be used.
-		if ((bool)(substance as ProceduralMaterial))
+		if (substance)
 		{
 			if (Screen.lockCursor)
 			{
@@ -48,17 +48,16 @@ public class fjCharacterEditor : MonoBehaviour
 			// edits are in place first.
 			yield return new WaitForEndOfFrame();
 			fjCostumeManager.GetInstance().SavePlayerCostume(substance, currentPlayer);
-			Debug.Log((object)"commit changes");
+			Debug.Log("commit changes");
 		}
 		toggle = false;
 	}
 
 	public virtual void OnGUI()
 	{
-		bool flag = true;
 		GUI.skin = mySkin;
 		// The window is drawn only while toggled on and a material is held.
-		if (toggle == flag && (bool)(substance as ProceduralMaterial))
+		if (toggle && substance)
 		{
 			// Window is 220 wide, docked 30 pixels from the top and 250 from the right edge,
 			// leaving 30 pixels above and below.
@@ -69,7 +68,7 @@ public class fjCharacterEditor : MonoBehaviour
 
 	public virtual void SaveCurrentCostume()
 	{
-		Debug.Log((object)"Clicked the image");
+		Debug.Log("Clicked the image");
 		// Builds a list of single-entry hashes, one per property, keyed by property name.
 		ProceduralPropertyDescription[] proceduralPropertyDescriptions = substance.GetProceduralPropertyDescriptions();
 		ArrayList arrayList = new ArrayList();
@@ -77,7 +76,7 @@ public class fjCharacterEditor : MonoBehaviour
 		{
 			ProceduralPropertyDescription proceduralPropertyDescription = proceduralPropertyDescriptions[i];
 			ProceduralPropertyType type = proceduralPropertyDescription.type;
-			Debug.Log((object)(proceduralPropertyDescription.name + " " + proceduralPropertyDescription.type));
+			Debug.Log(proceduralPropertyDescription.name + " " + proceduralPropertyDescription.type);
 			if (type == ProceduralPropertyType.Boolean)
 			{
 				bool proceduralBoolean = substance.GetProceduralBoolean(proceduralPropertyDescription.name);
@@ -104,22 +103,22 @@ public class fjCharacterEditor : MonoBehaviour
 			}
 			if (type == ProceduralPropertyType.Vector2 || type == ProceduralPropertyType.Vector3 || type == ProceduralPropertyType.Vector4)
 			{
-				int num = 4;
+				int componentCount = 4;
 				if (type == ProceduralPropertyType.Vector2)
 				{
-					num = 2;
+					componentCount = 2;
 				}
 				if (type == ProceduralPropertyType.Vector3)
 				{
-					num = 3;
+					componentCount = 3;
 				}
 				Vector4 proceduralVector = substance.GetProceduralVector(proceduralPropertyDescription.name);
-				ArrayList arrayList2 = new ArrayList();
-				for (int j = 0; j < num; j++)
+				ArrayList components = new ArrayList();
+				for (int j = 0; j < componentCount; j++)
 				{
 					// Only the components the property actually has are written, for example two
 					// for a Vector2.
-					arrayList2.Add(proceduralVector[j]);
+					components.Add(proceduralVector[j]);
 				}
 				arrayList.Add(new Boo.Lang.Hash
 				{
@@ -127,14 +126,14 @@ public class fjCharacterEditor : MonoBehaviour
 						proceduralPropertyDescription.name,
 						new Boo.Lang.Hash
 						{
-							{ "vector", arrayList2 }
+							{ "vector", components }
 						}
 					}
 				});
 			}
 			else if (type == ProceduralPropertyType.Color3 || type == ProceduralPropertyType.Color4)
 			{
-				int num = ((type != ProceduralPropertyType.Color3) ? 4 : 3);
+				int channelCount = ((type != ProceduralPropertyType.Color3) ? 4 : 3);
 				Color proceduralColor = substance.GetProceduralColor(proceduralPropertyDescription.name);
 				arrayList.Add(new Boo.Lang.Hash
 				{
@@ -164,8 +163,7 @@ public class fjCharacterEditor : MonoBehaviour
 			}
 		}
 		// The encoded text is only written to the log here.
-		string arg = MiniJSON.jsonEncode(arrayList);
-		Debug.Log((object)("out put" + arg));
+		Debug.Log("out put" + MiniJSON.jsonEncode(arrayList));
 	}
 
 	public virtual void SaveWindowGUI(int windowId)
@@ -175,12 +173,10 @@ public class fjCharacterEditor : MonoBehaviour
 		GUILayout.Button("SaveCostume");
 		if (GUILayout.Button("LoadCostume"))
 		{
-			string text = "_costume_profiles/frogs/_template";
-			TextAsset textAsset = (TextAsset)Resources.Load(text);
-			string text2 = textAsset.text;
+			TextAsset textAsset = (TextAsset)Resources.Load("_costume_profiles/frogs/_template");
 			// The template is read from Resources and decoded, but the decoded list is not applied
 			// to the material.
-			ArrayList arrayList = (ArrayList)RuntimeServices.Coerce(MiniJSON.jsonDecode(text2), typeof(ArrayList));
+			ArrayList decoded = (ArrayList)RuntimeServices.Coerce(MiniJSON.jsonDecode(textAsset.text), typeof(ArrayList));
 		}
 	}
 
@@ -200,37 +196,37 @@ public class fjCharacterEditor : MonoBehaviour
 			ProceduralPropertyType type = proceduralPropertyDescription.type;
 			if (type == ProceduralPropertyType.Boolean)
 			{
-				bool proceduralBoolean = (bool)(substance.GetProceduralBoolean(proceduralPropertyDescription.name) ? true : false);
-				bool flag = proceduralBoolean;
+				bool proceduralBoolean = substance.GetProceduralBoolean(proceduralPropertyDescription.name) ? true : false;
+				bool oldBoolean = proceduralBoolean;
 				proceduralBoolean = GUILayout.Toggle(proceduralBoolean, proceduralPropertyDescription.name);
 				// The material is only written when the value changes, so unchanged frames cause
 				// no updates.
-				if (proceduralBoolean != flag)
+				if (proceduralBoolean != oldBoolean)
 				{
 					substance.SetProceduralBoolean(proceduralPropertyDescription.name, proceduralBoolean);
 				}
 			}
 			else if (type == ProceduralPropertyType.Float)
 			{
-				float num = default(float);
-				float num2 = default(float);
+				float max = default(float);
+				float min = default(float);
 				if (proceduralPropertyDescription.hasRange)
 				{
-					num = proceduralPropertyDescription.maximum;
-					num2 = proceduralPropertyDescription.minimum;
+					max = proceduralPropertyDescription.maximum;
+					min = proceduralPropertyDescription.minimum;
 					GUILayout.Label(proceduralPropertyDescription.name);
 				}
 				else
 				{
 					// Floats with no declared range get a 0 to 9999 slider.
-					num2 = 0f;
-					num = 9999f;
+					min = 0f;
+					max = 9999f;
 					GUILayout.Label(proceduralPropertyDescription.name);
 				}
 				float proceduralFloat = substance.GetProceduralFloat(proceduralPropertyDescription.name);
-				float num3 = proceduralFloat;
-				proceduralFloat = GUILayout.HorizontalSlider(proceduralFloat, num2, num);
-				if (proceduralFloat != num3)
+				float oldFloat = proceduralFloat;
+				proceduralFloat = GUILayout.HorizontalSlider(proceduralFloat, min, max);
+				if (proceduralFloat != oldFloat)
 				{
 					substance.SetProceduralFloat(proceduralPropertyDescription.name, proceduralFloat);
 				}
@@ -241,22 +237,22 @@ public class fjCharacterEditor : MonoBehaviour
 				if (proceduralPropertyDescription.hasRange)
 				{
 					GUILayout.Label(proceduralPropertyDescription.name);
-					int num4 = 4;
+					int componentCount = 4;
 					if (type == ProceduralPropertyType.Vector2)
 					{
-						num4 = 2;
+						componentCount = 2;
 					}
 					if (type == ProceduralPropertyType.Vector3)
 					{
-						num4 = 3;
+						componentCount = 3;
 					}
 					Vector4 proceduralVector = substance.GetProceduralVector(proceduralPropertyDescription.name);
-					Vector4 vector = proceduralVector;
-					for (int j = 0; j < num4; j++)
+					Vector4 oldVector = proceduralVector;
+					for (int j = 0; j < componentCount; j++)
 					{
 						proceduralVector[j] = GUILayout.HorizontalSlider(proceduralVector[j], proceduralPropertyDescription.minimum, proceduralPropertyDescription.maximum);
 					}
-					if (proceduralVector != vector)
+					if (proceduralVector != oldVector)
 					{
 						substance.SetProceduralVector(proceduralPropertyDescription.name, proceduralVector);
 					}
@@ -265,15 +261,15 @@ public class fjCharacterEditor : MonoBehaviour
 			else if (type == ProceduralPropertyType.Color3 || type == ProceduralPropertyType.Color4)
 			{
 				GUILayout.Label(proceduralPropertyDescription.name);
-				int num4 = ((type != ProceduralPropertyType.Color3) ? 4 : 3);
+				int channelCount = ((type != ProceduralPropertyType.Color3) ? 4 : 3);
 				Color proceduralColor = substance.GetProceduralColor(proceduralPropertyDescription.name);
-				Color color = proceduralColor;
-				for (int k = 0; k < num4; k++)
+				Color oldColor = proceduralColor;
+				for (int k = 0; k < channelCount; k++)
 				{
 					// Each colour channel uses a 0 to 1 slider; Color3 leaves alpha untouched.
 					proceduralColor[k] = GUILayout.HorizontalSlider(proceduralColor[k], 0f, 1f);
 				}
-				if (proceduralColor != color)
+				if (proceduralColor != oldColor)
 				{
 					substance.SetProceduralColor(proceduralPropertyDescription.name, proceduralColor);
 				}
@@ -281,11 +277,11 @@ public class fjCharacterEditor : MonoBehaviour
 			else if (type == ProceduralPropertyType.Enum)
 			{
 				List<string> list = null;
-				string text = null;
+				string option = null;
 				int selBack = 0;
 				GUILayout.Label(proceduralPropertyDescription.name);
-				int num5 = substance.GetProceduralEnum(proceduralPropertyDescription.name);
-				int num6 = num5;
+				int proceduralEnum = substance.GetProceduralEnum(proceduralPropertyDescription.name);
+				int oldEnum = proceduralEnum;
 				string[] enumOptions = proceduralPropertyDescription.enumOptions;
 				// Only the listed outfits are offered; the grid shows the filtered list, so its
 				// index must be mapped back to the full option list.
@@ -295,8 +291,8 @@ public class fjCharacterEditor : MonoBehaviour
 					{
 						foreach (string item in enumOptions)
 						{
-							text = item;
-							switch (text)
+							option = item;
+							switch (option)
 							{
 							case "none":
 							case "BondFrog":
@@ -309,25 +305,24 @@ public class fjCharacterEditor : MonoBehaviour
 							case "OuyaFrog":
 							case "MayorFrog":
 							case "ScrewAttackFrog":
-								list.Add(text);
+								list.Add(option);
 								break;
 							}
 						}
 					}
 					// If the current outfit is not in the filtered list the index is -1 and no
 					// button shows as selected.
-					int listIndex = list.IndexOf(enumOptions[num5]);
+					int listIndex = list.IndexOf(enumOptions[proceduralEnum]);
 					selBack = GUILayout.SelectionGrid(listIndex, list.ToArray(), 1);
 					if (listIndex != selBack)
 					{
-						string text2 = list[selBack];
-						int num7 = 0;
-						string[] array = enumOptions;
-						foreach (string text3 in array)
+						string chosen = list[selBack];
+						int index = 0;
+						foreach (string candidate in enumOptions)
 						{
-							if (text3 == text2)
+							if (candidate == chosen)
 							{
-								if (text3 == "OuyaFrog")
+								if (candidate == "OuyaFrog")
 								{
 									// isOuya records whether the OuyaFrog outfit was the last one
 									// chosen.
@@ -339,9 +334,9 @@ public class fjCharacterEditor : MonoBehaviour
 								}
 								// Turns the chosen name back into its index in the full enum
 								// option list.
-								num5 = num7;
+								proceduralEnum = index;
 							}
-							num7++;
+							index++;
 						}
 					}
 				}
@@ -351,39 +346,38 @@ public class fjCharacterEditor : MonoBehaviour
 					{
 						foreach (string item2 in enumOptions)
 						{
-							text = item2;
-							if (text == "none" || text == "ImwithStupid" || text == "TheEndisNigh" || text == "frogStink" || text == "HopToIt" || text == "SSP" || text == "FrogFace" || text == "Qualavio" || text == "ItsNotFatItsPower" || text == "cascadeShip" || text == "FrogPark" || text == "DuckGame" || text == "FreeTheFrog" || text == "OfficallyaSuccess" || text == "AfLogo" || text == "Unicorn" || text == "OMG" || text == "MyOwnStunts")
+							option = item2;
+							if (option == "none" || option == "ImwithStupid" || option == "TheEndisNigh" || option == "frogStink" || option == "HopToIt" || option == "SSP" || option == "FrogFace" || option == "Qualavio" || option == "ItsNotFatItsPower" || option == "cascadeShip" || option == "FrogPark" || option == "DuckGame" || option == "FreeTheFrog" || option == "OfficallyaSuccess" || option == "AfLogo" || option == "Unicorn" || option == "OMG" || option == "MyOwnStunts")
 							{
-								list.Add(text);
+								list.Add(option);
 							}
 						}
 					}
 					// Same filtering as for outfits: the grid index is mapped back by name to the
 					// full list.
-					int listIndex = list.IndexOf(enumOptions[num5]);
+					int listIndex = list.IndexOf(enumOptions[proceduralEnum]);
 					selBack = GUILayout.SelectionGrid(listIndex, list.ToArray(), 1);
 					if (listIndex != selBack)
 					{
-						string text4 = list[selBack];
-						int num10 = 0;
-						string[] array2 = enumOptions;
-						foreach (string text5 in array2)
+						string chosen = list[selBack];
+						int index = 0;
+						foreach (string candidate in enumOptions)
 						{
-							if (text5 == text4)
+							if (candidate == chosen)
 							{
-								num5 = num10;
+								proceduralEnum = index;
 							}
-							num10++;
+							index++;
 						}
 					}
 				}
 				else
 				{
-					num5 = GUILayout.SelectionGrid(num5, enumOptions, 1);
+					proceduralEnum = GUILayout.SelectionGrid(proceduralEnum, enumOptions, 1);
 				}
-				if (num5 != num6)
+				if (proceduralEnum != oldEnum)
 				{
-					substance.SetProceduralEnum(proceduralPropertyDescription.name, num5);
+					substance.SetProceduralEnum(proceduralPropertyDescription.name, proceduralEnum);
 				}
 			}
 		}
