@@ -70,12 +70,12 @@ public class fjArrowTrail : MonoBehaviour
     {
         this.drawElements = 10;
         this.lazerWidth = 0.1f;
-        this.maxdrawDistance = (float)1;
-        this.upVect = new Vector3((float)0, (float)0, (float)1);
-        this.xVect = new Vector3((float)1, (float)0, (float)0);
-        this.yVect = new Vector3((float)0, (float)1, (float)0);
+        this.maxdrawDistance = 1f;
+        this.upVect = new Vector3(0f, 0f, 1f);
+        this.xVect = new Vector3(1f, 0f, 0f);
+        this.yVect = new Vector3(0f, 1f, 0f);
         this.taper = true;
-        this.lastLoc = new Vector3((float)0, (float)0, (float)0);
+        this.lastLoc = new Vector3(0f, 0f, 0f);
     }
 
     /// <summary>
@@ -141,7 +141,7 @@ public class fjArrowTrail : MonoBehaviour
         this.transform.rotation = target.transform.rotation;
 
         if (!this.isInited)
-            this.init(new Vector3((float)0, (float)0, (float)0), new Vector3((float)1, (float)0, (float)0));
+            this.init(new Vector3(0f, 0f, 0f), new Vector3(1f, 0f, 0f));
         
         this.meshRenderer.enabled = true;
         this.inFlight = true;
@@ -209,7 +209,7 @@ public class fjArrowTrail : MonoBehaviour
         this.normals = new Vector3[vertexCount];
         this.segments = new SegmentDefinition[count];
         TrackQuad trackQuad = new TrackQuad();
-        trackQuad.updateQuadFromUV((object)0, (object)0, (object)1, (object)1);
+        trackQuad.updateQuadFromUV(0, 0, 1, 1);
         for (int i = 0; i < count; i++)
         {
             this.segments[i] = new SegmentDefinition();
@@ -217,7 +217,7 @@ public class fjArrowTrail : MonoBehaviour
             int idB = vertexIndex + 1;
             int idC = vertexIndex + 2;
             int idD = vertexIndex + 3;
-            Vector3 normal = new Vector3((float)0, (float)1, (float)0);
+            Vector3 normal = new Vector3(0f, 1f, 0f);
             this.normals[vertexIndex] = normal;
             this.normals[vertexIndex + 1] = normal;
             this.normals[vertexIndex + 2] = normal;
@@ -354,10 +354,10 @@ public class fjArrowTrail : MonoBehaviour
             segmentDefinition.endCenter = loc;
             segmentDefinition.startSide = this.lastXvect * this.lazerWidth / 2f;
             segmentDefinition.endSide = xvect * this.lazerWidth / 2f;
-            this.displayVertices[(int)segmentDefinition.C] = segmentDefinition.startCenter + segmentDefinition.startSide;
-            this.displayVertices[(int)segmentDefinition.D] = segmentDefinition.startCenter - segmentDefinition.startSide;
-            this.displayVertices[(int)segmentDefinition.A] = segmentDefinition.endCenter + segmentDefinition.endSide;
-            this.displayVertices[(int)segmentDefinition.B] = segmentDefinition.endCenter - segmentDefinition.endSide;
+            this.displayVertices[segmentDefinition.C] = segmentDefinition.startCenter + segmentDefinition.startSide;
+            this.displayVertices[segmentDefinition.D] = segmentDefinition.startCenter - segmentDefinition.startSide;
+            this.displayVertices[segmentDefinition.A] = segmentDefinition.endCenter + segmentDefinition.endSide;
+            this.displayVertices[segmentDefinition.B] = segmentDefinition.endCenter - segmentDefinition.endSide;
             // With maxdrawDistance at zero every update commits, even with no motion, so the ring
             // cycles each frame and loops counts full turns.
             if (distance >= this.maxdrawDistance)
@@ -399,12 +399,12 @@ public class fjArrowTrail : MonoBehaviour
         {
             SegmentDefinition segmentDefinition = this.segments[segmentId];
             int previousStep = i - 1 >= 0 ? i - 1 : 0;
-            float startScale = (float)previousStep * 1f / ((float)steps * 1f);
-            float endScale = (float)i * 1f / ((float)steps * 1f);
-            this.displayVertices[(int)segmentDefinition.C] = segmentDefinition.startCenter + segmentDefinition.startSide * startScale;
-            this.displayVertices[(int)segmentDefinition.D] = segmentDefinition.startCenter - segmentDefinition.startSide * startScale;
-            this.displayVertices[(int)segmentDefinition.A] = segmentDefinition.endCenter + segmentDefinition.endSide * endScale;
-            this.displayVertices[(int)segmentDefinition.B] = segmentDefinition.endCenter - segmentDefinition.endSide * endScale;
+            float startScale = (float)previousStep / (float)steps;
+            float endScale = (float)i / (float)steps;
+            this.displayVertices[segmentDefinition.C] = segmentDefinition.startCenter + segmentDefinition.startSide * startScale;
+            this.displayVertices[segmentDefinition.D] = segmentDefinition.startCenter - segmentDefinition.startSide * startScale;
+            this.displayVertices[segmentDefinition.A] = segmentDefinition.endCenter + segmentDefinition.endSide * endScale;
+            this.displayVertices[segmentDefinition.B] = segmentDefinition.endCenter - segmentDefinition.endSide * endScale;
             segmentId++;
             if (segmentId >= Extensions.get_length((Array)this.segments))
                 segmentId = 0;
