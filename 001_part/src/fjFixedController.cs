@@ -37,14 +37,14 @@ public class fjFixedController : MonoBehaviour
 		// The occupancy scan runs every frame but its result is not used anywhere in this class.
 		if (checkPassengers)
 		{
-			bool flag = false;
+			bool anyOccupied = false;
 			fjFrogPlacement[] componentsInChildren = gameObject.GetComponentsInChildren<fjFrogPlacement>();
 			for (int i = 0; i < componentsInChildren.Length; i++)
 			{
-				fjFrogPlacement fjFrogPlacement = componentsInChildren[i];
-				if (fjFrogPlacement.occupied)
+				fjFrogPlacement placement = componentsInChildren[i];
+				if (placement.occupied)
 				{
-					flag = true;
+					anyOccupied = true;
 				}
 			}
 		}
@@ -56,16 +56,16 @@ public class fjFixedController : MonoBehaviour
 
 	public virtual void ActivatePlayerControl(Hashtable _data)
 	{
-		fjFrogData fjFrogData = (fjFrogData)RuntimeServices.Coerce(_data["frog"], typeof(fjFrogData));
+		fjFrogData frog = (fjFrogData)RuntimeServices.Coerce(_data["frog"], typeof(fjFrogData));
 		hostPlacement = (fjFrogPlacement)RuntimeServices.Coerce(_data["placement"], typeof(fjFrogPlacement));
 		isControlled = true;
 		// The rider's player number picks which controller SendInput reads from.
-		playerNum = fjFrogData.playerNum;
+		playerNum = frog.playerNum;
 	}
 
 	public virtual void DeactivatePlayerControl(Hashtable _data)
 	{
-		fjFrogData fjFrogData = (fjFrogData)RuntimeServices.Coerce(_data["frog"], typeof(fjFrogData));
+		fjFrogData frog = (fjFrogData)RuntimeServices.Coerce(_data["frog"], typeof(fjFrogData));
 		hostPlacement = (fjFrogPlacement)RuntimeServices.Coerce(_data["placement"], typeof(fjFrogPlacement));
 		DeactivateControls();
 		StartCoroutine_Auto(hostPlacement.ReleaseHold());
@@ -84,12 +84,12 @@ public class fjFixedController : MonoBehaviour
 		fjFrogPlacement[] componentsInChildren = gameObject.GetComponentsInChildren<fjFrogPlacement>();
 		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
-			fjFrogPlacement fjFrogPlacement = componentsInChildren[i];
-			if (fjFrogPlacement.occupied)
+			fjFrogPlacement placement = componentsInChildren[i];
+			if (placement.occupied)
 			{
 				result = true;
 			}
-			StartCoroutine_Auto(fjFrogPlacement.ReleaseHold());
+			StartCoroutine_Auto(placement.ReleaseHold());
 		}
 		DeactivateControls();
 		return result;

@@ -75,14 +75,14 @@ public class fjTelescopeController : MonoBehaviour
 	{
 		if (checkPassengers)
 		{
-			bool flag = false;
+			bool anyOccupied = false;
 			fjFrogPlacement[] componentsInChildren = gameObject.GetComponentsInChildren<fjFrogPlacement>();
 			for (int i = 0; i < componentsInChildren.Length; i++)
 			{
-				fjFrogPlacement fjFrogPlacement = componentsInChildren[i];
-				if (fjFrogPlacement.occupied)
+				fjFrogPlacement placement = componentsInChildren[i];
+				if (placement.occupied)
 				{
-					flag = true;
+					anyOccupied = true;
 				}
 			}
 		}
@@ -94,15 +94,15 @@ public class fjTelescopeController : MonoBehaviour
 
 	public virtual void ActivatePlayerControl(Hashtable _data)
 	{
-		fjFrogData fjFrogData = (fjFrogData)RuntimeServices.Coerce(_data["frog"], typeof(fjFrogData));
+		fjFrogData frog = (fjFrogData)RuntimeServices.Coerce(_data["frog"], typeof(fjFrogData));
 		hostPlacement = (fjFrogPlacement)RuntimeServices.Coerce(_data["placement"], typeof(fjFrogPlacement));
 		isControlled = true;
-		playerNum = fjFrogData.playerNum;
+		playerNum = frog.playerNum;
 	}
 
 	public virtual void DeactivatePlayerControl(Hashtable _data)
 	{
-		fjFrogData fjFrogData = (fjFrogData)RuntimeServices.Coerce(_data["frog"], typeof(fjFrogData));
+		fjFrogData frog = (fjFrogData)RuntimeServices.Coerce(_data["frog"], typeof(fjFrogData));
 		hostPlacement = (fjFrogPlacement)RuntimeServices.Coerce(_data["placement"], typeof(fjFrogPlacement));
 		// Controls are switched off before the hold is released, so no further input moves the
 		// telescope.
@@ -122,12 +122,12 @@ public class fjTelescopeController : MonoBehaviour
 		fjFrogPlacement[] componentsInChildren = gameObject.GetComponentsInChildren<fjFrogPlacement>();
 		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
-			fjFrogPlacement fjFrogPlacement = componentsInChildren[i];
-			if (fjFrogPlacement.occupied)
+			fjFrogPlacement placement = componentsInChildren[i];
+			if (placement.occupied)
 			{
 				result = true;
 			}
-			StartCoroutine_Auto(fjFrogPlacement.ReleaseHold());
+			StartCoroutine_Auto(placement.ReleaseHold());
 		}
 		DeactivateControls();
 		return result;
