@@ -47,27 +47,24 @@ public class fjSlidingDoor : MonoBehaviour
 				if (doorAxis == DoorSlideAxis.X)
 				{
 						// e.g. closed 2, displaceDoor 1, state 0.25 gives 2.25.
-						var num = closedValue + (0f-closedValue+openValue)*state;
+						var coordinate = closedValue + (-closedValue+openValue)*state;
 						Vector3 localPosition = door.localPosition;
-						var x = num;
-						localPosition.x = x;
+						localPosition.x = coordinate;
 						door.localPosition = localPosition;
 				}
 				else if (doorAxis == DoorSlideAxis.Y)
 				{
-						var num2 = closedValue + (0f-closedValue+openValue)*state;
-						Vector3 localPosition2 = door.localPosition;
-						var y = num2;
-						localPosition2.y = y;
-						door.localPosition = localPosition2;
+						var coordinate = closedValue + (-closedValue+openValue)*state;
+						Vector3 localPosition = door.localPosition;
+						localPosition.y = coordinate;
+						door.localPosition = localPosition;
 				}
 				else if (doorAxis == DoorSlideAxis.Z)
 				{
-						var num3 = closedValue + (0f-closedValue+openValue)*state;
-						Vector3 localPosition3 = door.localPosition;
-						var z = num3;
-						localPosition3.z = z;
-						door.localPosition = localPosition3;
+						var coordinate = closedValue + (-closedValue+openValue)*state;
+						Vector3 localPosition = door.localPosition;
+						localPosition.z = coordinate;
+						door.localPosition = localPosition;
 				}
 		}
 }
