@@ -90,8 +90,8 @@ public class TextManager : QuadManager
 	/// </summary>
 	public override float letterSpace (int id)
 	{
-		var num = float.Parse(numbers[id], System.Globalization.CultureInfo.InvariantCulture);
-		return letterWidth * num;
+		var factor = float.Parse(numbers[id], System.Globalization.CultureInfo.InvariantCulture);
+		return letterWidth * factor;
 	}
 	
 	public override float getSpacePercent ()
@@ -105,12 +105,10 @@ public class TextManager : QuadManager
 	public override float getLetterPercent (string str)
 	{
 		forceUVRects();
-		var l = 0;	
-		var id = letters.IndexOf(str[l]);
+		var id = letters.IndexOf(str[0]);
 		if(id > -1)
 		{
-			var v = float.Parse(numbers[id], System.Globalization.CultureInfo.InvariantCulture);
-		    return v;
+			return float.Parse(numbers[id], System.Globalization.CultureInfo.InvariantCulture);
 		}
 		return 0f;
 	}
@@ -150,8 +148,7 @@ public class TextManager : QuadManager
 	{
 		var length = str.Length;
 		var retVal = null as UVQuad;
-		var l = 0;
-		var id = letters.IndexOf(str[l]);
+		var id = letters.IndexOf(str[0]);
 		if(id > -1)
 		{			
 			retVal = uvQuads[id];
