@@ -169,8 +169,7 @@ public class fjAPPStrand : MonoBehaviour
 		int total;
 		int i;
 		int index;
-		int type = _type;
-		switch (type)
+		switch (_type)
 		{
 			case 1:
 			{
@@ -297,8 +296,7 @@ public class fjAPPStrand : MonoBehaviour
 	{
 		// Clamps the type to 1..3, so for example 0 gives beta and 7 gives gamma.
 		_type = ((_type >= 1) ? ((!(_type <= 3)) ? 3 : _type) : 1);
-		int type = _type;
-		switch (type)
+		switch (_type)
 		{
 			case 1:
 			{
@@ -357,8 +355,7 @@ public class fjAPPStrand : MonoBehaviour
 		_type = ((_type >= 1) ? ((!(_type <= 3)) ? 3 : _type) : 1);
 		// The allocated view ID is never used.
 		NetworkViewID cutTarget = Network.AllocateViewID();
-		int type = _type;
-		switch (type)
+		switch (_type)
 		{
 			case 1:
 			{
