@@ -79,7 +79,7 @@ public class fjBullet : MonoBehaviour
 		// answer the question whether the target is where we want to go
 		flightVector = nextFlightVector;
 		DetectForward();
-		// Set nowhere in the shown code, so with no other writer the move below always runs.
+		// Set nowhere in this class, so with no other writer the move below always runs.
 		if (waitAFrame)
 		{
 			return;
@@ -211,7 +211,7 @@ public class fjBullet : MonoBehaviour
 					newDecal = (GameObject)Instantiate(impacts [impactId], hit.point, rot);
 				if (ricochetSounds != null && ricochetSounds.Length > 0)
 				{
-					int ricochetId = (int)UnityEngine.Random.Range(0, ricochetSounds.Length);
+					int ricochetId = UnityEngine.Random.Range(0, ricochetSounds.Length);
 					ricochetSounds[ricochetId].Play();
 				}
 			}

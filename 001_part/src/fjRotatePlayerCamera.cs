@@ -79,7 +79,7 @@ public class fjRotatePlayerCamera : UnityEngine.MonoBehaviour
 			this.amount = -x * 5f;
 		}
 		// Vertical stick zooms at 1 unit per second, clamped to the limits set in Start.
-		float distance = this.cameraTransfrom.localPosition.z + UnityEngine.Time.deltaTime * 1f * y;
+		float distance = this.cameraTransfrom.localPosition.z + UnityEngine.Time.deltaTime * y;
 		distance = ((distance >= this.minOut) ? ((distance <= this.maxOut) ? distance : this.maxOut) : this.minOut);
 		UnityEngine.Vector3 pos = this.cameraTransfrom.localPosition;
 		pos.z = distance;

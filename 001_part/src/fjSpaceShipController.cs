@@ -66,7 +66,7 @@ public class fjSpaceShipController : MonoBehaviour {
                     followTrans.LookAt(ship.transform.position, followTrans.up);
                 }
 
-                var shipT = (Time.time - ship.deathTime) / 1f;
+                var shipT = Time.time - ship.deathTime;
 
                 // This check repeats every frame after two seconds; HitExplosion's isExploded
                 // guard keeps the explosion to a single run.
