@@ -89,7 +89,7 @@ public class fjHoldItemAnimationController : MonoBehaviour {
 		if(!targetFrog)
 		return;
 		
-		((fjFrogControllerBase)targetFrog).ApplyImpact(this);
+		targetFrog.ApplyImpact(this);
 	}
 	
 	//called when an attack starts, here the attack integer is reset so that the details agrees with that

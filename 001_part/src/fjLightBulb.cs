@@ -30,7 +30,7 @@ public class fjLightBulb : UnityEngine.MonoBehaviour
 		{
 			// frogData is assumed set by now; a null frogData here throws rather than hiding the
 			// bulb.
-			this.characterInteraction = ((fjFrogControllerBase)this.frogData.GetCharacter()).GetCharacterInteraction();
+			this.characterInteraction = this.frogData.GetCharacter().GetCharacterInteraction();
 		}
 		if (!this.characterInteraction)
 		{
