@@ -21,8 +21,8 @@ public class fjAutoTrail : MonoBehaviour
 	{
 		// The trail is spawned as a separate object at the origin rather than parented, so its
 		// vertices, which are written in world space, are not moved by this transform.
-		GameObject obj = Instantiate(trailObject,new Vector3(0,0,0),Quaternion.identity) as GameObject;	
-		laserTrail = obj.GetComponent<fjLazerTrail>();
+		GameObject trail = Instantiate(trailObject,new Vector3(0,0,0),Quaternion.identity) as GameObject;	
+		laserTrail = trail.GetComponent<fjLazerTrail>();
 		laserTrail.init(transform.position,transform.right);
 	}
 	
