@@ -93,15 +93,15 @@ public class fjSpaceShipController : MonoBehaviour {
 
                 // The counts come from PlayerPrefs keys that ActivatePlayerControl resets to zero;
                 // the labels are rewritten only when a value changes.
-                int gdc = PlayerPrefs.GetInt("betaDestroyed", 0);
-                int bdc = PlayerPrefs.GetInt("gammaDestroyed", 0);
-                if (displayBd != gdc) {
-                    displayBd = gdc;
+                int betaCount = PlayerPrefs.GetInt("betaDestroyed", 0);
+                int gammaCount = PlayerPrefs.GetInt("gammaDestroyed", 0);
+                if (displayBd != betaCount) {
+                    displayBd = betaCount;
                     betaText.text = RuntimeServices.op_Addition("BETA DESTROYED : ", displayBd);
                 }
 
-                if (displayGd != bdc) {
-                    displayGd = bdc;
+                if (displayGd != gammaCount) {
+                    displayGd = gammaCount;
                     gammaText.text = RuntimeServices.op_Addition("GAMMA DESTROYED : ", displayGd);
                 }
 
