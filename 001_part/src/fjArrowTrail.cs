@@ -84,11 +84,11 @@ public class fjArrowTrail : MonoBehaviour
     /// </summary>
     public virtual void init(Vector3 startLoc, Vector3 xvect)
     {
-        if (this.gameObject.GetComponent("MeshRenderer") == (UnityEngine.Object)null)
+        if (this.gameObject.GetComponent("MeshRenderer") == null)
             this.meshRenderer = (MeshRenderer)this.gameObject.AddComponent("MeshRenderer");
         else
             this.meshRenderer = (MeshRenderer)this.gameObject.GetComponent("MeshRenderer");
-        if (this.gameObject.GetComponent("MeshFilter") == (UnityEngine.Object)null)
+        if (this.gameObject.GetComponent("MeshFilter") == null)
             this.meshFilter = (MeshFilter)this.gameObject.AddComponent("MeshFilter");
         else
             this.meshFilter = (MeshFilter)this.gameObject.GetComponent("MeshFilter");
@@ -150,7 +150,7 @@ public class fjArrowTrail : MonoBehaviour
         {
             // Once the target is gone or finished, spacing is forced to zero and the head keeps
             // being redrawn at its last local position.
-            if (target == (UnityEngine.Object)null || this.targetFinished || this.maxdrawDistance <= 0)
+            if (target == null || this.targetFinished || this.maxdrawDistance <= 0)
             {
                 this.maxdrawDistance = 0;
                 this.updateVerts(this.lastLoc, Vector3.right);
@@ -256,7 +256,7 @@ public class fjArrowTrail : MonoBehaviour
         {
             colors[j] = Color.white;
         }
-        if (this.mesh == (UnityEngine.Object)null)
+        if (this.mesh == null)
             this.mesh = new Mesh();
         this.mesh.Clear();
         this.mesh.vertices = this.displayVertices;
@@ -265,7 +265,7 @@ public class fjArrowTrail : MonoBehaviour
         this.mesh.normals = this.normals;
         this.mesh.colors = colors;
         this.mesh.RecalculateBounds();
-        if (this.material != (UnityEngine.Object)null)
+        if (this.material != null)
         {
             this.meshRenderer.material = this.material;
         }
