@@ -28,9 +28,8 @@ public class fjLiftDoor : MonoBehaviour
 		public virtual void RenderDoors (float state)
 		{
 				// Linear blend, e.g. closedY 2, moveUp 3, state 0.5 gives 3.5.
-				var num = closedY + (0f-closedY+openY)*state;
+				var y = closedY + (-closedY+openY)*state;
 				Vector3 localPosition = lift.localPosition;
-				var y = num;
 				localPosition.y = y;
 				lift.localPosition = localPosition;
 		}

@@ -49,27 +49,24 @@ public class fjRotatingDoor : MonoBehaviour
 				if (doorAxis == DoorSlideAxis.X)
 				{
 						// e.g. closed 0, rotateDoor 105, state 0.5 gives 52.5 degrees.
-						var num = closedValue + (0f-closedValue+openValue)*state;
+						var x = closedValue + (-closedValue+openValue)*state;
 						Vector3 localEulerAngles = door.localEulerAngles;
-						var x = num;
 						localEulerAngles.x = x;
 						door.localEulerAngles = localEulerAngles;
 				}
 				else if (doorAxis == DoorSlideAxis.Y)
 				{
-						var num2 = closedValue + (0f-closedValue+openValue)*state;
-						Vector3 localEulerAngles2 = door.localEulerAngles;
-						var y = num2;
-						localEulerAngles2.y = y;
-						door.localEulerAngles = localEulerAngles2;
+						var y = closedValue + (-closedValue+openValue)*state;
+						Vector3 localEulerAngles = door.localEulerAngles;
+						localEulerAngles.y = y;
+						door.localEulerAngles = localEulerAngles;
 				}
 				else if (doorAxis == DoorSlideAxis.Z)
 				{
-						var num3 = closedValue + (0f-closedValue+openValue)*state;
-						Vector3 localEulerAngles3 = door.localEulerAngles;
-						var z = num3;
-						localEulerAngles3.z = z;
-						door.localEulerAngles = localEulerAngles3;
+						var z = closedValue + (-closedValue+openValue)*state;
+						Vector3 localEulerAngles = door.localEulerAngles;
+						localEulerAngles.z = z;
+						door.localEulerAngles = localEulerAngles;
 				}
 		}
 }
