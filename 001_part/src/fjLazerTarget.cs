@@ -45,19 +45,15 @@ public class fjLazerTarget : MonoBehaviour
     public virtual void toggleOff()
     {
         this.lazerLight.gameObject.SetActive(false);
-        float zeroLength = 0;
         Vector3 meshScale = this.lazerMesh.localScale;
-        float assignedLength;
-        meshScale.z = assignedLength = zeroLength;
-        Vector3 assignedScale;
-        this.lazerMesh.localScale = assignedScale = meshScale;
+        meshScale.z = 0f;
+        this.lazerMesh.localScale = meshScale;
     }
 
     public virtual void SetTargetLocation()
     {
         Ray ray = new Ray(this.transform.position, this.transform.forward);
-        RaycastHit emptyHit = new RaycastHit();
-        RaycastHit hit = emptyHit;
+        RaycastHit hit = new RaycastHit();
         bool didHit = Physics.Raycast(ray, out hit, this.checkDistance, this.lazerLayers);
         float distance = this.checkDistance;
         if (!didHit)
@@ -79,10 +75,8 @@ public class fjLazerTarget : MonoBehaviour
         // 25; with restLength 2 it gives 12.5.
         float lengthScale = distance / this.restLength;
         Vector3 meshScale = this.lazerMesh.localScale;
-        float assignedLength;
-        meshScale.z = assignedLength = lengthScale;
-        Vector3 assignedScale;
-        this.lazerMesh.localScale = assignedScale = meshScale;
+        meshScale.z = lengthScale;
+        this.lazerMesh.localScale = meshScale;
     }
 
     public virtual Vector3 GetPerpendicular()

@@ -92,8 +92,7 @@ public class fjOverrideCamera : MonoBehaviour
             this.transform.rotation = this.lastKnownRotation;
             this.transform.position = this.ship.impactpoint + ((-this.transform.forward) * progress * 1000f);
             Ray ray = new Ray(this.ship.impactpoint, -this.transform.forward);
-            RaycastHit emptyHit = new RaycastHit();
-            RaycastHit hit = emptyHit;
+            RaycastHit hit = new RaycastHit();
             // If geometry lies closer than the current pull-back, the camera sits 10 units off
             // that surface instead of behind it.
             if (Physics.Raycast(ray, out hit, 1500f, this.cameraLayers))
@@ -118,7 +117,7 @@ public class fjOverrideCamera : MonoBehaviour
     /// </summary>
     public virtual void ActivatePlayerControl(Hashtable _data)
     {
-        Debug.Log((object) "Activate clothes controls");
+        Debug.Log("Activate clothes controls");
         object frogValue;
         object placementValue;
         frogValue = _data["frog"];

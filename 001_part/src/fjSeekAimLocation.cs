@@ -42,8 +42,7 @@ public class fjSeekAimLocation : MonoBehaviour
         // The origin is backed off by rad so the sphere's leading edge starts at the transform
         // position and nearby surfaces are not skipped.
         Ray ray = new Ray(this.transform.position - (this.transform.forward * rad), this.transform.forward);
-        RaycastHit emptyHit = new RaycastHit();
-        RaycastHit hit = emptyHit;
+        RaycastHit hit = new RaycastHit();
         if (!Physics.SphereCast(ray, rad, out hit, this.checkDistance, this.shootLayers))
         {
             // On a miss, the target is placed checkDistance ahead with a normal facing back, so
