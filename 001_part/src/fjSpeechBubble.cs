@@ -85,8 +85,8 @@ public class fjSpeechBubble : MonoBehaviour
 	/// </summary>
 	public virtual fjSpeechBubble GenerateSpeachBubble()
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.gameObject, base.transform.position, base.transform.rotation);
-		return (fjSpeechBubble)gameObject.GetComponent(typeof(fjSpeechBubble));
+		GameObject clone = (GameObject)UnityEngine.Object.Instantiate(this.gameObject, base.transform.position, base.transform.rotation);
+		return (fjSpeechBubble)clone.GetComponent(typeof(fjSpeechBubble));
 	}
 
 	/// <summary>
@@ -96,14 +96,12 @@ public class fjSpeechBubble : MonoBehaviour
 	{
 		if (!hasData)
 		{
-			string text = "_data/gamedialogue";
-			TextAsset textAsset = (TextAsset)Resources.Load(text);
-			string text2 = textAsset.text;
-			object obj = MiniJSON.jsonDecode(text2);
+			TextAsset textAsset = (TextAsset)Resources.Load("_data/gamedialogue");
+			object decoded = MiniJSON.jsonDecode(textAsset.text);
 			// A decoded value that is not already a Hashtable is coerced, so the cast on the next
 			// line receives a Hashtable.
-			obj = ((obj as Hashtable) ?? RuntimeServices.Coerce(obj, typeof(Hashtable)));
-			this.config = (Hashtable)obj;
+			decoded = ((decoded as Hashtable) ?? RuntimeServices.Coerce(decoded, typeof(Hashtable)));
+			this.config = (Hashtable)decoded;
 			this.speechProfiles = (this.config["dialogue"] as Hashtable);
 			this.hasData = true;
 		}
@@ -129,26 +127,23 @@ public class fjSpeechBubble : MonoBehaviour
 			}
 			if (this.speechProfiles.ContainsKey(profile))
 			{
-				ArrayList arrayList = this.speechProfiles[profile] as ArrayList;
+				ArrayList entries = this.speechProfiles[profile] as ArrayList;
 				// Range with int bounds excludes the max, so any entry of the list can be picked.
-				int num = UnityEngine.Random.Range(0, arrayList.Count);
-				ArrayList arrayList2 = arrayList[num] as ArrayList;
+				int pick = UnityEngine.Random.Range(0, entries.Count);
+				ArrayList entry = entries[pick] as ArrayList;
 				// Entries are read as two dialogue lines, a help-button text and a drop time; any
 				// other length is ignored.
-				if (arrayList2.Count == 4)
+				if (entry.Count == 4)
 				{
 					// Within 1 second of a profile change, a different profile only takes over if
 					// its drop time is at least 0.5.
-					if (this.currentProfile != profile && !(Time.time - this.lastProfileChangeTime >= 1f) && !(UnityBuiltins.parseFloat(arrayList2[3] as string) >= 0.5f))
+					if (this.currentProfile != profile && !(Time.time - this.lastProfileChangeTime >= 1f) && !(UnityBuiltins.parseFloat(entry[3] as string) >= 0.5f))
 					{
 						return;
 					}
 					this.currentProfile = profile;
 					this.lastProfileChangeTime = Time.time;
-					object value = arrayList2[0] as string;
-					object value2 = arrayList2[1] as string;
-					object value3 = arrayList2[2] as string;
-					this.StartCoroutine_Auto(this.UpdateMessage(value as string, value2 as string, value3 as string, UnityBuiltins.parseFloat(arrayList2[3] as string)));
+					this.StartCoroutine_Auto(this.UpdateMessage(entry[0] as string, entry[1] as string, entry[2] as string, UnityBuiltins.parseFloat(entry[3] as string)));
 				}
 			}
 		}
@@ -182,19 +177,18 @@ public class fjSpeechBubble : MonoBehaviour
 		this.lastProfileChangeTime = Time.time;
 		// Requires an object tagged "InterfaceCamera" with a camera; otherwise the next lines
 		// throw.
-		GameObject gameObject = GameObject.FindWithTag("InterfaceCamera");
-		this.interfaceCamera = gameObject.camera;
+		GameObject interfaceObject = GameObject.FindWithTag("InterfaceCamera");
+		this.interfaceCamera = interfaceObject.camera;
 		this.interfaceCamera.useOcclusionCulling = false;
-		Camera[] componentsInChildren = gameObject.GetComponentsInChildren<Camera>();
-		int num = 0;
-		Camera[] array = componentsInChildren;
-		int length = array.Length;
-		while (num < length)
+		Camera[] cameras = interfaceObject.GetComponentsInChildren<Camera>();
+		int i = 0;
+		int length = cameras.Length;
+		while (i < length)
 		{
-			array[num].useOcclusionCulling = false;
-			num++;
+			cameras[i].useOcclusionCulling = false;
+			i++;
 		}
-		Debug.Log(gameObject.name);
+		Debug.Log(interfaceObject.name);
 		// Starts hidden, so nothing shows until a message arrives.
 		this.hideMe();
 		this.inited = true;
