@@ -305,7 +305,7 @@ public class fjCameraManager : MonoBehaviour {
 			if(movieCameras != null)
 			foreach (fjAmazingFrogCamera afCam in movieCameras)
 			{
-				cam = (fjAmazingFrogCamera)afCam;
+				cam = afCam;
 				
 				// Matched by id, so a gameplay camera with the same id is not confused with this
 				// one because only movieCameras is scanned.
@@ -332,7 +332,7 @@ public class fjCameraManager : MonoBehaviour {
 			if(sharedCameras != null)
 			foreach (fjAmazingFrogCamera afCam in sharedCameras)
 			{
-				cam = (fjAmazingFrogCamera)afCam;
+				cam = afCam;
 				cam.SetEnabled(false);
 				cam.SetCameraEnabled(false);				
 			}
@@ -340,7 +340,7 @@ public class fjCameraManager : MonoBehaviour {
 			if(gameplayCameras != null)
 			foreach (fjAmazingFrogCamera afCam in gameplayCameras)
 			{
-				cam = (fjAmazingFrogCamera)afCam;
+				cam = afCam;
 				cam.SetEnabled(false);
 				cam.SetCameraEnabled(false);
 				if(cam.IsOverridden())
@@ -356,7 +356,7 @@ public class fjCameraManager : MonoBehaviour {
 			if(movieCameras != null)
 			foreach (fjAmazingFrogCamera afCam in movieCameras)
 			{
-				cam = (fjAmazingFrogCamera)afCam;
+				cam = afCam;
 				cam.SetEnabled(false);
 				cam.SetCameraEnabled(false);
 			}
@@ -367,7 +367,7 @@ public class fjCameraManager : MonoBehaviour {
 			{
 				foreach (fjAmazingFrogCamera afCam in gameplayCameras)
 				{
-					cam = (fjAmazingFrogCamera)afCam;
+					cam = afCam;
 					
 					if(!enableOverride)
 					{
@@ -392,15 +392,15 @@ public class fjCameraManager : MonoBehaviour {
 				}
 			}
 			
-			int num = displayList.Count;
+			int cameraCount = displayList.Count;
 			
 			// Shared cameras are used only when no gameplay camera qualified, so the two never
 			// share the screen.
-			if(num <= 0 && sharedCameras != null)
+			if(cameraCount <= 0 && sharedCameras != null)
 			{
 				foreach (fjAmazingFrogCamera afCam in sharedCameras)
 				{
-					cam = (fjAmazingFrogCamera)afCam;
+					cam = afCam;
 					
 					if(!enableOverride)
 					{
@@ -416,16 +416,16 @@ public class fjCameraManager : MonoBehaviour {
 						}
 					}
 				}
-				num = displayList.Count;
+				cameraCount = displayList.Count;
 			}
 			
-			if(num > 4) Debug.Log("WARNING TOO MANY CAMERAS IN Display List "+num);
+			if(cameraCount > 4) Debug.Log("WARNING TOO MANY CAMERAS IN Display List "+cameraCount);
 			
 			if(useSharedCamera && gameplayCameras != null)
 			{
 				foreach (fjAmazingFrogCamera afCam in gameplayCameras)
 				{
-					cam = (fjAmazingFrogCamera)afCam;
+					cam = afCam;
 					if(cam.IsOverridden())
 					{
 						cam.cameraOverride.SetEnabled(false);
@@ -440,7 +440,7 @@ public class fjCameraManager : MonoBehaviour {
 			{
 				// The default camera is the fallback when nothing is in the display list, unless a
 				// VR shared camera has taken over.
-				if(num <= 0)
+				if(cameraCount <= 0)
 				{							
 					if(!enableOverride)
 						defaultCamera.enabled = true;							
@@ -454,16 +454,16 @@ public class fjCameraManager : MonoBehaviour {
 			int i = 0;
 			foreach (fjAmazingFrogCamera afCam in displayList)
 			{
-				// Rectangles use 1-based slot numbers out of num total, for example slots 1 and 2
+				// Rectangles use 1-based slot numbers out of cameraCount total, for example slots 1 and 2
 				// of 2 for a two-player split.
 				i++;
-				cam = (fjAmazingFrogCamera)afCam;
+				cam = afCam;
 				if(cam.IsOverridden())
 				{
-					cam.cameraOverride.SetCameraRect(i,num);					
+					cam.cameraOverride.SetCameraRect(i,cameraCount);					
 				}else
 				{
-					cam.SetCameraRect(i,num);					
+					cam.SetCameraRect(i,cameraCount);					
 				}
 				
 			}
@@ -479,7 +479,7 @@ public class fjCameraManager : MonoBehaviour {
 	public virtual void OldLateUpdate()
 	{
 		GameObject[] frogs = GameObject.FindGameObjectsWithTag("Player");
-		int num = 0;
+		int frogCount = 0;
 		GameObject frog = null;
 		fjFrogData fd = null;
 		List<fjFrogData> displayList = new List<fjFrogData>();
@@ -513,7 +513,7 @@ public class fjCameraManager : MonoBehaviour {
 				{
 					fd.cameraReference = i;
 					displayList.Add(fd);
-					num++;
+					frogCount++;
 					i++;
 				}
 			}
@@ -521,12 +521,12 @@ public class fjCameraManager : MonoBehaviour {
 			// Without braces this else attaches to the inner if, which gives the intended result
 			// here.
 			if(defaultCamera != null)
-				if(num <= 0)
+				if(frogCount <= 0)
 						defaultCamera.enabled = true;
 				else
 					defaultCamera.enabled = false;
 			
-			if(num > 4) num = 4;
+			if(frogCount > 4) frogCount = 4;
 			
 			for(i = 0; i < displayList.Count; i++)
 			{				
@@ -534,7 +534,7 @@ public class fjCameraManager : MonoBehaviour {
 				if(fd != null)
 				{
 					if(fd.cameraEnabled)
-				fd.SetCameraRect(num);
+				fd.SetCameraRect(frogCount);
 					
 				}
 			}
