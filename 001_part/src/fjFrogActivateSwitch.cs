@@ -46,19 +46,19 @@ public class fjFrogActivateSwitch : MonoBehaviour
 			if (_data.Contains("frog"))
 			{
 				frogData = (_data["frog"] as fjFrogData);
-				int num = 0;
-				GameObject[] gameObjectArray = this.switches;
-				int length = gameObjectArray.Length;
-				while (num < length)
+				int i = 0;
+				GameObject[] switchObjects = this.switches;
+				int length = switchObjects.Length;
+				while (i < length)
 				{
-					GameObject gameObject = gameObjectArray[num];
+					GameObject switchObject = switchObjects[i];
 					// inUse is only set when there is at least one switch.
 					this.inUse = true;
 					Hash switchData = new Hash();
 					switchData.Add("frog", frogData);
 					// Every switch receives the triggering frog under the "frog" key.
-					gameObject.SendMessage("ActivateSwitch", switchData);
-					num++;
+					switchObject.SendMessage("ActivateSwitch", switchData);
+					i++;
 				}
 			}
 			// The wait also runs when no frog was supplied.
