@@ -37,12 +37,12 @@ public class fjNavMeshController : UnityEngine.MonoBehaviour
 		{
 			// All controllers without a target share one scene object named TargetPos, created by
 			// the first that finds none.
-			UnityEngine.GameObject obj = UnityEngine.GameObject.Find("TargetPos");
-			if (!obj)
+			UnityEngine.GameObject targetObject = UnityEngine.GameObject.Find("TargetPos");
+			if (!targetObject)
 			{
-				obj = new UnityEngine.GameObject("TargetPos");
+				targetObject = new UnityEngine.GameObject("TargetPos");
 			}
-			this.targetPos = obj.transform;
+			this.targetPos = targetObject.transform;
 		}
 		// The agent only steers; position is applied elsewhere from the returned desired velocity.
 		this.navMeshAgent.updatePosition = false;

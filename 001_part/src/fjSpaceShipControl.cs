@@ -65,8 +65,8 @@ public class fjSpaceShipControl : UnityEngine.MonoBehaviour
 		this.myBody = this.gameObject.GetComponent<UnityEngine.Rigidbody>();
 		// A separate scene object holds the steered heading; the body rotates toward it every
 		// physics step.
-		UnityEngine.GameObject obj = new UnityEngine.GameObject("mylocation");
-		this.myLocation = obj.transform;
+		UnityEngine.GameObject locationObject = new UnityEngine.GameObject("mylocation");
+		this.myLocation = locationObject.transform;
 		this.myLocation.position = this.transform.position;
 		this.myLocation.rotation = this.transform.rotation;
 		this.targetRotTarget = this.transform.rotation;
@@ -100,7 +100,7 @@ public class fjSpaceShipControl : UnityEngine.MonoBehaviour
 				this.DefaultWarning();
 			}
 			isWarning = !isWarning;
-			yield return new UnityEngine.WaitForSeconds((float)((isWarning) ? 1 : 2));
+			yield return new UnityEngine.WaitForSeconds((isWarning) ? 1f : 2f);
 		}
 	}
 	
