@@ -825,7 +825,7 @@ public class fjFrogControllerBase : MonoBehaviour
 			// Force falls off from full strength to 30% as the jump window runs out. Example: with
 			// 0.125 s left of 0.25, fact = 0.3 + 0.7*0.5 = 0.65.
 			float fact = 0.3f+0.7f*(counts/totalCounts);
-			rb.AddForce(aForce*fact*deltaPhysics*rigidbody.mass*1f);
+			rb.AddForce(aForce*fact*deltaPhysics*rigidbody.mass);
 			yield return new WaitForFixedUpdate();
 			//abort jump, make them come down
 			if(counts < totalCounts*0.3f && !isHoldingJump)

@@ -48,7 +48,7 @@ public class fjScatterObjects : MonoBehaviour
 			avDist += wayPointObjects[i].transform.position.magnitude;
 		}
 		// With no waypoints this divides zero by zero, and only the logged average becomes NaN.
-		avDist /= wayPointObjects.Length * 1f;
+		avDist /= wayPointObjects.Length;
 		Debug.Log("waypoints " + wayPointObjects.Length + " av mag " + avDist);
 	}
 
