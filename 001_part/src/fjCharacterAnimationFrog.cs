@@ -128,7 +128,7 @@ public class fjCharacterAnimationFrog : fjCharacterAnimationBase {
 		
 		animator.SetBool( "OnGround", true);
 		animator.SetFloat( "Jump", 0);
-		animator.SetInteger( "JumpStyle", -1);
+		animator.SetInteger( "JumpStyle", FrogHop.none);
 		animator.SetInteger( "LandStyle", 0);
 		
 		SetIdle();
