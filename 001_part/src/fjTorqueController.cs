@@ -66,9 +66,7 @@ public class fjTorqueController : MonoBehaviour {
         // With restrictY, the camera's forward is flattened onto the ground plane so looking up or
         // down does not change rolling speed.
         var forward = (!restrictY) ? tr.forward : Vector3.Scale(tr.forward, new Vector3(1, 0, 1)).normalized;
-        var h = leftH;
-        var v = leftV;
-        var dir = v * forward + h * tr.right;
+        var dir = leftV * forward + leftH * tr.right;
         // The stick magnitude is kept apart from the normalized direction, so partial tilt gives
         // proportionally less push, and a centred stick gives none.
         var mag = dir.magnitude;
