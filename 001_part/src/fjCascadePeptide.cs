@@ -52,57 +52,56 @@ public class fjCascadePeptide : MonoBehaviour
 
 	public virtual void ArrangePeptides()
 	{
-		Vector3 vector = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f));
-		vector.Normalize();
-		float num = 1.5f;
-		float num2 = 0f - num;
+		Vector3 axis = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f));
+		axis.Normalize();
+		float halfLength = 1.5f;
+		float axisStart = -halfLength;
 		// Spreads parts evenly along a random axis from -1.5 to 1.5 with 0.2 jitter. With 7 parts,
 		// the first sits at -1.5 + 0.5/7 × 3 ≈ -1.29.
-		float num3 = (float)pepCount * 1f;
+		float partCount = (float)pepCount;
 		for (int i = 0; i < pepCount; i++)
 		{
-			Vector3 vector2 = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f));
-			vector2.Normalize();
-			Vector3 vector3 = (num2 + ((float)i + 0.5f) / num3 * num * 2f) * vector + vector2 * 0.2f;
-			GameObject gameObject = null;
+			Vector3 jitter = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f));
+			jitter.Normalize();
+			Vector3 offset = (axisStart + ((float)i + 0.5f) / partCount * halfLength * 2f) * axis + jitter * 0.2f;
+			GameObject part = null;
 			if (i == 0)
 			{
 				// The existing part fills the first slot and the rest are clones, all parented
 				// here.
-				gameObject = peptidePart;
-				gameObject.transform.position = base.transform.position + vector3;
+				part = peptidePart;
+				part.transform.position = base.transform.position + offset;
 			}
 			else
 			{
-				gameObject = (GameObject)UnityEngine.Object.Instantiate(peptidePart, base.transform.position + vector3, base.transform.rotation);
+				part = (GameObject)UnityEngine.Object.Instantiate(peptidePart, base.transform.position + offset, base.transform.rotation);
 			}
-			gameObject.transform.parent = base.transform;
+			part.transform.parent = base.transform;
 		}
 		started = true;
 	}
 
 	public virtual void TurnTowards()
 	{
-		float num = 0.05f;
-		Vector3 vector = targetFrog.GetRagdoll().headLimb.transform.position - base.transform.position;
-		float f = Vector3.Angle(base.transform.forward, vector);
-		Vector3 vector2 = Vector3.Cross(base.transform.forward, vector);
+		float torqueFactor = 0.05f;
+		Vector3 toHead = targetFrog.GetRagdoll().headLimb.transform.position - base.transform.position;
+		float angle = Vector3.Angle(base.transform.forward, toHead);
+		Vector3 axis = Vector3.Cross(base.transform.forward, toHead);
 		// Torque grows with the angle in degrees between forward and the head.
-		GetComponent<Rigidbody>().AddTorque(vector2 * f * num);
+		GetComponent<Rigidbody>().AddTorque(axis * angle * torqueFactor);
 	}
 
 	public virtual void Move(Vector3 deltaPosition)
 	{
-		Vector3 vector = deltaPosition;
 		if (GetComponent<Rigidbody>().isKinematic)
 		{
-			base.transform.position = base.transform.position + vector;
+			base.transform.position = base.transform.position + deltaPosition;
 		}
 		else
 		{
 			// Sets velocity so one frame covers the delta, which means Move(v × 3) travels 3 units
 			// per frame.
-			GetComponent<Rigidbody>().velocity = vector / Time.deltaTime;
+			GetComponent<Rigidbody>().velocity = deltaPosition / Time.deltaTime;
 		}
 	}
 
@@ -122,24 +121,24 @@ public class fjCascadePeptide : MonoBehaviour
 		{
 			List<fjFrogData> playerFrogs = fjScan.GetPlayerFrogs();
 			// Picks the nearest started, living frog strictly closer than attractionDistance.
-			float num = attractionDistance;
-			int num2 = -1;
+			float nearestDistance = attractionDistance;
+			int nearestIndex = -1;
 			for (int i = 0; i < playerFrogs.Count; i++)
 			{
-				fjFrogData fjFrogData = playerFrogs[i];
-				if (fjFrogData.frogStarted && !fjFrogData.HasBeenKilled())
+				fjFrogData frog = playerFrogs[i];
+				if (frog.frogStarted && !frog.HasBeenKilled())
 				{
-					float num3 = Vector3.Distance(fjFrogData.GetRagdoll().headLimb.transform.position, base.transform.position);
-					if (!(num3 >= num))
+					float distance = Vector3.Distance(frog.GetRagdoll().headLimb.transform.position, base.transform.position);
+					if (!(distance >= nearestDistance))
 					{
-						num2 = i;
-						num = num3;
+						nearestIndex = i;
+						nearestDistance = distance;
 					}
 				}
 			}
-			if (num2 > -1)
+			if (nearestIndex > -1)
 			{
-				targetFrog = playerFrogs[num2];
+				targetFrog = playerFrogs[nearestIndex];
 				isTargeted = true;
 			}
 		}
@@ -157,12 +156,12 @@ public class fjCascadePeptide : MonoBehaviour
 		{
 			// Aims at a point forwardOffset ahead of the head and is collected within
 			// collectionDistance of it.
-			Vector3 vector = targetFrog.GetRagdoll().headLimb.transform.position + targetFrog.GetRagdoll().headLimb.transform.forward * forwardOffset;
-			float num4 = Vector3.Distance(vector, base.transform.position);
+			Vector3 aimPoint = targetFrog.GetRagdoll().headLimb.transform.position + targetFrog.GetRagdoll().headLimb.transform.forward * forwardOffset;
+			float aimDistance = Vector3.Distance(aimPoint, base.transform.position);
 			TurnTowards();
-			Vector3 vector2 = (-base.transform.position + vector).normalized;
-			Move(vector2 * 3f);
-			if (!(num4 >= collectionDistance))
+			Vector3 direction = (-base.transform.position + aimPoint).normalized;
+			Move(direction * 3f);
+			if (!(aimDistance >= collectionDistance))
 			{
 				Debug.Log("collect peptide");
 				targetFrog.CollectPeptide();
