@@ -34,8 +34,7 @@ public class fjDemandFocus : MonoBehaviour
     {
         // FindObjectsOfType returns only active objects, so inactive focus targets are never
         // included.
-        fjAvatarFocusTarget[] objectsOfType = (fjAvatarFocusTarget[]) UnityEngine.Object.FindObjectsOfType(typeof(fjAvatarFocusTarget));
-        fjAvatarFocusTarget[] targets = objectsOfType;
+        fjAvatarFocusTarget[] targets = (fjAvatarFocusTarget[]) UnityEngine.Object.FindObjectsOfType(typeof(fjAvatarFocusTarget));
         int index = 0;
         int length = targets.Length;
         while (index < length)

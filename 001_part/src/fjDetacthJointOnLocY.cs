@@ -22,13 +22,12 @@ public class fjDetacthJointOnLocY : MonoBehaviour
 	{
 		origionalParent = base.transform.parent;
 		base.transform.parent = tempParent;
-		Rigidbody[] componentsInChildren = base.gameObject.GetComponentsInChildren<Rigidbody>();
-		Rigidbody[] array = componentsInChildren;
+		Rigidbody[] bodies = base.gameObject.GetComponentsInChildren<Rigidbody>();
 		int i = 0;
-		int num = array.Length;
-		for (; i < num; i++)
+		int count = bodies.Length;
+		for (; i < count; i++)
 		{
-			Rigidbody rigidbody = array[i];
+			Rigidbody rigidbody = bodies[i];
 			rigidbody.useGravity = false;
 		}
 	}
@@ -46,13 +45,12 @@ public class fjDetacthJointOnLocY : MonoBehaviour
 			breakableJoint.breakForce = 0f;
 			breakableJoint.breakTorque = 0f;
 			base.transform.parent = origionalParent;
-			Rigidbody[] componentsInChildren = base.gameObject.GetComponentsInChildren<Rigidbody>();
-			Rigidbody[] array = componentsInChildren;
+			Rigidbody[] bodies = base.gameObject.GetComponentsInChildren<Rigidbody>();
 			int i = 0;
-			int num = array.Length;
-			for (; i < num; i++)
+			int count = bodies.Length;
+			for (; i < count; i++)
 			{
-				Rigidbody rigidbody = array[i];
+				Rigidbody rigidbody = bodies[i];
 				rigidbody.useGravity = true;
 			}
 			released = true;
