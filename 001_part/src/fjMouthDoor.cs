@@ -34,16 +34,14 @@ public class fjMouthDoor : MonoBehaviour
 		{
 				// Each half blends linearly between its closed and open Y captured at Start, e.g.
 				// closed 0, moveUp 1, state 0.5 gives 0.5.
-				var num = closedTopY + (0f-closedTopY+openTopY)*state;
+				var doorY = closedTopY + (-closedTopY+openTopY)*state;
 				Vector3 localPosition = doorTop.localPosition;
-				var y = num;
-				localPosition.y = y;
+				localPosition.y = doorY;
 				doorTop.localPosition = localPosition;
 				
-				num = closedBottomY + (0f-closedBottomY+openBottomY)*state;
+				doorY = closedBottomY + (-closedBottomY+openBottomY)*state;
 				localPosition = doorBottom.localPosition;
-				var y2 = num;
-				localPosition.y = y2;
+				localPosition.y = doorY;
 				doorBottom.localPosition = localPosition;
 		}
 }
