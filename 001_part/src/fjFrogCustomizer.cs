@@ -50,21 +50,21 @@ public class fjFrogCustomizer : MonoBehaviour
 			this.frogRenderer.sharedMaterial = this.frogData.frogMaterial;
 			this.avatarRenderer.sharedMaterial = this.frogData.frogMaterial;
 		}
-		int num = 0;
+		int meshIndex = 0;
 		if (!this.frogData.isNPC && !this.frogData.pixelFrog)
 		{
 			// Player frogs use the mesh matching their player number, so player 1 gets index 0.
-			num = this.frogData.playerNum - 1;
+			meshIndex = this.frogData.playerNum - 1;
 		}
 		else
 		{
 			// NPC and pixel frogs pick from indices 4 to 7, as the int max of Range is exclusive.
-			num = UnityEngine.Random.Range(0, 4) + 4;
+			meshIndex = UnityEngine.Random.Range(0, 4) + 4;
 		}
 		// Clamps into the mesh array, e.g. index 6 with 5 meshes becomes 4 and -1 becomes 0.
-		num = ((num >= 0) ? ((num < this.meshes.Length) ? num : this.meshes.Length - 1) : 0);
+		meshIndex = ((meshIndex >= 0) ? ((meshIndex < this.meshes.Length) ? meshIndex : this.meshes.Length - 1) : 0);
 
-		this.frogRenderer.sharedMesh = meshes[num];
+		this.frogRenderer.sharedMesh = meshes[meshIndex];
 		if (this.frogData.pixelFrog)
 		{
 			this.frogRenderer.gameObject.layer = LayerMask.NameToLayer("PixelWorld");
@@ -90,7 +90,7 @@ public class fjFrogCustomizer : MonoBehaviour
 
 	public virtual void SetAsOculusFrog()
 	{
-		if ((bool)this.oculusMaterial)
+		if (this.oculusMaterial)
 		{
 			this.frogRenderer.material = this.oculusMaterial;
 		}
