@@ -63,10 +63,10 @@ public class fjTongueTrail : MonoBehaviour
     {
         this.drawElements = 30;
         this.lazerWidth = 1f;
-        this.maxdrawDistance = (float)2;
-        this.upVect = new Vector3((float)0, (float)0, (float)1);
-        this.xVect = new Vector3((float)1, (float)0, (float)0);
-        this.yVect = new Vector3((float)0, (float)1, (float)0);
+        this.maxdrawDistance = 2f;
+        this.upVect = new Vector3(0f, 0f, 1f);
+        this.xVect = new Vector3(1f, 0f, 0f);
+        this.yVect = new Vector3(0f, 1f, 0f);
         this.taper = true;
     }
 
@@ -75,11 +75,11 @@ public class fjTongueTrail : MonoBehaviour
     /// </summary>
     public virtual void init(Vector3 startLoc, Vector3 xvect)
     {
-        if (this.gameObject.GetComponent("MeshRenderer") == (UnityEngine.Object)null)
+        if (this.gameObject.GetComponent("MeshRenderer") == null)
             this.meshRenderer = (MeshRenderer)this.gameObject.AddComponent("MeshRenderer");
         else
             this.meshRenderer = (MeshRenderer)this.gameObject.GetComponent("MeshRenderer");
-        if (this.gameObject.GetComponent("MeshFilter") == (UnityEngine.Object)null)
+        if (this.gameObject.GetComponent("MeshFilter") == null)
             this.meshFilter = (MeshFilter)this.gameObject.AddComponent("MeshFilter");
         else
             this.meshFilter = (MeshFilter)this.gameObject.GetComponent("MeshFilter");
@@ -114,7 +114,7 @@ public class fjTongueTrail : MonoBehaviour
             int idB = vertexIndex + 1;
             int idC = vertexIndex + 2;
             int idD = vertexIndex + 3;
-            Vector3 normal = new Vector3((float)0, (float)1, (float)0);
+            Vector3 normal = new Vector3(0f, 1f, 0f);
             this.normals[vertexIndex] = normal;
             this.normals[vertexIndex + 1] = normal;
             this.normals[vertexIndex + 2] = normal;
@@ -153,7 +153,7 @@ public class fjTongueTrail : MonoBehaviour
         {
             colors[j] = Color.white;
         }
-        if (this.mesh == (UnityEngine.Object)null)
+        if (this.mesh == null)
             this.mesh = new Mesh();
         this.mesh.Clear();
         this.mesh.vertices = this.displayVertices;
@@ -162,7 +162,7 @@ public class fjTongueTrail : MonoBehaviour
         this.mesh.normals = this.normals;
         this.mesh.colors = colors;
         this.mesh.RecalculateBounds();
-        if (this.material != (UnityEngine.Object)null)
+        if (this.material != null)
         {
             this.meshRenderer.material = this.material;
         }
@@ -247,10 +247,10 @@ public class fjTongueTrail : MonoBehaviour
             segmentDefinition.endCenter = loc;
             segmentDefinition.startSide = this.lastXvect * this.lazerWidth / 2f;
             segmentDefinition.endSide = xvect * this.lazerWidth / 2f;
-            this.displayVertices[(int)segmentDefinition.C] = segmentDefinition.startCenter + segmentDefinition.startSide;
-            this.displayVertices[(int)segmentDefinition.D] = segmentDefinition.startCenter - segmentDefinition.startSide;
-            this.displayVertices[(int)segmentDefinition.A] = segmentDefinition.endCenter + segmentDefinition.endSide;
-            this.displayVertices[(int)segmentDefinition.B] = segmentDefinition.endCenter - segmentDefinition.endSide;
+            this.displayVertices[segmentDefinition.C] = segmentDefinition.startCenter + segmentDefinition.startSide;
+            this.displayVertices[segmentDefinition.D] = segmentDefinition.startCenter - segmentDefinition.startSide;
+            this.displayVertices[segmentDefinition.A] = segmentDefinition.endCenter + segmentDefinition.endSide;
+            this.displayVertices[segmentDefinition.B] = segmentDefinition.endCenter - segmentDefinition.endSide;
             // A stationary head keeps reshaping the same slot, so a still trail does not use up
             // the ring.
             if (distance > 0)
@@ -283,12 +283,12 @@ public class fjTongueTrail : MonoBehaviour
         {
             SegmentDefinition segmentDefinition = this.segments[segmentId];
             int previousStep = i - 1 >= 0 ? i - 1 : 0;
-            float startScale = (float)previousStep * 1f / ((float)steps * 1f);
-            float endScale = (float)i * 1f / ((float)steps * 1f);
-            this.displayVertices[(int)segmentDefinition.C] = segmentDefinition.startCenter + segmentDefinition.startSide * startScale;
-            this.displayVertices[(int)segmentDefinition.D] = segmentDefinition.startCenter - segmentDefinition.startSide * startScale;
-            this.displayVertices[(int)segmentDefinition.A] = segmentDefinition.endCenter + segmentDefinition.endSide * endScale;
-            this.displayVertices[(int)segmentDefinition.B] = segmentDefinition.endCenter - segmentDefinition.endSide * endScale;
+            float startScale = (float)previousStep / steps;
+            float endScale = (float)i / steps;
+            this.displayVertices[segmentDefinition.C] = segmentDefinition.startCenter + segmentDefinition.startSide * startScale;
+            this.displayVertices[segmentDefinition.D] = segmentDefinition.startCenter - segmentDefinition.startSide * startScale;
+            this.displayVertices[segmentDefinition.A] = segmentDefinition.endCenter + segmentDefinition.endSide * endScale;
+            this.displayVertices[segmentDefinition.B] = segmentDefinition.endCenter - segmentDefinition.endSide * endScale;
             segmentId++;
             if (segmentId >= Extensions.get_length((Array)this.segments))
                 segmentId = 0;
