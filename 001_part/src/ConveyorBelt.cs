@@ -74,7 +74,7 @@ public class ConveyorBelt : MonoBehaviour
             if (g)
             {
 
-                ConveyorBelt c = (ConveyorBelt)g.GetComponent(typeof(ConveyorBelt)) as ConveyorBelt;
+                ConveyorBelt c = (ConveyorBelt)g.GetComponent(typeof(ConveyorBelt));
 
                 if (c)
                 {

@@ -81,7 +81,7 @@ public class fjAvatarFocusTarget : MonoBehaviour {
 		Vector3 camPosition = followCam.transform.position + followCam.transform.forward * checkDistance;
 		Vector3 camForward = -transform.forward;
 		fjCharacterInteraction ci = character.GetCharacterInteraction();
-		if((bool) ci && ci.IsHolding()) {
+		if(ci && ci.IsHolding()) {
 			transform.position = camPosition;
 		} else if( ragdoll.IsRagdoll()) {
 			transform.position = (camPosition);

@@ -83,7 +83,7 @@ public class fjCameraLayers : MonoBehaviour {
 	public virtual void SetCameraDistances() {
 		// Cached on the first call, so OnPreRender does not look up the camera component again
 		// each frame.
-		if(!(bool)myCamera)		
+		if(!myCamera)		
 			myCamera = camera;		
 
 		if(matchBgToFog)

@@ -39,7 +39,7 @@ public class fjDispatchActivationTrigger : MonoBehaviour
 		else
 		{
 			fjRagdollLimbUnit limb = other.gameObject.GetComponent<fjRagdollLimbUnit>();
-			if ((bool)limb && limb.IsPlayer())
+			if (limb && limb.IsPlayer())
 			{
 				Debug.Log("dispatch");
 				this.target.SendMessage("ActivateTransition", SendMessageOptions.DontRequireReceiver);
