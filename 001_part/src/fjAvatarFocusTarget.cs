@@ -95,8 +95,8 @@ public class fjAvatarFocusTarget : MonoBehaviour {
 						hasFollowTarget = true;
 					}
 					else{
-						Vector3 a = ( - ragdoll.headLimb.transform.position + followTargetTransform.position);
-						float angle = Vector3.Angle(character.transform.forward,a);
+						Vector3 toTarget = ( - ragdoll.headLimb.transform.position + followTargetTransform.position);
+						float angle = Vector3.Angle(character.transform.forward,toTarget);
 						// The detected object replaces the current target when it is closer to the
 						// character, or when the current target lies more than 80 degrees off the
 						// character's forward.

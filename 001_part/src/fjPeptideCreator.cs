@@ -20,8 +20,8 @@ public class fjPeptideCreator : MonoBehaviour
 			instance = (fjPeptideCreator)UnityEngine.Object.FindObjectOfType(typeof(fjPeptideCreator));
 			if (!instance)
 			{
-				GameObject gameObject = new GameObject("PeptideCreator");
-				instance = (fjPeptideCreator)gameObject.AddComponent(typeof(fjPeptideCreator));
+				GameObject creatorObject = new GameObject("PeptideCreator");
+				instance = (fjPeptideCreator)creatorObject.AddComponent(typeof(fjPeptideCreator));
 			}
 		}
 		return instance;
