@@ -28,17 +28,17 @@ public class fjAvatarFocusTarget : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// If an override is already active, it is saved so that SetOldFocus can restore it after temp
+	/// If an override is already active, it is saved so that SetOldFocus can restore it after duration
 	/// seconds.
 	/// </summary>
-	public IEnumerator StartOverride(Transform t, float temp){
+	public IEnumerator StartOverride(Transform t, float duration){
 		if(overrideFocus){
 			oldFocus = overrideTransform;
 			hasReturnPoint = true;
 		}
 		overrideFocus=true;
 		overrideTransform = t;
-		yield return new WaitForSeconds(temp);
+		yield return new WaitForSeconds(duration);
 		SetOldFocus();
 	}
 	
