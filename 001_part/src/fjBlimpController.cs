@@ -152,8 +152,8 @@ public class fjBlimpController : MonoBehaviour {
 					fjFrogPlacement[] placements=this.gameObject.GetComponentsInChildren<fjFrogPlacement>();
 					
 					
-					foreach(fjFrogPlacement ud  in placements){
-						if(ud.occupied)controlled=true;
+					foreach(fjFrogPlacement placement  in placements){
+						if(placement.occupied)controlled=true;
 					}
 					
 				}
@@ -247,9 +247,9 @@ public class fjBlimpController : MonoBehaviour {
 		fjFrogPlacement[] placements=this.gameObject.GetComponentsInChildren<fjFrogPlacement>();
 		
 		
-		foreach(fjFrogPlacement ud  in placements){
-			if(ud.occupied)releaseSomebody=true;
-			StartCoroutine(ud.ReleaseHold());
+		foreach(fjFrogPlacement placement  in placements){
+			if(placement.occupied)releaseSomebody=true;
+			StartCoroutine(placement.ReleaseHold());
 		}
 		DeactivateControls();
 		return releaseSomebody;
@@ -383,9 +383,9 @@ public class fjBlimpController : MonoBehaviour {
 		float modForward=facingForward;
 		
 		
-		Quaternion quat= Quaternion.AngleAxis(-steerDirection,forceLocation.up);
+		Quaternion steerRotation= Quaternion.AngleAxis(-steerDirection,forceLocation.up);
 		
-		mForward=quat*mForward;
+		mForward=steerRotation*mForward;
 		
 		Debug.DrawLine(forceLocation.position,forceLocation.position+mForward*30,Color.blue);
 		

@@ -255,8 +255,8 @@ public class fjFrogData : MonoBehaviour {
 		// DeleteFrogData removes it so respawn builds a new one.
 		if(!frog)frog=gameObject.GetComponentInChildren<fjFrogSystem>();
 		if(!frog){
-			GameObject newP=Instantiate(Resources.Load(loadSystem),transform.position,transform.rotation)as GameObject;
-			newP.transform.parent=transform;
+			GameObject newSystem=Instantiate(Resources.Load(loadSystem),transform.position,transform.rotation)as GameObject;
+			newSystem.transform.parent=transform;
 			frog=gameObject.GetComponentInChildren<fjFrogSystem>();
 		}
 		if(!frogCustomizer)frogCustomizer=gameObject.GetComponentInChildren<fjFrogCustomizer>();

@@ -38,9 +38,9 @@ public class fjSceneCustomization : MonoBehaviour
 		TextAsset jsonAsset = Resources.Load(configPath) as TextAsset;
 		string json = jsonAsset.text;
 		
-		string str = PlayerPrefs.GetString(profile, string.Empty);
-		if(str != string.Empty)
-			json = str;
+		string savedSettings = PlayerPrefs.GetString(profile, string.Empty);
+		if(savedSettings != string.Empty)
+			json = savedSettings;
 		
 		Hashtable config = MiniJSON.jsonDecode(json) as Hashtable;
 				
