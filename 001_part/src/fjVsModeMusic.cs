@@ -13,10 +13,10 @@ public class fjVsModeMusic : MonoBehaviour {
 
 	protected bool handlingSound = false;
 	
-	protected float timeFactor = 0.0f;
+	protected float matchStartTime = 0.0f;
 	
 	/// <summary>
-	/// The match clock starts at end of frame plus two seconds. Until then timeFactor is 0, so
+	/// The match clock starts at end of frame plus two seconds. Until then matchStartTime is 0, so
 	/// timePower is based on the time since the game launched.
 	/// </summary>
 	public IEnumerator Start () {
@@ -27,7 +27,7 @@ public class fjVsModeMusic : MonoBehaviour {
 	
 	public void StartSounds()
 	{
-		timeFactor = Time.time;
+		matchStartTime = Time.time;
 		StartCoroutine(StartSoundMooding());
 	}
 	
@@ -88,7 +88,7 @@ public class fjVsModeMusic : MonoBehaviour {
 		//Calculates the master level of intensity in the music..
 		//In this case, it's the closest players
 		
-		float timeDiff = Time.time - timeFactor;
+		float timeDiff = Time.time - matchStartTime;
 		// Rises from 0 to 1 over the first 60 seconds of the match, so the music stays calm early
 		// on.
 		float timePower = timeDiff / 60;
