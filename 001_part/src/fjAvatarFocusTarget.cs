@@ -28,17 +28,17 @@ public class fjAvatarFocusTarget : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// If an override is already active, it is saved so that SetOldFocus can restore it after temp
+	/// If an override is already active, it is saved so that SetOldFocus can restore it after duration
 	/// seconds.
 	/// </summary>
-	public IEnumerator StartOverride(Transform t, float temp){
+	public IEnumerator StartOverride(Transform t, float duration){
 		if(overrideFocus){
 			oldFocus = overrideTransform;
 			hasReturnPoint = true;
 		}
 		overrideFocus=true;
 		overrideTransform = t;
-		yield return new WaitForSeconds(temp);
+		yield return new WaitForSeconds(duration);
 		SetOldFocus();
 	}
 	
@@ -81,7 +81,7 @@ public class fjAvatarFocusTarget : MonoBehaviour {
 		Vector3 camPosition = followCam.transform.position + followCam.transform.forward * checkDistance;
 		Vector3 camForward = -transform.forward;
 		fjCharacterInteraction ci = character.GetCharacterInteraction();
-		if((bool) ci && ci.IsHolding()) {
+		if(ci && ci.IsHolding()) {
 			transform.position = camPosition;
 		} else if( ragdoll.IsRagdoll()) {
 			transform.position = (camPosition);
@@ -95,8 +95,8 @@ public class fjAvatarFocusTarget : MonoBehaviour {
 						hasFollowTarget = true;
 					}
 					else{
-						Vector3 a = ( - ragdoll.headLimb.transform.position + followTargetTransform.position);
-						float angle = Vector3.Angle(character.transform.forward,a);
+						Vector3 toTarget = ( - ragdoll.headLimb.transform.position + followTargetTransform.position);
+						float angle = Vector3.Angle(character.transform.forward,toTarget);
 						// The detected object replaces the current target when it is closer to the
 						// character, or when the current target lies more than 80 degrees off the
 						// character's forward.

@@ -66,7 +66,7 @@ public class fjSpaceShipController : MonoBehaviour {
                     followTrans.LookAt(ship.transform.position, followTrans.up);
                 }
 
-                var shipT = (Time.time - ship.deathTime) / 1f;
+                var shipT = Time.time - ship.deathTime;
 
                 // This check repeats every frame after two seconds; HitExplosion's isExploded
                 // guard keeps the explosion to a single run.
@@ -93,15 +93,15 @@ public class fjSpaceShipController : MonoBehaviour {
 
                 // The counts come from PlayerPrefs keys that ActivatePlayerControl resets to zero;
                 // the labels are rewritten only when a value changes.
-                int gdc = PlayerPrefs.GetInt("betaDestroyed", 0);
-                int bdc = PlayerPrefs.GetInt("gammaDestroyed", 0);
-                if (displayBd != gdc) {
-                    displayBd = gdc;
+                int betaCount = PlayerPrefs.GetInt("betaDestroyed", 0);
+                int gammaCount = PlayerPrefs.GetInt("gammaDestroyed", 0);
+                if (displayBd != betaCount) {
+                    displayBd = betaCount;
                     betaText.text = RuntimeServices.op_Addition("BETA DESTROYED : ", displayBd);
                 }
 
-                if (displayGd != bdc) {
-                    displayGd = bdc;
+                if (displayGd != gammaCount) {
+                    displayGd = gammaCount;
                     gammaText.text = RuntimeServices.op_Addition("GAMMA DESTROYED : ", displayGd);
                 }
 
