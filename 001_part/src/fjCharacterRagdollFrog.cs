@@ -389,7 +389,7 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase
         Vector3 v = (!canMove) ? inputState.lookPos - rigidbody.position : inputDirection;
         v.Normalize();
         float mlp = 1f;
-        // Strafing keeps the inputDirection and turns at 0.3 of the rate while moving.
+        // Strafing keeps the heading and turns at 0.3 of the rate while moving.
         if (inputState.strafe)
         { 
             if (canMove)
