@@ -71,7 +71,7 @@ public class fjCharacterEditor : MonoBehaviour
 		Debug.Log("Clicked the image");
 		// Builds a list of single-entry hashes, one per property, keyed by property name.
 		ProceduralPropertyDescription[] proceduralPropertyDescriptions = substance.GetProceduralPropertyDescriptions();
-		ArrayList arrayList = new ArrayList();
+		ArrayList properties = new ArrayList();
 		for (int i = 0; i < proceduralPropertyDescriptions.Length; i++)
 		{
 			ProceduralPropertyDescription proceduralPropertyDescription = proceduralPropertyDescriptions[i];
@@ -80,7 +80,7 @@ public class fjCharacterEditor : MonoBehaviour
 			if (type == ProceduralPropertyType.Boolean)
 			{
 				bool proceduralBoolean = substance.GetProceduralBoolean(proceduralPropertyDescription.name);
-				arrayList.Add(new Boo.Lang.Hash
+				properties.Add(new Boo.Lang.Hash
 				{
 					{
 						proceduralPropertyDescription.name,
@@ -92,7 +92,7 @@ public class fjCharacterEditor : MonoBehaviour
 			if (type == ProceduralPropertyType.Float)
 			{
 				float proceduralFloat = substance.GetProceduralFloat(proceduralPropertyDescription.name);
-				arrayList.Add(new Boo.Lang.Hash
+				properties.Add(new Boo.Lang.Hash
 				{
 					{
 						proceduralPropertyDescription.name,
@@ -120,7 +120,7 @@ public class fjCharacterEditor : MonoBehaviour
 					// for a Vector2.
 					components.Add(proceduralVector[j]);
 				}
-				arrayList.Add(new Boo.Lang.Hash
+				properties.Add(new Boo.Lang.Hash
 				{
 					{
 						proceduralPropertyDescription.name,
@@ -135,7 +135,7 @@ public class fjCharacterEditor : MonoBehaviour
 			{
 				int channelCount = ((type != ProceduralPropertyType.Color3) ? 4 : 3);
 				Color proceduralColor = substance.GetProceduralColor(proceduralPropertyDescription.name);
-				arrayList.Add(new Boo.Lang.Hash
+				properties.Add(new Boo.Lang.Hash
 				{
 					{
 						proceduralPropertyDescription.name,
@@ -147,7 +147,7 @@ public class fjCharacterEditor : MonoBehaviour
 			{
 				int proceduralEnum = substance.GetProceduralEnum(proceduralPropertyDescription.name);
 				string[] enumOptions = proceduralPropertyDescription.enumOptions;
-				arrayList.Add(new Boo.Lang.Hash
+				properties.Add(new Boo.Lang.Hash
 				{
 					{
 						proceduralPropertyDescription.name,
@@ -163,7 +163,7 @@ public class fjCharacterEditor : MonoBehaviour
 			}
 		}
 		// The encoded text is only written to the log here.
-		Debug.Log("out put" + MiniJSON.jsonEncode(arrayList));
+		Debug.Log("out put" + MiniJSON.jsonEncode(properties));
 	}
 
 	public virtual void SaveWindowGUI(int windowId)
